@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class iAdManager : MonoBehaviour
+{
+	private void Start()
+	{
+		Destroy(this.gameObject);
+	}
+}
