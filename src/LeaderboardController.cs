@@ -44,7 +44,7 @@ public class LeaderboardController : MonoBehaviour {
 
 	private bool singleLevelBoard = true;
 
-	public void Init (int option, bool chapterOverall, bool gameOverall, bool dark) {
+	public void Init (int option, bool chapterOverall, bool gameOverall, bool dark = false) {
 		controller = (MenuController)FindObjectOfType(typeof(MenuController));
 		scontroller = (SummaryController)FindObjectOfType(typeof(SummaryController));
 

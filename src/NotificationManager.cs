@@ -7,7 +7,7 @@ public class NotificationManager : MonoBehaviour
 
 
 	//given a title and a image of the notification, it's color, creates the appropriate areas and creates a notification at that place
-	public static void Create(string title, string spriteName, bool dark=false)
+	public static void Create(string title, string spriteName, bool toolbar=false)
 	{
 		// Stays null if no anchor on the wanted side is found, and the panel is then parented to
 		// the scene root.
@@ -76,7 +76,7 @@ public class NotificationManager : MonoBehaviour
 		// Reset to one so the anchor's scale is not applied on top of the prefab's.
 		notifPanel.transform.localScale = Vector3.one;
 		//call panels init function to set the title, title image, and it's color
-		notifPanel.GetComponent<NotificationInitializer>().Init(title,spriteName,dark);
+		notifPanel.GetComponent<NotificationInitializer>().Init(title,spriteName,toolbar);
 		//set the starting position relative to the chosen anchor
 		if(top2)
 		notifPanel.transform.localPosition = new Vector3(185f,-80f,-1f);
