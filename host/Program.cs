@@ -53,7 +53,8 @@ public static class Program
 		{
 			case "tap":
 				string[] cm = w[1].Split('.');
-				Component c = Engine.FindActive(cm[0]);
+				string[] on = cm[0].Split('@');
+				Component c = Engine.FindActive(on[0], on.Length > 1 ? on[1] : null);
 				if (c == null) Console.WriteLine("no active " + cm[0]);
 				else Engine.Invoke(c, cm[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null);
 				Engine.Frame();

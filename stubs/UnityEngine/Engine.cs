@@ -564,10 +564,11 @@ namespace UnityEngine
 				foreach (GameObject g in Subtree(root)) if (g.activeInHierarchy) yield return g;
 		}
 
-		/// <summary>The enabled component of the given type name on an active object, for the host's `tap`.</summary>
-		public static Component FindActive(string typeName)
+		/// <summary>The enabled component of the given type name on an active object (of that name, if given), for the host's `tap`.</summary>
+		public static Component FindActive(string typeName, string objectName = null)
 		{
-			return ActiveObjects().SelectMany(g => g.components).FirstOrDefault(c => c.GetType().Name == typeName && (!(c is Behaviour) || ((Behaviour)c).enabledSelf));
+			return ActiveObjects().Where(g => objectName == null || g.name == objectName).SelectMany(g => g.components)
+				.FirstOrDefault(c => c.GetType().Name == typeName && (!(c is Behaviour) || ((Behaviour)c).enabledSelf));
 		}
 
 		/// <summary>Calls a method by name as a tapped button's event delegate does.</summary>
