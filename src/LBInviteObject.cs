@@ -1,32 +1,17 @@
 // The game's own class: the "invite friends" row put last in a friends leaderboard (pause menu,
-// summary, level detail, leaderboard and challenge panels). Tapping it sends the same Facebook
-// invite as those panels' no-friends button.
+// summary, level detail, leaderboard and challenge panels) after the grid was laid out; its button is
+// wired to the panel's NoFriendsPressed invite.
 using UnityEngine;
 
 public class LBInviteObject : MonoBehaviour {
 
 	/// <summary>
-	/// count is the grid's child count with this row already in it. The rows are named by their
-	/// score, so the "ZZZ" name sorts this row after them.
+	/// count is the grid's child count with this row already in it: the row takes the last cell of
+	/// the grid's column.
 	/// </summary>
 	public void Init (int count)
 	{
-		transform.name = "ZZZ" + count;
-	}
-
-	public void OnClick ()
-	{
-		if (FB.IsLoggedIn) {
-			FB.AppRequest("Come play Fast Finger™ and try to beat my times!", null, null, null, null, "invite", "Fast Finger™", AppRequestCallback);
-		}
-	}
-
-	void AppRequestCallback (FBResult result)
-	{
-		if (result.Error != null) {
-			Debug.Log("Invite Error: " + result.Text);
-		} else if (!result.Text.Contains("cancelled")) {
-			PlayerPrefs.SetInt("InvitedFriend", 1);
-		}
+		UIGrid grid = transform.parent.GetComponent<UIGrid>();
+		transform.localPosition = new Vector3(0, -grid.cellHeight * (count - 1), 0);
 	}
 }

@@ -26,21 +26,9 @@ public class LBLevelObject : MonoBehaviour {
 
 	public void OnClick ()
 	{
-		LeaderboardSelectController picker = FindPicker();
+		LeaderboardSelectController picker = FindObjectOfType(typeof(LeaderboardSelectController)) as LeaderboardSelectController;
 		if (picker != null) {
 			picker.LevelSelected(level, shouldBeOverall, isdark);
 		}
-	}
-
-	// The picker sits above the list in the hierarchy (list grid, scroll view, panel).
-	LeaderboardSelectController FindPicker ()
-	{
-		for (Transform t = transform.parent; t != null; t = t.parent) {
-			LeaderboardSelectController picker = t.GetComponent<LeaderboardSelectController>();
-			if (picker != null) {
-				return picker;
-			}
-		}
-		return FindObjectOfType(typeof(LeaderboardSelectController)) as LeaderboardSelectController;
 	}
 }
