@@ -205,7 +205,7 @@ public class BrushPanelController : MonoBehaviour
         {
             this.menuMoving = true;
             base.Invoke("MenuFix", 0.4f);
-            MouseFollower.mode = "StartLarge";
+            MouseFollower.mode = "StartTall";
             LevelEditorController.anyMenuOpen = false;
             TweenAlpha.Begin(this.gridPanel, 0.4f, 1f);
             TweenAlpha.Begin(this.boardPanel, 0.4f, 1f);

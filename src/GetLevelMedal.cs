@@ -227,9 +227,7 @@ public class GetLevelMedal : MonoBehaviour
 
 	public static bool IsGameDarkComplete()
 	{
-		// This reads keys "Chapter1001XFinished" and up, unlike IsDarkChapterFinished, which
-		// checks medals per level.
-		for(int i = 1000 + 1; i <= 1000 + Constants.totalChapters; i ++)
+		for(int i = 1; i <= Constants.totalChapters; i ++)
 		{
 			if(PlayerPrefs.GetInt("Chapter"+ i +"XFinished",0) != 1)
 				return false;

@@ -218,6 +218,8 @@ public class LevelLoader : MonoBehaviour
 		LevelLoader.scaleAmount = 0f;
 		LevelLoader.moveAmount = 0;
 		LevelLoader.moveYAmount = 0;
+		SummaryController.isPrismLevel = false;
+		SummaryController.PrismTotal = 0;
 		// LevelOverride, when positive, replaces the shared LevelName. This lets a scene load a
 		// fixed level regardless of what was chosen before.
 		if (this.LevelOverride > 0)
@@ -1738,10 +1740,9 @@ public class LevelLoader : MonoBehaviour
 			}
 			if (value.Contains("Prism"))
 			{
-				// Prism counters are statics on SummaryController and are only raised here.
-				// PrismTotal is not cleared in this method, so it must be reset elsewhere between
-				// levels. Only "Single" prisms spawn an object, but every Prism tile counts toward
-				// the total.
+				// Prism counters are statics on SummaryController; they are cleared at the top of
+				// this method and raised here. Only "Single" prisms spawn an object, but every Prism
+				// tile counts toward the total.
 				if (!SummaryController.isPrismLevel)
 				{
 					SummaryController.isPrismLevel = true;

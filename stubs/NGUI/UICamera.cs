@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UICamera: marks the camera that draws the UI. currentCamera and mainCamera
-// answer the camera of the first live UICamera (the one that would handle events).
+// answer the camera of the first live UICamera (the one that would handle events); that one sends OnClick.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,6 +19,27 @@ public class UICamera : MonoBehaviour
 	}
 
 	void Awake() { list.Add(this); }
+
+	GameObject pressed;
+
+	// Like NGUI's event camera: a finger lifted on the collider it went down on sends OnClick there.
+	void Update()
+	{
+		if (currentCamera != NGUITools.FindOn<Camera>(gameObject)) return;
+		if (Input.GetMouseButtonDown(0)) pressed = Hovered();
+		else if (Input.GetMouseButtonUp(0))
+		{
+			GameObject g = Hovered();
+			if (g != null && g == pressed) g.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			pressed = null;
+		}
+	}
+
+	GameObject Hovered()
+	{
+		RaycastHit hit;
+		return Physics.Raycast(currentCamera.ScreenPointToRay(Input.mousePosition), out hit) ? hit.collider.gameObject : null;
+	}
 
 	void OnDestroy() { list.Remove(this); }
 }

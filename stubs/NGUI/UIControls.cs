@@ -1,4 +1,4 @@
-// Stand-in for NGUI's small controls: UIButton (isEnabled), UIInput (value), UIPopupList
+// Stand-in for NGUI's small controls: UIButton (isEnabled), UIInput (value, shown on its label), UIPopupList
 // (items, value, onChange), UIAnchor (side), UISpriteAnimation (framesPerSecond) and UIFont
 // (dynamic font, material, size). They keep their values and draw nothing.
 using System.Collections.Generic;
@@ -27,8 +27,10 @@ public class UIButton : MonoBehaviour
 public class UIInput : MonoBehaviour
 {
 	[SerializeField] string mValue = "";
+	// The label that shows the typed text, as NGUI's input updates it.
+	public UILabel label;
 
-	public string value { get { return mValue; } set { mValue = value ?? ""; } }
+	public string value { get { return mValue; } set { mValue = value ?? ""; if (label != null) label.text = mValue; } }
 }
 
 public class UIPopupList : MonoBehaviour

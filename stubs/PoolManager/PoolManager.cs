@@ -14,13 +14,15 @@ namespace PathologicalGames
 	{
 		readonly Dictionary<string, SpawnPool> pools = new Dictionary<string, SpawnPool>();
 
-		/// <summary>The pool of that name, made empty on first use.</summary>
+		/// <summary>The pool of that name, made empty on first use in each scene (a SpawnPool is an object of
+		/// its scene: its registered prefabs don't carry into the next one).</summary>
 		public SpawnPool this[string poolName]
 		{
 			get
 			{
 				SpawnPool pool;
-				if (!pools.TryGetValue(poolName, out pool)) pools[poolName] = pool = new SpawnPool();
+				if (!pools.TryGetValue(poolName, out pool) || pool.scene != Application.loadedLevelName)
+					pools[poolName] = pool = new SpawnPool { scene = Application.loadedLevelName };
 				return pool;
 			}
 		}
@@ -28,6 +30,7 @@ namespace PathologicalGames
 
 	public class SpawnPool
 	{
+		internal string scene;
 		readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		readonly Dictionary<string, List<Transform>> idle = new Dictionary<string, List<Transform>>();
 		readonly Dictionary<Transform, string> spawned = new Dictionary<Transform, string>(ReferenceEqualityComparer.Instance);

@@ -19,6 +19,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>();
 		/// <summary>Sizes of inspector arrays, by "Type.field".</summary>
 		public static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int>();
+		/// <summary>Inspector fields, by "Type.field", that the saved scene or prefab leaves empty (the code finds them at run time).</summary>
+		public static readonly HashSet<string> EmptyFields = new HashSet<string>();
 		public const float FrameTime = 1f / 60f;
 		public static bool QuitRequested { get; internal set; }
 
@@ -143,7 +145,7 @@ namespace UnityEngine
 			if (IsKitType(c.GetType()) || depth > 3) return;
 			foreach (FieldInfo f in OwnFields(c.GetType()).Where(Serialized))
 			{
-				if (f.GetValue(c) != null) continue;
+				if (f.GetValue(c) != null || EmptyFields.Contains(c.GetType().Name + "." + f.Name)) continue;
 				Type ft = f.FieldType;
 				if (ft == typeof(string)) f.SetValue(c, "");
 				else if (ft.IsArray)
@@ -425,11 +427,19 @@ namespace UnityEngine
 		static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
 		{
 			bool kit = IsKitType(src.GetType());
-			foreach (FieldInfo f in OwnFields(src.GetType()))
+			foreach (FieldInfo f in kit ? KitFields(src.GetType()) : OwnFields(src.GetType()))
 			{
 				if (f.IsStatic || (!kit && !Serialized(f))) continue;
 				f.SetValue(dst, CopyValue(f.GetValue(src), map));
 			}
+		}
+
+		// An engine or kit component's state (a collider's size, a body's flags), up to the engine's base classes.
+		static IEnumerable<FieldInfo> KitFields(Type t)
+		{
+			for (; t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					yield return f;
 		}
 
 		static object CopyValue(object v, Dictionary<Object, Object> map)
@@ -561,7 +571,14 @@ namespace UnityEngine
 		public static IEnumerable<GameObject> ActiveObjects()
 		{
 			foreach (GameObject root in Live().Where(g => g.transform.parent == null).ToList())
-				foreach (GameObject g in Subtree(root)) if (g.activeInHierarchy) yield return g;
+				foreach (GameObject g in Depth(root)) if (g.activeInHierarchy) yield return g;
+		}
+
+		// Each object before its children, so the listing reads as a tree.
+		static IEnumerable<GameObject> Depth(GameObject g)
+		{
+			yield return g;
+			foreach (Transform c in g.transform.Children().ToList()) foreach (GameObject d in Depth(c.gameObject)) yield return d;
 		}
 
 		/// <summary>The enabled component of the given type name on an active object (of that name, if given), for the host's `tap`.</summary>

@@ -100,12 +100,13 @@ namespace UnityEngine
 			foreach (Rigidbody rb in Engine.ActiveObjects().SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
 				if (!rb.isKinematic && rb.velocity != Vector3.zero) rb.transform.position += rb.velocity * dt;
 			List<Collider> all = Colliders();
+			bool[] body = all.Select(c => c.attachedRigidbody != null).ToArray();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
-					if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
+					if (!body[i] && !body[j]) continue;
 					Vector3 amin, amax, bmin, bmax;
 					if (!a.Box(out amin, out amax) || !b.Box(out bmin, out bmax)) continue;
 					if (amin.x > bmax.x || bmin.x > amax.x || amin.y > bmax.y || bmin.y > amax.y || amin.z > bmax.z || bmin.z > amax.z) continue;
@@ -165,7 +166,8 @@ namespace UnityEngine
 					tmax = Mathf.Min(tmax, t2);
 					miss = tmin > tmax;
 				}
-				if (miss || tmin >= hit.distance) continue;
+				// As in Unity, a box that holds the ray's origin (no face ahead: axis < 0) is not hit.
+				if (miss || axis < 0 || tmin >= hit.distance) continue;
 				Vector3 n = Vector3.zero;
 				if (axis >= 0) n[axis] = -Mathf.Sign(direction[axis]);
 				hit = new RaycastHit { point = origin + direction * tmin, normal = n, distance = tmin, collider = c };
