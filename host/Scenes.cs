@@ -1,7 +1,7 @@
 // The host's scene and prefab lists: by name, the objects of each scene and prefab with the game's
 // components on them, their tags and colliders, the sizes of inspector arrays and the prefab fields.
 // The engine stand-in fills every other inspector field with blanks when it builds them. Each scene has
-// its own file (LaunchScene.cs, MenuScene.cs, GameScene.cs, EditorScene.cs).
+// its own file (LaunchScene.cs, MenuScene.cs, GameScene.cs, EditorScene.cs), and so do the panels' prefabs.
 using System;
 using UnityEngine;
 
@@ -13,12 +13,22 @@ public static partial class Scenes
 		Menu();
 		Game();
 		LevelEditor();
+		AfterLevelPanels();
+		StorePanels();
+		TrailTrophyPanels();
+		SocialPanels();
 	}
 
 	static partial void Launch();
 	static partial void Menu();
 	static partial void Game();
 	static partial void LevelEditor();
+	// The prefabs of the panels that both scenes load: summary and pause, store and lives, trails and
+	// trophies, leaderboards, challenge and Facebook.
+	static partial void AfterLevelPanels();
+	static partial void StorePanels();
+	static partial void TrailTrophyPanels();
+	static partial void SocialPanels();
 
 	/// <summary>A scene or prefab object with the given components.</summary>
 	public static GameObject Obj(string name, params Type[] components) { return new GameObject(name, components); }
