@@ -29,18 +29,109 @@ public static partial class Scenes
 			backer.tag = "Backer";
 			backer.transform.localPosition = new Vector3(0, 0, -6);
 			Box(backer, 4000, 4000, 6);
-			Child(root, "Timer", typeof(Timer));
-			Engine.ArraySizes["SummaryController.shareButtons"] = 3;
+			Timer timer = Child(root, "Timer", typeof(Timer)).GetComponent<Timer>();
+			timer.timerSec = Child(root, "TimerSec", typeof(UILabel)).GetComponent<UILabel>();
+			timer.timerMil = Child(root, "TimerMil", typeof(UILabel)).GetComponent<UILabel>();
+			// The summary: the HUD around the board (pause, timer, power-ups, lives), the medal bar, the score
+			// screen (mainPanel, hidden after the start delay), the pause menu and the covers that slide in.
 			SummaryController summary = Child(root, "Summary", typeof(SummaryController)).GetComponent<SummaryController>();
 			summary.boardPanel = level;
 			summary.zoomButton = zoom.zoomButton;
-			summary.medalStuff = Child(summary.gameObject, "MedalBar", typeof(MedalBarController)).GetComponent<MedalBarController>();
+			summary.timerSec = timer.timerSec.gameObject;
+			summary.timerMil = timer.timerMil.gameObject;
+			summary.pauseButton = Child(root, "PauseButton", typeof(UISprite), typeof(BoxCollider));
+			summary.pauseSprite = Child(root, "PauseSprite", typeof(UISprite)).GetComponent<UISprite>();
+			summary.lifePanel = Child(root, "LifePanel");
+			summary.challengeSprite = Child(root, "ChallengeSprite", typeof(UISprite));
+			summary.backgroundColor = Child(root, "BackgroundColor", typeof(UISprite));
+			summary.medalStuff = Child(root, "MedalBar", typeof(MedalBarController)).GetComponent<MedalBarController>();
 			summary.medalStuff.highlighter = Child(summary.medalStuff.gameObject, "Highlighter", typeof(ButtonNoticeMe));
+			summary.medalStuff.gameObject.SetActive(false);
+			GameObject mp = summary.mainPanel = Child(root, "MainPanel", typeof(UIPanel));
+			summary.medalSprite = Child(mp, "Medal", typeof(UISprite));
+			summary.medal = summary.medalSprite.GetComponent<UISprite>();
+			summary.medalBG = Child(mp, "MedalBG", typeof(UISprite));
+			summary.timeFinal = Child(mp, "TimeFinal", typeof(UILabel)).GetComponent<UILabel>();
+			summary.bestFinal = Child(mp, "BestFinal", typeof(UILabel)).GetComponent<UILabel>();
+			summary.nextButton = Child(mp, "NextButton", typeof(UISprite), typeof(BoxCollider));
+			summary.vipButton = Child(mp, "VIPButton", typeof(UISprite), typeof(BoxCollider));
+			summary.shieldButton = Child(mp, "ShieldBuyButton", typeof(UISprite), typeof(BoxCollider));
+			summary.timeButton = Child(mp, "TimeBuyButton", typeof(UISprite), typeof(BoxCollider));
+			summary.bottomButtons = new[] { Child(mp, "BackButton", typeof(UISprite), typeof(BoxCollider)), Child(mp, "RestartButton", typeof(UISprite), typeof(BoxCollider)), Child(mp, "InfoButton", typeof(UISprite), typeof(BoxCollider)) };
+			summary.shareLabel = Child(mp, "ShareLabel", typeof(UILabel));
+			summary.shareButtons = new[] { Child(mp, "ShareButton", typeof(UISprite)), Child(mp, "LeaderboardButton", typeof(UISprite)), Child(mp, "ReplayButton", typeof(UISprite)) };
+			summary.everyplayButton = Child(mp, "EveryplayButton", typeof(UISprite));
+			summary.sharePanel = Child(mp, "SharePanel");
+			summary.fbButton = Child(summary.sharePanel, "FacebookButton", typeof(UISprite), typeof(BoxCollider)).GetComponent<UISprite>();
+			summary.replayText = Child(root, "ReplayText", typeof(UILabel));
+			// The friends' times beside the score.
+			summary.leaderboardPanel = Child(mp, "FriendBoard", typeof(UIPanel));
+			summary.lbView = Child(summary.leaderboardPanel, "Scroll", typeof(UIPanel), typeof(UIScrollView)).GetComponent<UIScrollView>();
+			summary.lbGrid = Child(summary.lbView.gameObject, "Grid", typeof(UIGrid)).GetComponent<UIGrid>();
+			summary.lbGrid.arrangement = UIGrid.Arrangement.Vertical;
+			summary.lbGrid.cellHeight = 60;
+			summary.connectObject = Child(summary.leaderboardPanel, "Connect", typeof(UISprite), typeof(BoxCollider));
+			summary.noFriends = Child(summary.leaderboardPanel, "NoFriends", typeof(UISprite), typeof(BoxCollider));
+			summary.LevelFRLBObject = Engine.Prefab("Prefabs/LevelFRLBObject");
+			summary.InviteFriendsObject = Engine.Prefab("Prefabs/InviteFriendsObject");
+			foreach (GameObject g in new[] { summary.sharePanel, summary.replayText, summary.leaderboardPanel, summary.connectObject, summary.noFriends }) g.SetActive(false);
+			// The pause menu: best time, medal targets and the friends' times of the level.
+			summary.pausePanel = Child(root, "PausePanel", typeof(UIPanel), typeof(PauseManager));
+			PauseManager pause = summary.pausePanel.GetComponent<PauseManager>();
+			pause.leaderboardPanel = Child(summary.pausePanel, "FriendBoard", typeof(UIPanel));
+			pause.lbView = Child(pause.leaderboardPanel, "Scroll", typeof(UIPanel), typeof(UIScrollView)).GetComponent<UIScrollView>();
+			pause.lbGrid = Child(pause.lbView.gameObject, "Grid", typeof(UIGrid)).GetComponent<UIGrid>();
+			pause.lbGrid.arrangement = UIGrid.Arrangement.Vertical;
+			pause.lbGrid.cellHeight = 60;
+			pause.LevelFRLBObject = summary.LevelFRLBObject;
+			pause.InviteFriendsObject = summary.InviteFriendsObject;
+			summary.pausePanel.SetActive(false);
+			// The power-ups before a run: shield and slow time (logo, count, "+" when none, button), the confirm
+			// dialog, the slide-in info and the first power-up hint (closed by its own button).
+			GameObject pu = summary.powerupPanel = Child(root, "Powerups", typeof(UIPanel), typeof(PowerupManager));
+			PowerupManager pm = pu.GetComponent<PowerupManager>();
+			pm.shieldPanel = Child(pu, "ShieldPanel");
+			Child(pm.shieldPanel, "ShieldLogo", typeof(UISprite));
+			pm.shieldAmountLabel = Child(pm.shieldPanel, "ShieldAmount", typeof(UILabel)).GetComponent<UILabel>();
+			pm.shieldPlusLabel = Child(pm.shieldPanel, "ShieldPlus", typeof(UILabel));
+			pm.shieldButton = Child(pm.shieldPanel, "ShieldButton", typeof(UIButton), typeof(BoxCollider)).GetComponent<UIButton>();
+			pm.timePanel = Child(pu, "TimePanel");
+			Child(pm.timePanel, "TimeLogo", typeof(UISprite));
+			pm.timeAmountLabel = Child(pm.timePanel, "TimeAmount", typeof(UILabel)).GetComponent<UILabel>();
+			pm.timePlusLabel = Child(pm.timePanel, "TimePlus", typeof(UILabel));
+			pm.timeButton = Child(pm.timePanel, "TimeButton", typeof(UIButton), typeof(BoxCollider)).GetComponent<UIButton>();
+			pm.confirmPanel = Child(pu, "ConfirmPanel");
+			pm.confirmInfoLabel = Child(pm.confirmPanel, "ConfirmInfo", typeof(UILabel)).GetComponent<UILabel>();
+			pm.confirmItemCount = Child(pm.confirmPanel, "ConfirmCount", typeof(UILabel)).GetComponent<UILabel>();
+			pm.confirmItemSprite = Child(pm.confirmPanel, "ConfirmItem", typeof(UISprite)).GetComponent<UISprite>();
+			pm.powerupPanel = Child(root, "PowerupInfo", typeof(UIPanel));
+			pm.powerupLabel = Child(pm.powerupPanel, "PowerupLabel", typeof(UILabel)).GetComponent<UILabel>();
+			pm.tutPanel = Child(root, "PowerupTut", typeof(UIPanel), typeof(PowerupInfoPanelController));
+			foreach (GameObject g in new[] { pm.confirmPanel, pm.powerupPanel, pm.tutPanel }) g.SetActive(false);
+			// The covers: the backer behind the menus, the loading label, the transition to the menu.
+			summary.menuBacker = Child(root, "MenuBacker", typeof(UISprite));
+			summary.loadingLabel = Child(root, "LoadingLabel", typeof(UIPanel), typeof(UILabel));
+			summary.transitionPanel = Child(root, "TransitionPanel", typeof(UIPanel));
+			summary.workingPanel = Child(root, "WorkingPanel", typeof(UIPanel));
+			foreach (GameObject g in new[] { summary.menuBacker, summary.loadingLabel, summary.transitionPanel, summary.workingPanel }) g.SetActive(false);
+			// The tutorial: overlays for levels 1-5 and 121 over the board, and the first level's hint label.
+			TutorialManager tut = Child(root, "Tutorial", typeof(TutorialManager)).GetComponent<TutorialManager>();
+			tut.boardPanel = level.transform;
+			tut.tut1Prefab = Engine.Prefab("Tutorial/Tut1");
+			tut.tut1Prefab2 = Engine.Prefab("Tutorial/Tut1b");
+			tut.tut2Prefab = Engine.Prefab("Tutorial/Tut2");
+			tut.tut2Prefab2 = Engine.Prefab("Tutorial/Tut2b");
+			tut.tut3Prefab = Engine.Prefab("Tutorial/Tut3");
+			tut.tut4Prefab = Engine.Prefab("Tutorial/Tut4");
+			tut.tut5Prefab = Engine.Prefab("Tutorial/Tut5");
+			tut.tut121Prefab = Engine.Prefab("Tutorial/Tut121");
+			Child(root, "TutLabel", typeof(UILabel), typeof(TutLabelDeleteSelf)).GetComponent<TutLabelDeleteSelf>().removeOnDNF = true;
 			Child(root, "ChallengeTimer", typeof(UILabel), typeof(ChallengeCountdown));
 			Child(root, "TimerAddition", typeof(UILabel), typeof(TimerAdditionController));
 			Child(root, "Background", typeof(MeshRenderer), typeof(MatChange));
 			Child(root, "BackgroundParticles", typeof(ParticleSystem), typeof(ParticleColorChange));
 			Obj("MiniMap Camera", typeof(Camera), typeof(MiniMapCameraFollow));
+			StoreInGame(root, summary); // lives and the life meter (StorePanels.cs)
 		};
 
 		Prefab("LevelPanel", typeof(UIPanel));
@@ -110,19 +201,7 @@ public static partial class Scenes
 			Prefab(n, typeof(ParticleSystem));
 		Prefab("HurtWords", typeof(UILabel), typeof(HurtWordsController));
 		Prefab("WinWords", typeof(UILabel), typeof(WinWordsController));
-		// The trails: a particle system, and a faint "sub" layer, that GlowTrail colours.
-		for (int i = 0; i <= 28; i++)
-		{
-			string n = i.ToString();
-			System.Func<GameObject> trail = () =>
-			{
-				GameObject g = Obj(n, typeof(ParticleSystem), typeof(GlowTrail));
-				Child(g, "sub", typeof(ParticleSystem), typeof(GlowTrail));
-				return g;
-			};
-			Engine.Prefabs[n] = trail;
-			Engine.Prefabs["Trails/" + n] = trail;
-		}
+		// The trails "0".."28" of the pool are in TrailTrophyPanels.cs.
 	}
 
 	static void Prefab(string name, System.Func<GameObject> make) { Engine.Prefabs[name] = make; }

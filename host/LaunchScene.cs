@@ -12,6 +12,7 @@ public static partial class Scenes
 			Obj("LaunchManager", typeof(LaunchManager));
 			Obj("LoadingBar", typeof(UISprite), typeof(SplashLoading));
 			Child(Obj("LoadingSpin", typeof(LoadingSpin)), "Particles", typeof(ParticleSystem)).SetActive(false);
+			StoreInLaunch(); // the ad managers (StorePanels.cs)
 		};
 	}
 }

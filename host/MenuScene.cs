@@ -26,10 +26,6 @@ public static partial class Scenes
 			string n = "CH" + i + "Panel";
 			Engine.Prefabs["Prefabs/BGs/" + n] = () => Obj(n, typeof(UIPanel), typeof(BGChapterObject));
 		}
-		// The default trail that the trails panel previews from the menu's start (the trails' own list may replace it).
-		if (!Engine.Prefabs.ContainsKey("Trails/0")) Engine.Prefabs["Trails/0"] = () => Obj("0", typeof(ParticleSystem));
-		// The leaderboard that a confirmed username opens (the leaderboards' own prefab may replace it).
-		if (!Engine.Prefabs.ContainsKey("Prefabs/LeaderboardPanel")) Engine.Prefabs["Prefabs/LeaderboardPanel"] = () => Obj("LeaderboardPanel", typeof(UIPanel));
 		Engine.Prefabs["Prefabs/RateMePanel"] = () =>
 		{
 			GameObject g = Obj("RateMePanel", typeof(UIPanel), typeof(RateMeController));
@@ -106,6 +102,7 @@ public static partial class Scenes
 			string[] fade = { "SettingsButton", "TrophiesButton", "TrailsButton", "LeaderboardsButton", "LifeButton", "VIPButton", "ShareButton", "ReplaysButton", "RateButton" };
 			mc.settingsFade = new GameObject[fade.Length];
 			for (int i = 0; i < fade.Length; i++) mc.settingsFade[i] = Child(center, fade[i], typeof(UISprite), typeof(BoxCollider));
+			mc.settingsFade[3].AddComponent<LBFBSwitch>();
 			mc.lifePanel = mc.settingsFade[4];
 			mc.vipPanel = mc.settingsFade[5];
 			mc.leaderboardPanel = mc.settingsFade[3];
@@ -170,12 +167,13 @@ public static partial class Scenes
 			sel.leaderboardPanel = Child(mc.levelSelectedPanel, "FriendBoard", typeof(UIPanel));
 			sel.lbView = Child(sel.leaderboardPanel, "Scroll", typeof(UIPanel), typeof(UIScrollView)).GetComponent<UIScrollView>();
 			sel.lbGrid = Child(sel.lbView.gameObject, "Grid", typeof(UIGrid)).GetComponent<UIGrid>();
+			sel.LevelFRLBObject = Engine.Prefab("Prefabs/LevelFRLBObject");
+			sel.InviteFriendsObject = Engine.Prefab("Prefabs/InviteFriendsObject");
 			mc.levelSelectedPanel.SetActive(false);
 
 			// The panels of the other screens (trails, trophies, lives), wired by their own scripts.
-			mc.trailsPanel = Child(center, "TrailsPanel", typeof(UIPanel), typeof(TrailPanelController));
-			mc.trailsPanel.SetActive(false);
-			mc.trophyPanel = Child(center, "TrophyPanel", typeof(UIPanel), typeof(TrophyPanelController));
+			mc.trailsPanel = TrailsPanel(center); // TrailTrophyPanels.cs
+			mc.trophyPanel = TrophyPanel(center);
 			mc.statsButtonLabel = text(mc.trophyPanel, "StatsLabel", "LOC_KEY_Menu_Stats");
 			mc.trophyBottomButtons = new[] { Child(center, "TrophyStatsButton", typeof(UISprite), typeof(BoxCollider)), Child(center, "TrophyOtherButton", typeof(UISprite), typeof(BoxCollider)) };
 			foreach (GameObject b in mc.trophyBottomButtons) b.SetActive(false);
@@ -185,6 +183,7 @@ public static partial class Scenes
 			Child(life.refillButton, "RefillLabel", typeof(UILabel));
 			life.refillPrice = Child(Child(life.refillButton, "Price"), "PriceLabel", typeof(UILabel)).GetComponent<UILabel>();
 			mc.lifeMenuPanel.SetActive(false);
+			StoreInMenu(mc, center); // lives, bundles, price label, unlock-all trails (StorePanels.cs)
 		};
 	}
 }

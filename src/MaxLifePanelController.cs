@@ -380,7 +380,7 @@ public class MaxLifePanelController : MonoBehaviour {
 	{
 		MenuController.menuMoving = false;
 		controller.chapterSelectBottomButtons[0].SetActive(true);
-		lifePanel.GetComponent<LifeMenuController>().noti.SetActive(false);
+		lifePanel.GetComponent<LifeMenuController>().noti.SetActive(true);
 		lifePanel.GetComponent<LifeMenuController>().V4VCButton.SetActive(true);
 		if(PlayerPrefs.GetInt("VIP", 0) == 0) {
 			lifePanel.GetComponent<LifeMenuController>().vipButton.SetActive(true);

@@ -275,7 +275,7 @@ public class MenuController : MonoBehaviour {
 			musicSprite.transform.parent.transform.localPosition = new Vector3(-110, 300, 0);
 			soundSprite.transform.parent.transform.localPosition = new Vector3(-110, 150, 0);
 		}
-		MenuController.menuMoving = true;
+		if(currentMenuShowing != "Challenge") MenuController.menuMoving = true;
 		if(cameFromLevel <= 0 || (cameFromLevel == 1 && GetLevelMedal.GetMedalOnLevel(1) == 0))
 		{
 			if(NetworkManager.ChallengeLevel > 0 && Application.internetReachability != NetworkReachability.NotReachable)

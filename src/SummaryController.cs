@@ -1190,7 +1190,7 @@ public class SummaryController : MonoBehaviour {
 					} else {
 						if (GetLevelMedal.IsDarkChapterFinished(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))) {
 							int chapter = GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName);
-							float time = GetLevelMedal.GetChapterTotalTime(chapter);
+							float time = GetLevelMedal.GetDarkChapterTotalTime(chapter);
 							StartCoroutine(NetworkManager.Instance.UpdateDarkChapterLeaderboard(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName), time));
 							StartCoroutine(NetworkManager.Instance.SaveUserInfo("darkchapter" + GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName) + "time", time.ToString("00.00")));
 						}
@@ -1561,22 +1561,22 @@ public class SummaryController : MonoBehaviour {
 				if (GetLevelMedal.IsDarkChapterFinished(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))) {
 					switch(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName)) {
 						case 1:
-							GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(Mathf.RoundToInt(GetLevelMedal.GetChapterTotalTime(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))*100), "YOUR_LEADERBOARD_DARKCHAPTER_1_ID", ScorePostCheck);
+							GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(Mathf.RoundToInt(GetLevelMedal.GetDarkChapterTotalTime(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))*100), "YOUR_LEADERBOARD_DARKCHAPTER_1_ID", ScorePostCheck);
 							break;
 						case 2:
-							GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(Mathf.RoundToInt(GetLevelMedal.GetChapterTotalTime(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))*100), "YOUR_LEADERBOARD_DARKCHAPTER_2_ID", ScorePostCheck);
+							GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(Mathf.RoundToInt(GetLevelMedal.GetDarkChapterTotalTime(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))*100), "YOUR_LEADERBOARD_DARKCHAPTER_2_ID", ScorePostCheck);
 							break;
 						case 3:
-							GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(Mathf.RoundToInt(GetLevelMedal.GetChapterTotalTime(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))*100), "YOUR_LEADERBOARD_DARKCHAPTER_3_ID", ScorePostCheck);
+							GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(Mathf.RoundToInt(GetLevelMedal.GetDarkChapterTotalTime(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))*100), "YOUR_LEADERBOARD_DARKCHAPTER_3_ID", ScorePostCheck);
 							break;
 						case 4:
-							GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(Mathf.RoundToInt(GetLevelMedal.GetChapterTotalTime(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))*100), "YOUR_LEADERBOARD_DARKCHAPTER_4_ID", ScorePostCheck);
+							GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(Mathf.RoundToInt(GetLevelMedal.GetDarkChapterTotalTime(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))*100), "YOUR_LEADERBOARD_DARKCHAPTER_4_ID", ScorePostCheck);
 							break;
 						case 5:
-							GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(Mathf.RoundToInt(GetLevelMedal.GetChapterTotalTime(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))*100), "YOUR_LEADERBOARD_DARKCHAPTER_5_ID", ScorePostCheck);
+							GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(Mathf.RoundToInt(GetLevelMedal.GetDarkChapterTotalTime(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))*100), "YOUR_LEADERBOARD_DARKCHAPTER_5_ID", ScorePostCheck);
 							break;
 						case 6:
-							GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(Mathf.RoundToInt(GetLevelMedal.GetChapterTotalTime(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))*100), "YOUR_LEADERBOARD_DARKCHAPTER_6_ID", ScorePostCheck);
+							GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(Mathf.RoundToInt(GetLevelMedal.GetDarkChapterTotalTime(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))*100), "YOUR_LEADERBOARD_DARKCHAPTER_6_ID", ScorePostCheck);
 							break;
 						default:
 							break;

@@ -508,7 +508,7 @@ public class TrailPanelController : MonoBehaviour
 				PlayerPrefs.SetInt("Trail1Unlocked", 1);
 			}
 		}
-		if (PlayerPrefs.GetInt("Chapter2Levels", 0) >= 20 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
+		if (GetLevelMedal.IsChapterFinished(2) || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
 			num++;
 			if (PlayerPrefs.GetInt("Trail2Unlocked", 0) != 1)
@@ -516,7 +516,7 @@ public class TrailPanelController : MonoBehaviour
 				PlayerPrefs.SetInt("Trail2Unlocked", 1);
 			}
 		}
-		if (PlayerPrefs.GetInt("Chapter1Levels", 0) >= 20 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
+		if (GetLevelMedal.IsChapterFinished(1) || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
 			num++;
 			if (PlayerPrefs.GetInt("Trail3Unlocked", 0) != 1)
@@ -524,7 +524,7 @@ public class TrailPanelController : MonoBehaviour
 				PlayerPrefs.SetInt("Trail3Unlocked", 1);
 			}
 		}
-		if (PlayerPrefs.GetInt("Chapter3Levels", 0) >= 20 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
+		if (GetLevelMedal.IsChapterFinished(3) || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
 			num++;
 			if (PlayerPrefs.GetInt("Trail4Unlocked", 0) != 1)
@@ -532,7 +532,7 @@ public class TrailPanelController : MonoBehaviour
 				PlayerPrefs.SetInt("Trail4Unlocked", 1);
 			}
 		}
-		if (PlayerPrefs.GetInt("Chapter5Levels", 0) >= 20 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
+		if (GetLevelMedal.IsChapterFinished(5) || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
 			num++;
 			if (PlayerPrefs.GetInt("Trail5Unlocked", 0) != 1)
@@ -548,7 +548,7 @@ public class TrailPanelController : MonoBehaviour
 				PlayerPrefs.SetInt("Trail6Unlocked", 1);
 			}
 		}
-		if (PlayerPrefs.GetInt("Chapter4Levels", 0) >= 20 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
+		if (GetLevelMedal.IsChapterFinished(4) || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
 			num++;
 			if (PlayerPrefs.GetInt("Trail7Unlocked", 0) != 1)
@@ -724,7 +724,7 @@ public class TrailPanelController : MonoBehaviour
 				PlayerPrefs.SetInt("Trail25Unlocked", 1);
 			}
 		}
-		if (PlayerPrefs.GetInt("Chapter6Levels", 0) >= 20 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
+		if (GetLevelMedal.IsChapterFinished(6) || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
 			num++;
 			if (PlayerPrefs.GetInt("Trail26Unlocked", 0) != 1)

@@ -37,6 +37,7 @@ public class EditorTests : GameTest
 			Resources.Root = copy;
 			LevelLoader.LevelName = 1;
 			Boot("Game");
+			PlayerPrefs.SetInt("TutorialFinished", 1); // no tutorial overlays over level 1
 			Input("wait 2");
 			Assert.Equal(new[] { "LightTop -32 -32", "DarkCorner -32 32", "Light 32 32", "LightCorner 96 -32", "DarkCorner 96 32", "DarkTop 160 -32",
 				"StartTall -32 32", "FinishShort 160 -32" },

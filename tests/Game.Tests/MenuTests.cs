@@ -20,6 +20,7 @@ public class MenuTests : GameTest
 	public void PlayChapterLevelShowsMedalsAndPlaysWhileLivesRemain()
 	{
 		BootToMenu(("Level1BestSeconds", 2), ("Level1BestMSeconds", 50), ("HighestLevelBeat", 1));
+		PlayerPrefs.SetInt("Lives", 0); // the first lives that LifeRegeneration gave a fresh player are spent
 		Input("tap MenuController.PlayPressed", "wait 1", "tap ChapterObjectController.OnClick", "wait 1.5");
 		Assert.Equal("LevelSelect", menu.currentMenuShowing);
 		Input("tap LevelObjectController@Level1.OnClick", "wait 1.5");

@@ -1,0 +1,209 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class SocialTests : GameTest
+{
+	MenuController menu;
+
+	// Boots from Launch with the given saved progress, signed in to Facebook or not, and waits for the menu.
+	void BootToMenu(bool signedIn, params (string key, int value)[] prefs)
+	{
+		FB.Logout();
+		Finish.finished = DeathCollide.died = DeathCollide.deathFinal = SummaryController.menuMoving = SummaryController.DNF = false;
+		SummaryController.isChallenge = false;
+		Boot();
+		if (signedIn) FB.Login();
+		foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
+		Input("wait 5.5");
+		Assert.Equal("Menu", Application.loadedLevelName);
+		menu = Object.FindObjectOfType<MenuController>();
+	}
+
+	// A leaderboard query to the server, as the game sends them.
+	static SimpleJSON.JSONNode Query(string query)
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("type", "leaderboard");
+		form.AddField("token", Constants.serverToken);
+		form.AddField("query", query);
+		return SimpleJSON.JSON.Parse(new WWW(Constants.serverURL, form).text);
+	}
+
+	// Another player's time, posted as the game posts its own.
+	static void PostRival(string board, float time) { Query("update " + board + " set score=" + time.ToString("0.00") + " where user=FB7"); }
+
+	// The player's time kept on a board from earlier runs (the server keeps the best), or a large number.
+	static float Kept(string board)
+	{
+		SimpleJSON.JSONNode rows = Query("selectaround " + board + " fields score where user=FB" + FB.UserId)["leaderboard"];
+		for (int i = 0; i < rows.Count; i++) if (rows[i]["user"].Value == "FB" + FB.UserId) return rows[i]["score"].AsFloat;
+		return 9999;
+	}
+
+	// From the level's start pad to the finish along the middle row (level point (x, 96)), through the
+	// prism at (160, 32) when asked; slow enough not to look like cheating.
+	static void PlayToFinish(bool upperPrism = false)
+	{
+		Input("wait 2", "touch 288 456", "tap StartPress.NowPress", "wait 0.1");
+		for (int x = 320; x <= 800; x += 32) Input("touch " + x + " 456", "wait 0.05");
+		if (upperPrism) Input("touch 800 424", "touch 800 392", "wait 0.05", "touch 800 424", "touch 800 456");
+		for (int x = 832; x <= 992; x += 32) Input("touch " + x + " 456", "wait 0.05");
+		Input("wait 3");
+	}
+
+	// The rows of the open board, top down, as "rank name time".
+	static string[] Rows()
+	{
+		return Object.FindObjectOfType<LeaderboardController>().lbGrid.transform.Cast<Transform>()
+			.Select(t => t.GetComponent<LBPersonObject>()).Where(r => r != null)
+			.Select(r => r.rankLabel.text + " " + r.playerName.text + " " + r.timeLabel.text).ToArray();
+	}
+
+	static void Tap(Component c, string method) { Engine.Invoke(c, method); Input("wait 1"); }
+
+	[Fact]
+	public void FinishedLevelShowsItsTimeAndRankOnTheLevelChapterAndOverallBoards()
+	{
+		var prefs = Enumerable.Range(2, 119).Select(n => ("Level" + n + "BestSeconds", 5))
+			.Concat(Enumerable.Range(1, 6).Select(c => ("Chapter" + c + "Finished", 1)))
+			.Concat(new[] { ("UsernameSet", 1), ("Lives", Constants.MaxLives) }).ToArray();
+		BootToMenu(true, prefs);
+		PlayerPrefs.SetString("Username", "Fingers");
+		string[] boards = { "overall", "chapter1", "level1" };
+		foreach (string board in boards) PostRival(board, 0.1f);
+		float[] kept = boards.Select(Kept).ToArray();
+		Input("tap MenuController.PlayPressed", "wait 1.5");
+		Assert.Equal("Game", Application.loadedLevelName);
+		PlayToFinish();
+		float mine = PlayerPrefs.GetInt("Level1BestSeconds") + PlayerPrefs.GetInt("Level1BestMSeconds") * 0.01f;
+		Assert.True(mine > 0);
+		// The row shows the better of the time posted now (overall, chapter 1 and level 1) and the one kept.
+		string[] shown = new[] { 595 + mine, 95 + mine, mine }.Select((t, i) => "--> Fingers " + Mathf.Min(t, kept[i]).ToString("00.00")).ToArray();
+
+		Input("quit");
+		BootToMenu(true);
+		Input("tap MenuController.LeaderboardsPressed", "wait 1");
+		LBChapterObject[] chapters = Object.FindObjectsOfType<LBChapterObject>();
+		Tap(chapters.First(c => c.chapter == 0 && !c.isdark), "OnClick");
+		Assert.Equal(new[] { "1", "-->" }, Rows().Select(r => r.Split(' ')[0]));
+		Assert.Equal(shown[0], Rows()[1]);
+
+		Tap(Object.FindObjectOfType<LeaderboardController>(), "BackPressed");
+		Tap(chapters.First(c => c.chapter == 1 && !c.isdark), "OnClick");
+		LBLevelObject[] levels = Object.FindObjectsOfType<LBLevelObject>();
+		Tap(levels.First(l => l.shouldBeOverall), "OnClick");
+		Assert.Equal(shown[1], Rows()[1]);
+
+		Tap(Object.FindObjectOfType<LeaderboardController>(), "BackPressed");
+		Tap(levels.First(l => l.level == 1), "OnClick");
+		Assert.Equal("Level 1", Object.FindObjectOfType<LeaderboardController>().titleLabel.text);
+		Assert.Equal(shown[2], Rows()[1]);
+		Assert.Equal(1, PlayerPrefs.GetInt("Top1000LB"));
+		FB.Logout();
+	}
+
+	[Fact]
+	public void SignedInTheBoardSwitchesToFriendsAndToTheWorld()
+	{
+		BootToMenu(true, ("Level1BestSeconds", 2), ("Level1BestMSeconds", 50), ("Level2BestSeconds", 3), ("Level2BestMSeconds", 25), ("HighestLevelBeat", 2), ("UsernameSet", 1));
+		PostRival("level2", 0.1f);
+		Input("tap MenuController.PlayPressed", "wait 1", "tap ChapterObjectController.OnClick", "wait 1.5",
+			"tap LevelObjectController@Level2.OnClick", "wait 1.5", "tap MenuController.LeaderboardsPressed", "wait 1");
+		LeaderboardController board = Object.FindObjectOfType<LeaderboardController>();
+		Assert.Equal("You", board.filterLabel.text);
+
+		Input("tap LeaderboardController.RightButtonPressed", "wait 1");
+		Assert.Equal("Friends", board.filterLabel.text);
+		Assert.Equal(new[] { "--> " + MenuController.profile["first_name"] + " 03.25" }, Rows());
+		Transform invite = board.lbGrid.transform.Cast<Transform>().Last();
+		Assert.NotNull(invite.GetComponent<LBInviteObject>());
+		Assert.Equal(-board.lbGrid.cellHeight, invite.localPosition.y);
+		Input("tap LeaderboardController.NoFriendsPressed", "wait 0.1");
+		Assert.Equal(1, PlayerPrefs.GetInt("InvitedFriend"));
+
+		Input("tap LeaderboardController.RightButtonPressed", "wait 1");
+		Assert.Equal("Top", board.filterLabel.text);
+		Assert.EndsWith(" 00.10", Rows()[0]);
+		Assert.StartsWith("1 ", Rows()[0]);
+
+		Input("tap LeaderboardController.BackPressed", "wait 1");
+		Assert.Null(Object.FindObjectOfType<LeaderboardController>());
+		Assert.Equal("LevelSelected", menu.currentMenuShowing);
+		FB.Logout();
+	}
+
+	[Fact]
+	public void SignedOutTheLeaderboardsAskToSignIn()
+	{
+		BootToMenu(false);
+		Assert.Equal("newfb", menu.leaderboardPanel.GetComponent<UISprite>().spriteName);
+		Input("tap MenuController.LeaderboardsPressed", "wait 1");
+		Assert.Null(Object.FindObjectOfType<LeaderboardController>());
+		FacebookNoticeManager notice = Object.FindObjectOfType<FacebookNoticeManager>();
+		Assert.Equal("Log in", notice.buttonLabel.text);
+		Input("tap FacebookNoticeManager.ClosePressed", "wait 1");
+		Assert.Null(Object.FindObjectOfType<FacebookNoticeManager>());
+		Assert.False(FB.IsLoggedIn);
+	}
+
+	[Fact]
+	public void SigningInAndOutChangesTheMenusLabel()
+	{
+		BootToMenu(false);
+		Input("tap MenuController.SettingsPressed", "wait 1");
+		Assert.Equal("Log in", menu.loginoutButtonLabel.text);
+		Input("tap MenuController.LoginoutButtonPressed", "wait 1", "tap FacebookNoticeManager.LoginPressed", "wait 1");
+		Assert.True(FB.IsLoggedIn);
+		Assert.Equal("Log out", menu.loginoutButtonLabel.text);
+		Assert.Equal(1, PlayerPrefs.GetInt("FacebookSignedIn"));
+		Assert.Equal("leaderboardsbutton", menu.leaderboardPanel.GetComponent<UISprite>().spriteName);
+		Input("tap MenuController.LoginoutButtonPressed", "wait 0.1");
+		Assert.False(FB.IsLoggedIn);
+		Assert.Equal("Log in", menu.loginoutButtonLabel.text);
+	}
+
+	[Fact]
+	public void ChallengeShowsTimeLeftAndPlayingItsLevelPostsTheTime()
+	{
+		BootToMenu(true, ("UsernameSet", 1));
+		Input("tap MenuController.ChallengePressed", "wait 1");
+		ChallengePanelController panel = Object.FindObjectOfType<ChallengePanelController>();
+		Assert.Matches(@"^\d+:\d\d:\d\d$", panel.timeLeft.text);
+		Assert.NotEqual("00:00:00", panel.timeLeft.text);
+		Assert.Equal("3", panel.rewardLabel.text);
+		Assert.True(panel.shieldReward.activeSelf);
+		Assert.True(panel.warning.activeSelf);
+
+		float kept = Kept(NetworkManager.ChallengeLBName);
+		Input("tap ChallengePanelController.PlayPressed", "wait 1");
+		Assert.Equal("Game", Application.loadedLevelName);
+		Assert.Equal(NetworkManager.ChallengeLevel, LevelLoader.LevelName);
+		PlayToFinish(true);
+		Assert.True(Finish.finished);
+		float mine = PlayerPrefs.GetInt("challenge1BestSeconds") + PlayerPrefs.GetInt("challenge1BestMSeconds") * 0.01f;
+
+		Input("tap SummaryController.BackPressed", "wait 2");
+		Assert.Equal("Menu", Application.loadedLevelName);
+		panel = Object.FindObjectOfType<ChallengePanelController>();
+		Assert.False(panel.warning.activeSelf);
+		LBPersonObjectSmall me = panel.lbGrid.GetComponentsInChildren<LBPersonObjectSmall>().Single(r => r.rankLabel.text == "-->");
+		Assert.Equal(Mathf.Min(mine, kept).ToString("00.00"), me.timeLabel.text);
+		FB.Logout();
+	}
+
+	[Fact]
+	public void ChallengeRewardIsGivenOnce()
+	{
+		BootToMenu(true);
+		NetworkManager.ChallengeWinners = new[] { "FB" + FB.UserId };
+		int shields = PlayerPrefs.GetInt("ShieldPowerups");
+		Input("tap MenuController.ChallengePressed", "wait 1");
+		Assert.Equal(shields + 3, PlayerPrefs.GetInt("ShieldPowerups"));
+		Assert.Equal(1, PlayerPrefs.GetInt("challenge1Rewarded"));
+		Input("tap ChallengePanelController.BackPressed", "wait 1.5", "tap MenuController.ChallengePressed", "wait 1");
+		Assert.NotNull(Object.FindObjectOfType<ChallengePanelController>());
+		Assert.Equal(shields + 3, PlayerPrefs.GetInt("ShieldPowerups"));
+		FB.Logout();
+	}
+}

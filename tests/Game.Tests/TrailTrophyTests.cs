@@ -1,0 +1,113 @@
+// Trails and trophies: the trails panel of the menu (unlocks by progress, select, details, buying) with
+// the chosen trail in the next level, and trophies counted in the game and shown in the menu.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TrailTrophyTests : GameTest
+{
+	// Boots from Launch with the given saved progress and waits for the menu.
+	void BootToMenu(params (string key, int value)[] prefs)
+	{
+		Finish.finished = DeathCollide.died = DeathCollide.deathFinal = SummaryController.menuMoving = SummaryController.DNF = false;
+		FB.Logout(); // a signed-in player unlocks trail 23
+		Boot();
+		foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
+		Input("wait 5.5");
+		Assert.Equal("Menu", Application.loadedLevelName);
+	}
+
+	static TrailObject Tile(int id) { return Object.FindObjectsOfType<TrailObject>().Single(t => t.ID == id); }
+
+	static TrailDetailController OpenLockedTrail(int id)
+	{
+		Input("tap MenuController.TrailsPressed", "wait 1.5", "tap TrailObject@Trail" + id + ".Clicked", "wait 1");
+		return Object.FindObjectOfType<TrailDetailController>();
+	}
+
+	[Fact]
+	public void TrailsPanelShowsWhichTrailsProgressUnlocked()
+	{
+		BootToMenu(("Chapter1Finished", 1), ("WallDeaths", 250));
+		Input("tap MenuController.TrailsPressed", "wait 1.5");
+		Assert.Equal(29, Object.FindObjectsOfType<TrailObject>().Length);
+		Assert.All(new[] { 0, 3, 19 }, id => Assert.True(Tile(id).unlocked && !Tile(id).locked.activeSelf));
+		Assert.All(new[] { 2, 20, 28 }, id => Assert.True(!Tile(id).unlocked && Tile(id).locked.activeSelf));
+		Assert.Equal(1, PlayerPrefs.GetInt("Trail3Unlocked"));
+		Assert.Equal(3, PlayerPrefs.GetInt("TrailsOwned"));
+	}
+
+	[Fact]
+	public void AnEarnedTrailSelectedFollowsTheFingerInTheNextLevel()
+	{
+		BootToMenu(("Chapter1Finished", 1), ("Lives", Constants.MaxLives));
+		Input("tap MenuController.TrailsPressed", "wait 1.5", "tap TrailObject@Trail3.Clicked", "wait 0.5");
+		Assert.Equal(3, PlayerPrefs.GetInt("TrailSaved"));
+		Input("tap MenuController.BackPressed", "wait 1.5", "tap MenuController.PlayPressed", "wait 3");
+		Assert.Equal("Game", Application.loadedLevelName);
+		Input("touch 288 456", "tap StartPress.NowPress", "wait 0.1", "touch 320 456");
+		Assert.Contains("Player(Clone)\n  Trail\n    3(Clone)\n", Show());
+	}
+
+	[Fact]
+	public void ALockedTrailTellsHowToUnlockIt()
+	{
+		BootToMenu(("WallDeaths", 100));
+		TrailDetailController detail = OpenLockedTrail(19);
+		Assert.Equal("TrailDetail", Object.FindObjectOfType<MenuController>().currentMenuShowing);
+		Assert.Equal("Confetti", detail.titleLabel.text);
+		Assert.Equal("Die on walls 250 times. [fff151](40%)[-]", detail.descLabel.text);
+		Assert.True(detail.purchaseButton.activeSelf);
+	}
+
+	[Fact]
+	public void BuyingATrailAnswersUnpaidAndLeavesItLocked()
+	{
+		BootToMenu();
+		TrailDetailController detail = OpenLockedTrail(14);
+		Assert.Equal("$0.99", detail.priceLabel.text);
+		Input("tap TrailDetailController.ButtonPressed", "wait 1");
+		Assert.Equal(0, PlayerPrefs.GetInt("Trail14Unlocked"));
+		Assert.Equal(0, PlayerPrefs.GetInt("MadeAnyPurchase"));
+		Assert.False(Tile(14).unlocked);
+	}
+
+	[Fact]
+	public void DyingOnWallsEnoughTimesUnlocksTheTrophyWithANotice()
+	{
+		Finish.finished = DeathCollide.died = DeathCollide.deathFinal = SummaryController.menuMoving = SummaryController.DNF = false;
+		SummaryController.fromMenu = true;
+		SummaryController.isChallenge = false;
+		LevelLoader.LevelName = 1;
+		Boot("Game");
+		PlayerPrefs.SetInt("Lives", Constants.MaxLives);
+		PlayerPrefs.SetInt("WallDeaths", 249);
+		Input("wait 2", "touch 288 456", "tap StartPress.NowPress", "wait 0.1");
+		for (int x = 320; x <= 640; x += 32) Input("touch " + x + " 456");
+		Input("touch 640 488", "touch 640 520", "touch 640 552", "touch 640 584", "wait 0.5");
+		Assert.Equal(250, PlayerPrefs.GetInt("WallDeaths"));
+		NotificationInitializer notice = Object.FindObjectOfType<NotificationInitializer>();
+		Assert.Equal("crashtestdummy", notice.sprite.spriteName);
+		Assert.Equal("Trophy unlocked!", notice.label.text);
+	}
+
+	[Fact]
+	public void TrophyPanelAndDetailShowProgressAndTheUnlockedState()
+	{
+		BootToMenu(("WallDeaths", 250), ("Deaths", 250));
+		Input("tap MenuController.TrophyPressed", "wait 1.5");
+		TrophyController[] tiles = Object.FindObjectsOfType<TrophyController>();
+		Assert.Equal(46, tiles.Length);
+		Assert.True(tiles.Single(t => t.trophyID == 28).checkSprite.activeSelf);
+		TrophyController walk = tiles.Single(t => t.trophyID == 34);
+		Assert.False(walk.checkSprite.activeSelf);
+		Assert.Equal(0.25f, walk.progressSprite.fillAmount, 2);
+
+		Input("tap TrophyController@Trophy28.OnClick", "wait 1");
+		TrophyDetailController detail = Object.FindObjectOfType<TrophyDetailController>();
+		Assert.Equal("Crash Test Dummy", detail.titleLabel.text);
+		Assert.Equal("Unlocked!", detail.progressLabel.text);
+		Input("key Escape", "wait 1", "tap TrophyController@Trophy34.OnClick", "wait 1");
+		Assert.Equal("Progress: [999999]25%", detail.progressLabel.text);
+	}
+}
