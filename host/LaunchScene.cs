@@ -9,6 +9,7 @@ public static partial class Scenes
 		{
 			Obj("NetworkManager", typeof(NetworkManager));
 			Obj("Music", typeof(MusicManager));
+			Obj("GoogleAnalytics", typeof(GoogleAnalytics));
 			Obj("LaunchManager", typeof(LaunchManager));
 			Obj("LoadingBar", typeof(UISprite), typeof(SplashLoading));
 			Child(Obj("LoadingSpin", typeof(LoadingSpin)), "Particles", typeof(ParticleSystem)).SetActive(false);

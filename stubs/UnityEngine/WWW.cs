@@ -40,7 +40,7 @@ namespace UnityEngine
 			this.url = url;
 			threadPriority = ThreadPriority.Normal;
 			Uri uri;
-			if(!Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.IsLoopback) { failure = "Could not resolve host"; done = true; return; }
+			if(!Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.IsLoopback) { failure = "Could not resolve host"; done = true; Debug.Log("WWW (no network): " + url); return; }
 			Fetch(postData, headers).GetAwaiter().GetResult();
 		}
 
