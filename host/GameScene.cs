@@ -43,7 +43,11 @@ public static partial class Scenes
 			summary.pauseSprite = Child(root, "PauseSprite", typeof(UISprite)).GetComponent<UISprite>();
 			summary.lifePanel = Child(root, "LifePanel");
 			summary.challengeSprite = Child(root, "ChallengeSprite", typeof(UISprite));
-			summary.backgroundColor = Child(root, "BackgroundColor", typeof(UISprite));
+			// The background: its colour by chapter (the table the summary returns to), and the chapter's art
+			// loaded under the panel that shakes on a death.
+			summary.backgroundColor = Child(root, "BackgroundColor", typeof(UISprite), typeof(SetBackgroundColor));
+			summary.backgroundColor.GetComponent<SetBackgroundColor>().sprite = summary.backgroundColor.GetComponent<UISprite>();
+			summary.backgroundPanel = Child(root, "BackgroundPanel", typeof(BackgroundLoader));
 			summary.medalStuff = Child(root, "MedalBar", typeof(MedalBarController)).GetComponent<MedalBarController>();
 			summary.medalStuff.highlighter = Child(summary.medalStuff.gameObject, "Highlighter", typeof(ButtonNoticeMe));
 			summary.medalStuff.gameObject.SetActive(false);
@@ -128,7 +132,7 @@ public static partial class Scenes
 			Child(root, "TutLabel", typeof(UILabel), typeof(TutLabelDeleteSelf)).GetComponent<TutLabelDeleteSelf>().removeOnDNF = true;
 			Child(root, "ChallengeTimer", typeof(UILabel), typeof(ChallengeCountdown));
 			Child(root, "TimerAddition", typeof(UILabel), typeof(TimerAdditionController));
-			Child(root, "Background", typeof(MeshRenderer), typeof(MatChange));
+			Child(root, "Background", typeof(MeshRenderer), typeof(MatChange), typeof(BGChange));
 			Child(root, "BackgroundParticles", typeof(ParticleSystem), typeof(ParticleColorChange));
 			Obj("MiniMap Camera", typeof(Camera), typeof(MiniMapCameraFollow));
 			StoreInGame(root, summary); // lives and the life meter (StorePanels.cs)

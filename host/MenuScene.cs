@@ -60,8 +60,15 @@ public static partial class Scenes
 		};
 		Engine.Prefabs["Prefabs/NotificationPanel"] = () =>
 		{
-			GameObject g = Obj("NotificationPanel", typeof(UIPanel), typeof(NotificationInitializer));
+			GameObject g = Obj("NotificationPanel", typeof(UIPanel), typeof(NotificationInitializer), typeof(PopupAnimation));
 			g.GetComponent<NotificationInitializer>().coll = Child(g, "Collider", typeof(BoxCollider));
+			// The pop-up (its name makes it wait by Invoke until Init's drop ends): stays at the notice's x,
+			// grows its backer and fades the title in.
+			PopupAnimation p = g.GetComponent<PopupAnimation>();
+			p.label = g.GetComponent<NotificationInitializer>().label = Child(g, "Title", typeof(UILabel)).GetComponent<UILabel>();
+			p.xCordOrig = p.xCordTo = 185;
+			p.delay = 0.5f;
+			p.backerEndWidth = 160;
 			return g;
 		};
 
