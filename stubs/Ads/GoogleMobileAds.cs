@@ -9,7 +9,6 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(320, 50);
         public static readonly AdSize IABBanner = new AdSize(468, 60);
         public static readonly AdSize SmartBanner = new AdSize(-1, -2);
 

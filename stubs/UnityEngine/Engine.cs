@@ -380,7 +380,6 @@ namespace UnityEngine
 			invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, rate = rate });
 		}
 		internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method)); }
 
 		// ---------- instantiate and destroy ----------
 
@@ -555,9 +554,6 @@ namespace UnityEngine
 			int frames = Mathf.CeilToInt(seconds / FrameTime - 0.001f);
 			for (int i = 0; i < frames && !QuitRequested; i++) Frame();
 		}
-
-		/// <summary>Sends OnApplicationPause to every running script.</summary>
-		public static void Pause(bool paused) { foreach (MonoBehaviour mb in Running()) Call(mb, "OnApplicationPause", paused); }
 
 		/// <summary>Ends the run as Unity does: OnApplicationQuit, then the preferences are written.</summary>
 		public static void Quit()

@@ -15,9 +15,7 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float unscaledTime { get { return realtimeSinceStartup; } }
 		public static float fixedDeltaTime = Engine.FrameTime;
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static int frameCount { get; private set; }
 		internal static float levelStart;
 		public static float timeSinceLevelLoad { get { return time - levelStart; } }
@@ -36,7 +34,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position, deltaPosition;
 		public TouchPhase phase;
 		public int tapCount;
@@ -59,13 +56,9 @@ namespace UnityEngine
 		internal static void Clear() { down = wasDown = moved = false; keysDown.Clear(); }
 
 		public static Vector3 mousePosition { get { return pos; } }
-		public static bool GetMouseButton(int b) { return b == 0 && down; }
 		public static bool GetMouseButtonDown(int b) { return b == 0 && down && !wasDown; }
 		public static bool GetMouseButtonUp(int b) { return b == 0 && !down && wasDown; }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool anyKeyDown { get { return keysDown.Count > 0 || GetMouseButtonDown(0); } }
 		public static int touchCount { get { return down || wasDown ? 1 : 0; } }
 		public static Touch GetTouch(int i)
 		{
@@ -80,9 +73,7 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int width = 1280, height = 720;
-		public static float dpi = 320;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static bool fullScreen = true;
 	}
 
 	public enum DeviceType { Unknown, Handheld, Console, Desktop }
@@ -101,7 +92,6 @@ namespace UnityEngine
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, OSXEditor }
 	public enum SystemLanguage { English, French, German, Spanish, Italian, Portuguese, Russian, Japanese, Korean, Chinese, ChineseSimplified, ChineseTraditional, Dutch, Swedish, Turkish, Arabic, Polish, Unknown }
 
 	public static class Application
@@ -110,11 +100,8 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; }
 		public static int targetFrameRate = -1;
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool runInBackground;
 		public static readonly List<string> OpenedURLs = new List<string>();
 		/// <summary>A folder of the run (GAME_DATA, or "save" beside the program), where PlayerPrefs and files are kept.</summary>
 		public static string persistentDataPath
@@ -160,20 +147,11 @@ namespace UnityEngine
 		internal static void Reload() { values = null; }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int def) { string v; int i; return Values.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : def; }
-		public static float GetFloat(string key) { return GetFloat(key, 0); }
-		public static float GetFloat(string key, float def)
-		{
-			string v; float f;
-			return Values.TryGetValue(key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f) ? f : def;
-		}
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string def) { string v; return Values.TryGetValue(key, out v) ? v : def; }
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
-		public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 		public static void Save()
 		{
 			File.WriteAllLines(FilePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
@@ -185,7 +163,6 @@ namespace UnityEngine
 		readonly byte[] data;
 		public TextAsset(byte[] data) { this.data = data; }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
-		public byte[] bytes { get { return data; } }
 	}
 
 	public static class Resources
@@ -194,7 +171,6 @@ namespace UnityEngine
 		public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type type)
 		{
 			if (type == typeof(Object) || type == typeof(GameObject))
@@ -223,13 +199,7 @@ namespace UnityEngine
 		public static Action<string> Output = Console.WriteLine;
 		public static readonly List<string> Errors = new List<string>();
 		public static void Log(object message) { Output(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Output("Warning: " + message); }
 		public static void LogError(object message) { Errors.Add(message + ""); Output("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception e) { LogError(e); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-		public static bool isDebugBuild { get { return false; } }
 	}
 }

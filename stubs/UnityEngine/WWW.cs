@@ -46,12 +46,8 @@ namespace UnityEngine
 
 		public override bool keepWaiting { get { return !done; } }
 
-		public bool isDone { get { return done; } }
-
 		// Null on success, else the failure text (a refused connection, or the status line of an HTTP error).
 		public string error { get { return done ? failure : null; } }
-
-		public byte[] bytes { get { return done ? body : new byte[0]; } }
 
 		public string text { get { return done ? Encoding.UTF8.GetString(body) : string.Empty; } }
 
@@ -118,11 +114,6 @@ namespace UnityEngine
 		{
 			if(fields.Length > 0) fields.Append('&');
 			fields.Append(WebUtility.UrlEncode(fieldName)).Append('=').Append(WebUtility.UrlEncode(value ?? string.Empty));
-		}
-
-		public void AddField(string fieldName, int i)
-		{
-			AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		public byte[] data { get { return Encoding.UTF8.GetBytes(fields.ToString()); } }
