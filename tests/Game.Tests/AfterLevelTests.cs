@@ -10,19 +10,9 @@ public class AfterLevelTests : GameTest
 {
 	SummaryController summary;
 
-	static void ResetStatics()
-	{
-		Finish.finished = DeathCollide.died = DeathCollide.deathFinal = SummaryController.menuMoving = SummaryController.DNF = false;
-		SummaryController.isChallenge = false;
-		MenuController.cameFromLevel = 0;
-		Timer.totalSeconds = Timer.totalMSeconds = 0;
-		FB.Logout();
-	}
-
 	// Boots the game from its start and plays on from the menu: a fresh player goes straight to level 1.
 	void FromStart()
 	{
-		ResetStatics();
 		Boot();
 		PlayerPrefs.SetInt("Lives", Constants.MaxLives);
 		Input("wait 5.5", "tap MenuController.PlayPressed", "wait 3");
@@ -33,11 +23,7 @@ public class AfterLevelTests : GameTest
 	// Opens a level as the menu does, with full lives and the given saved progress, waiting out the start delay.
 	void Open(int level, params (string key, int value)[] prefs)
 	{
-		ResetStatics();
-		SummaryController.fromMenu = true;
-		LevelLoader.LevelName = level;
-		Boot("Game");
-		PlayerPrefs.SetInt("Lives", Constants.MaxLives);
+		BootLevel(level);
 		PlayerPrefs.SetInt("TutorialFinished", 1);
 		foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
 		Input("wait 2");
@@ -95,7 +81,6 @@ public class AfterLevelTests : GameTest
 		string time = summary.timeFinal.text;
 		Assert.Equal("New Best: " + time, summary.bestFinal.text);
 		Assert.Equal(time, ServerUserData("FB" + FB.UserId)["level1time"].Value);
-		FB.Logout();
 	}
 
 	[Fact]
@@ -112,7 +97,6 @@ public class AfterLevelTests : GameTest
 		Input("release", "wait 3", "tap MedalBarController.SkipPressed", "wait 1");
 		string total = GetLevelMedal.GetDarkChapterTotalTime(1).ToString("00.00");
 		Assert.Equal(total, ServerUserData("FB" + FB.UserId)["darkchapter1time"].Value);
-		FB.Logout();
 	}
 
 	[Fact]
@@ -162,7 +146,6 @@ public class AfterLevelTests : GameTest
 		Assert.False(summary.pausePanel.activeSelf);
 		Input("tap StartPress.NowPress", "wait 0.5");
 		Assert.True(Timer.totalMSeconds > 0f);
-		FB.Logout();
 	}
 
 	[Fact]

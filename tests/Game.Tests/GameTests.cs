@@ -9,12 +9,7 @@ public class GameTests : GameTest
 	// Starts a level as the menu does, with full lives, and puts the finger on the start.
 	void Play(int level)
 	{
-		Finish.finished = DeathCollide.died = DeathCollide.deathFinal = SummaryController.menuMoving = SummaryController.DNF = false;
-		SummaryController.fromMenu = true;
-		SummaryController.isChallenge = false;
-		LevelLoader.LevelName = level;
-		Boot("Game");
-		PlayerPrefs.SetInt("Lives", Constants.MaxLives);
+		BootLevel(level);
 		Input("wait 2", "touch 288 456", "tap StartPress.NowPress", "wait 0.1");
 	}
 

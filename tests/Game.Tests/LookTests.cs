@@ -8,11 +8,7 @@ public class LookTests : GameTest
 	[Fact]
 	public void ALevelLoadsItsChaptersBackground()
 	{
-		Finish.finished = DeathCollide.died = DeathCollide.deathFinal = SummaryController.menuMoving = SummaryController.DNF = false;
-		SummaryController.fromMenu = true;
-		SummaryController.isChallenge = false;
-		LevelLoader.LevelName = 21;
-		Boot("Game");
+		BootLevel(21);
 		Input("wait 0.1");
 		Transform bg = GameObject.Find("BackgroundPanel").transform.Cast<Transform>().Single();
 		Assert.Equal("CH2Panel(Clone)", bg.name);

@@ -4,18 +4,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-	MenuController menu;
-
-	// Boots from Launch with the given saved progress and waits for the menu.
-	void BootToMenu(params (string key, int value)[] prefs)
-	{
-		Boot();
-		foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
-		Input("wait 5.5");
-		Assert.Equal("Menu", Application.loadedLevelName);
-		menu = Object.FindObjectOfType<MenuController>();
-	}
-
 	[Fact]
 	public void PlayChapterLevelShowsMedalsAndPlaysWhileLivesRemain()
 	{
@@ -81,18 +69,14 @@ public class MenuTests : GameTest
 	{
 		BootToMenu();
 		FB.Login();
-		try
-		{
-			Input("wait 0.1", "tap MenuController.LeaderboardsPressed", "wait 1");
-			UsernameController panel = Object.FindObjectOfType<UsernameController>();
-			Input("tap UIInput.set_value Bitchy", "tap UsernameController.ConfirmButtonPressed");
-			Assert.False(PlayerPrefs.HasKey("Username"));
-			Assert.Equal("That name is not allowed.", panel.errorLabel1.text);
-			Input("tap UIInput.set_value Fingers", "tap UsernameController.ConfirmButtonPressed", "wait 0.5");
-			Assert.Equal("Fingers", PlayerPrefs.GetString("Username"));
-			Assert.Null(Object.FindObjectOfType<UsernameController>());
-		}
-		finally { FB.Logout(); }
+		Input("wait 0.1", "tap MenuController.LeaderboardsPressed", "wait 1");
+		UsernameController panel = Object.FindObjectOfType<UsernameController>();
+		Input("tap UIInput.set_value Bitchy", "tap UsernameController.ConfirmButtonPressed");
+		Assert.False(PlayerPrefs.HasKey("Username"));
+		Assert.Equal("That name is not allowed.", panel.errorLabel1.text);
+		Input("tap UIInput.set_value Fingers", "tap UsernameController.ConfirmButtonPressed", "wait 0.5");
+		Assert.Equal("Fingers", PlayerPrefs.GetString("Username"));
+		Assert.Null(Object.FindObjectOfType<UsernameController>());
 	}
 
 	[Fact]

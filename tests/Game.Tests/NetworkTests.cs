@@ -42,7 +42,6 @@ public class NetworkTests : GameTest
 		JSONNode board = JSON.Parse(new WWW(Constants.serverURL, form).text)["leaderboard"];
 		Assert.Equal("FB" + FB.UserId, board[0]["user"].Value);
 		Assert.Equal("5.25", board[0]["score"].Value);
-		FB.Logout();
 	}
 
 	[Fact]

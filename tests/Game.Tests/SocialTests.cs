@@ -4,20 +4,12 @@ using Xunit;
 
 public class SocialTests : GameTest
 {
-	MenuController menu;
-
 	// Boots from Launch with the given saved progress, signed in to Facebook or not, and waits for the menu.
 	void BootToMenu(bool signedIn, params (string key, int value)[] prefs)
 	{
-		FB.Logout();
-		Finish.finished = DeathCollide.died = DeathCollide.deathFinal = SummaryController.menuMoving = SummaryController.DNF = false;
-		SummaryController.isChallenge = false;
 		Boot();
 		if (signedIn) FB.Login();
-		foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
-		Input("wait 5.5");
-		Assert.Equal("Menu", Application.loadedLevelName);
-		menu = Object.FindObjectOfType<MenuController>();
+		WaitForMenu(prefs);
 	}
 
 	// A leaderboard query to the server, as the game sends them.
@@ -100,7 +92,6 @@ public class SocialTests : GameTest
 		Assert.Equal("Level 1", Object.FindObjectOfType<LeaderboardController>().titleLabel.text);
 		Assert.Equal(shown[2], Rows()[1]);
 		Assert.Equal(1, PlayerPrefs.GetInt("Top1000LB"));
-		FB.Logout();
 	}
 
 	[Fact]
@@ -130,7 +121,6 @@ public class SocialTests : GameTest
 		Input("tap LeaderboardController.BackPressed", "wait 1");
 		Assert.Null(Object.FindObjectOfType<LeaderboardController>());
 		Assert.Equal("LevelSelected", menu.currentMenuShowing);
-		FB.Logout();
 	}
 
 	[Fact]
@@ -189,7 +179,6 @@ public class SocialTests : GameTest
 		Assert.False(panel.warning.activeSelf);
 		LBPersonObjectSmall me = panel.lbGrid.GetComponentsInChildren<LBPersonObjectSmall>().Single(r => r.rankLabel.text == "-->");
 		Assert.Equal(Mathf.Min(mine, kept).ToString("00.00"), me.timeLabel.text);
-		FB.Logout();
 	}
 
 	[Fact]
@@ -204,6 +193,5 @@ public class SocialTests : GameTest
 		Input("tap ChallengePanelController.BackPressed", "wait 1.5", "tap MenuController.ChallengePressed", "wait 1");
 		Assert.NotNull(Object.FindObjectOfType<ChallengePanelController>());
 		Assert.Equal(shields + 3, PlayerPrefs.GetInt("ShieldPowerups"));
-		FB.Logout();
 	}
 }

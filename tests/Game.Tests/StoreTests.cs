@@ -8,21 +8,6 @@ using Xunit;
 
 public class StoreTests : GameTest
 {
-	MenuController menu;
-
-	// Boots from Launch with the given saved progress and waits for the menu (billing is ready by then).
-	void BootToMenu(params (string key, int value)[] prefs)
-	{
-		Constants.MaxLives = 40;
-		Unibiller.TestPurchasesSucceed = false;
-		Finish.finished = false;
-		Boot();
-		foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
-		Input("wait 5.5");
-		Assert.True(NetworkManager.IAPReady);
-		menu = UnityEngine.Object.FindObjectOfType<MenuController>();
-	}
-
 	// The last life was counted the given seconds ago (as the game writes it, in UTC).
 	static void LastLifeAgo(int seconds)
 	{
@@ -32,8 +17,6 @@ public class StoreTests : GameTest
 	// From the menu into a level: a player without a medal on level 1 goes straight to it; others pick it.
 	void Play(int level = 1)
 	{
-		Finish.finished = DeathCollide.died = DeathCollide.deathFinal = SummaryController.menuMoving = SummaryController.DNF = false;
-		SummaryController.isChallenge = false;
 		Input("tap MenuController.PlayPressed", "wait 3");
 		if (level > 1) Input("tap ChapterObjectController.OnClick", "wait 1.5", "tap LevelObjectController@Level" + level + ".OnClick", "wait 1.5", "tap LevelSelectedController.PlayPressed", "wait 3");
 		Assert.Equal("Game", Application.loadedLevelName);

@@ -6,17 +6,6 @@ using Xunit;
 
 public class TrailTrophyTests : GameTest
 {
-	// Boots from Launch with the given saved progress and waits for the menu.
-	void BootToMenu(params (string key, int value)[] prefs)
-	{
-		Finish.finished = DeathCollide.died = DeathCollide.deathFinal = SummaryController.menuMoving = SummaryController.DNF = false;
-		FB.Logout(); // a signed-in player unlocks trail 23
-		Boot();
-		foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
-		Input("wait 5.5");
-		Assert.Equal("Menu", Application.loadedLevelName);
-	}
-
 	static TrailObject Tile(int id) { return Object.FindObjectsOfType<TrailObject>().Single(t => t.ID == id); }
 
 	static TrailDetailController OpenLockedTrail(int id)
@@ -75,12 +64,7 @@ public class TrailTrophyTests : GameTest
 	[Fact]
 	public void DyingOnWallsEnoughTimesUnlocksTheTrophyWithANotice()
 	{
-		Finish.finished = DeathCollide.died = DeathCollide.deathFinal = SummaryController.menuMoving = SummaryController.DNF = false;
-		SummaryController.fromMenu = true;
-		SummaryController.isChallenge = false;
-		LevelLoader.LevelName = 1;
-		Boot("Game");
-		PlayerPrefs.SetInt("Lives", Constants.MaxLives);
+		BootLevel(1);
 		PlayerPrefs.SetInt("WallDeaths", 249);
 		Input("wait 2", "touch 288 456", "tap StartPress.NowPress", "wait 0.1");
 		for (int x = 320; x <= 640; x += 32) Input("touch " + x + " 456");
