@@ -99,9 +99,8 @@ public static partial class Scenes
 			mc.menuBackerHoriz = Child(center, "MenuBackerHoriz", typeof(UISprite));
 			mc.menuBackerHoriz.SetActive(false);
 
-			// The title and the main buttons (settingsFade fade out when a screen opens; [7] replays, [8] share).
+			// The title panel and the main buttons (settingsFade fade out when a screen opens; [7] replays, [8] share).
 			mc.titlePanel = Child(center, "Title", typeof(UIPanel));
-			text(mc.titlePanel, "TitleLabel", "LOC_KEY_Menu_Title");
 			mc.playPanel = Child(center, "PlayPanel", typeof(UIPanel));
 			GameObject play = Child(mc.playPanel, "PlayButton", typeof(UISprite), typeof(BoxCollider), typeof(ButtonPunchScale));
 			text(play, "PlayLabel", "LOC_KEY_Menu_Play");
