@@ -50,7 +50,6 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		internal string scene;
 		internal bool loaded;
 		public bool allowSceneActivation = true;
 		public bool isDone { get { return loaded; } }

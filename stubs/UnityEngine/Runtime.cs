@@ -102,7 +102,6 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static readonly List<string> OpenedURLs = new List<string>();
 		/// <summary>A folder of the run (GAME_DATA, or "save" beside the program), where PlayerPrefs and files are kept.</summary>
 		public static string persistentDataPath
 		{
@@ -117,11 +116,11 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, null); }
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
-			AsyncOperation op = new AsyncOperation { scene = name };
+			AsyncOperation op = new AsyncOperation();
 			Engine.RequestLoad(name, op);
 			return op;
 		}
-		public static void OpenURL(string url) { OpenedURLs.Add(url); Debug.Log("OpenURL: " + url); }
+		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 		public static void Quit() { Engine.Quit(); }
 	}
 
