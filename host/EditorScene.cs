@@ -23,6 +23,7 @@ public static partial class Scenes
 			GameObject root = Obj("UI Root");
 			root.transform.localScale = Vector3.one / 360f;
 			GameObject cam = Child(root, "Camera", typeof(Camera), typeof(UICamera));
+			UIClipPlanes(cam);
 			cam.tag = "MainCamera";
 			cam.transform.localPosition = new Vector3(0, 0, -1000);
 

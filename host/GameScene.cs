@@ -18,6 +18,7 @@ public static partial class Scenes
 			GameObject root = Obj("UI Root");
 			root.transform.localScale = Vector3.one / 360f;
 			GameObject cam = Child(root, "Camera", typeof(Camera), typeof(UICamera));
+			UIClipPlanes(cam);
 			cam.transform.localPosition = new Vector3(0, 0, -1000);
 			// The board: its child 0 is the level panel that the summary shakes; the zoom controls sit beside it.
 			GameObject level = Child(root, "Level", typeof(UIPanel), typeof(LevelLoader), typeof(LevelZoomMover));
@@ -154,8 +155,15 @@ public static partial class Scenes
 				Child(s.glow, "GlowSprite", typeof(UISprite));
 				return g;
 			});
-		Prefab("FinishShort", () => Tag(Box(Obj("FinishShort", typeof(UISprite), typeof(Finish)), 64, 64, 40), "FinishLine"));
-		Prefab("FinishTall", () => Tag(Box(Obj("FinishTall", typeof(UISprite), typeof(Finish)), 64, 128, 40), "FinishLine"));
+		// The prism counter starts hidden: Finish shows it ("0/N") on a prism level.
+		foreach (string n in new[] { "FinishShort", "FinishTall" })
+			Prefab(n, () =>
+			{
+				GameObject g = Tag(Box(Obj(n, typeof(UISprite), typeof(Finish)), 64, n == "FinishTall" ? 128 : 64, 40), "FinishLine");
+				g.GetComponent<Finish>().prismLabel = Child(g, "PrismLabel", typeof(UILabel)).GetComponent<UILabel>();
+				g.GetComponent<Finish>().prismLabel.gameObject.SetActive(false);
+				return g;
+			});
 		Prefab("Player", () =>
 		{
 			GameObject g = Tag(Box(Obj("Player", typeof(UISprite), typeof(Moving), typeof(Death), typeof(Rigidbody)), 0.05f, 0.05f, 0.001f), "Char");

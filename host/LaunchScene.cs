@@ -9,6 +9,7 @@ public static partial class Scenes
 		{
 			Obj("NetworkManager", typeof(NetworkManager));
 			Obj("Music", typeof(MusicManager));
+			Obj("LocalNotifications", typeof(LocalNotificationController));
 			Obj("GoogleAnalytics", typeof(GoogleAnalytics));
 			Obj("LaunchManager", typeof(LaunchManager));
 			Obj("LoadingBar", typeof(UISprite), typeof(SplashLoading));

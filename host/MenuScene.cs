@@ -78,13 +78,13 @@ public static partial class Scenes
 			GameObject root = Obj("UI Root");
 			root.transform.localScale = Vector3.one / 360f;
 			GameObject cam = Child(root, "Camera", typeof(Camera), typeof(UICamera), typeof(ChromaticAbberation));
+			UIClipPlanes(cam);
 			cam.tag = "MainCamera";
 			Child(cam, "Top", typeof(UIAnchor)).GetComponent<UIAnchor>().side = UIAnchor.Side.Top;
 			Child(cam, "Bottom", typeof(UIAnchor)).GetComponent<UIAnchor>().side = UIAnchor.Side.Bottom;
 			GameObject center = Child(cam, "Center", typeof(UIAnchor));
 			Child(cam, "FPS", typeof(UILabel), typeof(fpscounter));
 			Child(cam, "Cheats", typeof(Cheats));
-			Obj("LocalNotifications", typeof(LocalNotificationController));
 			Child(root, "Localization", typeof(Localization)).GetComponent<Localization>().languages = new[] { (TextAsset)Resources.Load("Txt/masterText_en-US") };
 
 			GameObject menu = Child(root, "Menu", typeof(MenuController));

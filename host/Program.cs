@@ -56,7 +56,7 @@ public static class Program
 				string[] on = cm[0].Split('@');
 				Component c = Engine.FindActive(on[0], on.Length > 1 ? on[1] : null);
 				if (c == null) Console.WriteLine("no active " + cm[0]);
-				else Engine.Invoke(c, cm[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null);
+				else if (!Engine.Invoke(c, cm[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null)) Console.WriteLine("no public method " + w[1]);
 				Engine.Frame();
 				break;
 			case "touch": Input.SetTouch(float.Parse(w[1]), float.Parse(w[2])); Engine.Frame(); break;
@@ -64,6 +64,8 @@ public static class Program
 			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Engine.Frame(); break;
 			case "wait": Engine.Run(float.Parse(w[1])); break;
 			case "show": Console.Write(Show()); break;
+			case "background": Engine.Pause(true); Engine.Frame(); break;
+			case "foreground": Engine.Pause(false); Engine.Frame(); break;
 			case "quit": Engine.Quit(); break;
 			default: Console.WriteLine("unknown input: " + line); break;
 		}

@@ -33,6 +33,14 @@ public static partial class Scenes
 	/// <summary>A scene or prefab object with the given components.</summary>
 	public static GameObject Obj(string name, params Type[] components) { return new GameObject(name, components); }
 
+	/// <summary>NGUI's clip planes for a UI camera: from 10 behind it to 10 ahead.</summary>
+	public static void UIClipPlanes(GameObject cam)
+	{
+		Camera c = cam.GetComponent<Camera>();
+		c.nearClipPlane = -10;
+		c.farClipPlane = 10;
+	}
+
 	/// <summary>A child object with the given components.</summary>
 	public static GameObject Child(GameObject parent, string name, params Type[] components)
 	{

@@ -11,8 +11,9 @@ public static partial class Scenes
 		Engine.Prefabs["Prefabs/LBPersonObjectSmall"] = () => Obj("LBPersonObjectSmall", typeof(UISprite), typeof(LBPersonObjectSmall));
 		Engine.Prefabs["Prefabs/LevelFRLBObject"] = () => Obj("LevelFRLBObject", typeof(UISprite), typeof(LevelFriendLBObject));
 		Engine.Prefabs["Prefabs/InviteFriendsObject"] = () => Obj("InviteFriendsObject", typeof(UISprite), typeof(BoxCollider), typeof(LBInviteObject));
-		Engine.Prefabs["Prefabs/LBChapterObject"] = () => Obj("LBChapterObject", typeof(UISprite), typeof(BoxCollider), typeof(LBChapterObject));
-		Engine.Prefabs["Prefabs/LBLevelObject"] = () => Obj("LBLevelObject", typeof(UISprite), typeof(BoxCollider), typeof(LBLevelObject));
+		// The picker's rows: the finger chooses them (a collider of the row's size).
+		Engine.Prefabs["Prefabs/LBChapterObject"] = () => Box(Obj("LBChapterObject", typeof(UISprite), typeof(LBChapterObject)), 400, 70, 10);
+		Engine.Prefabs["Prefabs/LBLevelObject"] = () => Box(Obj("LBLevelObject", typeof(UISprite), typeof(LBLevelObject)), 400, 70, 10);
 		Engine.Prefabs["Prefabs/FriendProgressObject"] = () => Obj("FriendProgressObject", typeof(UISprite), typeof(FriendProgressController));
 
 		// The picker (chapter and level lists) and the board, side by side under the preloader; the board

@@ -36,13 +36,15 @@ public static partial class Scenes
 		return g;
 	}
 
-	// The check of a trophy tile shows only once the trophy is complete.
+	// The tiles of a page in rows of six, each under the finger; the check shows only once the trophy is complete.
 	static GameObject TrophyPage(string name, params int[] ids)
 	{
 		GameObject g = Obj(name);
-		foreach (int id in ids)
+		for (int i = 0; i < ids.Length; i++)
 		{
-			TrophyController t = Child(g, "Trophy" + id, typeof(UISprite), typeof(BoxCollider), typeof(TrophyController)).GetComponent<TrophyController>();
+			int id = ids[i];
+			TrophyController t = Box(Child(g, "Trophy" + id, typeof(UISprite), typeof(TrophyController)), 160, 130, 10).GetComponent<TrophyController>();
+			t.transform.localPosition = new Vector3(-500 + 200 * (i % 6), 225 - 150 * (i / 6), 0);
 			t.trophyID = id;
 			t.checkSprite = Child(t.gameObject, "Check", typeof(UISprite));
 			t.checkSprite.SetActive(false);

@@ -38,7 +38,9 @@ public class UICamera : MonoBehaviour
 	GameObject Hovered()
 	{
 		RaycastHit hit;
-		return Physics.Raycast(currentCamera.ScreenPointToRay(Input.mousePosition), out hit) ? hit.collider.gameObject : null;
+		Camera cam = currentCamera;
+		Ray ray = cam.ScreenPointToRay(Input.mousePosition);
+		return Physics.Raycast(ray.origin, ray.direction, out hit, cam.farClipPlane - cam.nearClipPlane) ? hit.collider.gameObject : null;
 	}
 
 	void OnDestroy() { list.Remove(this); }

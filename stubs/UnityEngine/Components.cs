@@ -61,7 +61,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public Color backgroundColor = Color.black;
-		public float orthographicSize = 1, nearClipPlane = 0.3f;
+		public float orthographicSize = 1, nearClipPlane = 0.3f, farClipPlane = 1000;
 		public static Camera main { get { GameObject g = GameObject.FindGameObjectWithTag("MainCamera"); return g == null ? null : g.GetComponent<Camera>(); } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		float Aspect { get { return aspect; } }
@@ -72,11 +72,8 @@ namespace UnityEngine
 			Vector3 local = new Vector3((p.x / Screen.width * 2 - 1) * w, (p.y / Screen.height * 2 - 1) * h, p.z);
 			return transform.TransformPoint(new Vector3(local.x / transform.lossyScale.x, local.y / transform.lossyScale.y, local.z / transform.lossyScale.z));
 		}
-		public Ray ScreenPointToRay(Vector3 p)
-		{
-			Vector3 origin = ScreenToWorldPoint(new Vector3(p.x, p.y, -nearClipPlane));
-			return new Ray(new Vector3(origin.x, origin.y, transform.position.z), transform.forward);
-		}
+		// As in Unity, the ray starts on the near clip plane.
+		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), transform.forward); }
 	}
 
 }

@@ -584,7 +584,16 @@ namespace UnityEngine
 				.FirstOrDefault(c => c.GetType().Name == typeName && (!(c is Behaviour) || ((Behaviour)c).enabledSelf));
 		}
 
-		/// <summary>Calls a method by name as a tapped button's event delegate does.</summary>
-		public static object Invoke(Component c, string method, object arg = null) { return Call(c, method, arg); }
+		/// <summary>Calls a public method by name as a tapped button's event delegate does; false if the component has none.</summary>
+		public static bool Invoke(Component c, string method, object arg = null)
+		{
+			MethodInfo m = Find(c.GetType(), method);
+			if (m == null || !m.IsPublic) return false;
+			Call(c, method, arg);
+			return true;
+		}
+
+		/// <summary>The device sends the app to the background (true) or brings it back (false): OnApplicationPause.</summary>
+		public static void Pause(bool pause) { foreach (MonoBehaviour mb in Running()) Call(mb, "OnApplicationPause", pause); }
 	}
 }

@@ -93,7 +93,12 @@ public class GameTests : GameTest
 	[Fact]
 	public void TouchingAPrismCountsItAndTheNextLevelCanBeFinished()
 	{
-		Play(10);
+		BootLevel(10);
+		Input("wait 2");
+		UILabel count = Object.FindObjectOfType<Finish>().prismLabel;
+		Assert.True(count.gameObject.activeInHierarchy);
+		Assert.Equal("0/2", count.text);
+		Input("touch 288 456", "tap StartPress.NowPress", "wait 0.1");
 		Drag(992);
 		Assert.Equal(1, SummaryController.PrismCount);
 		Assert.Equal(2, SummaryController.PrismTotal);

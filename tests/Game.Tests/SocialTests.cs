@@ -52,43 +52,66 @@ public class SocialTests : GameTest
 			.Select(r => r.rankLabel.text + " " + r.playerName.text + " " + r.timeLabel.text).ToArray();
 	}
 
-	static void Tap(Component c, string method) { Engine.Invoke(c, method); Input("wait 1"); }
+	// The player's best time on a level, as the summary saved it.
+	static float Best(int level) { return PlayerPrefs.GetInt("Level" + level + "BestSeconds") + PlayerPrefs.GetInt("Level" + level + "BestMSeconds") * 0.01f; }
+
+	// The finger on a row of the picker's open list (rows 80 px apart, the first in the middle of the screen).
+	static void Row(int index) { Input("touch 640 " + (360 - 80 * index), "release", "wait 1"); }
 
 	[Fact]
-	public void FinishedLevelShowsItsTimeAndRankOnTheLevelChapterAndOverallBoards()
+	public void FinishedLevelsShowTheirTimesAndRanksOnTheLightAndDarkBoards()
 	{
-		var prefs = Enumerable.Range(2, 119).Select(n => ("Level" + n + "BestSeconds", 5))
-			.Concat(Enumerable.Range(1, 6).Select(c => ("Chapter" + c + "Finished", 1)))
+		// Every light and dark level finished in 5 s.
+		var prefs = Enumerable.Range(1, 120).Concat(Enumerable.Range(1001, 120)).Select(n => ("Level" + n + "BestSeconds", 5))
+			.Concat(Enumerable.Range(1, 6).SelectMany(c => new[] { ("Chapter" + c + "Finished", 1), ("Chapter" + c + "XFinished", 1) }))
 			.Concat(new[] { ("UsernameSet", 1), ("Lives", Constants.MaxLives) }).ToArray();
 		BootToMenu(true, prefs);
 		PlayerPrefs.SetString("Username", "Fingers");
-		string[] boards = { "overall", "chapter1", "level1" };
+		string[] boards = { "overall", "chapter1", "level1", "darkoverall", "darkchapter1" };
 		foreach (string board in boards) PostRival(board, 0.1f);
 		float[] kept = boards.Select(Kept).ToArray();
-		Input("tap MenuController.PlayPressed", "wait 1.5");
+		Input("tap MenuController.PlayPressed", "wait 1", "tap ChapterObjectController.OnClick", "wait 1.5",
+			"tap LevelObjectController@Level1.OnClick", "wait 1.5", "tap LevelSelectedController.PlayPressed", "wait 1.5");
 		Assert.Equal("Game", Application.loadedLevelName);
 		PlayToFinish();
-		float mine = PlayerPrefs.GetInt("Level1BestSeconds") + PlayerPrefs.GetInt("Level1BestMSeconds") * 0.01f;
-		Assert.True(mine > 0);
-		// The row shows the better of the time posted now (overall, chapter 1 and level 1) and the one kept.
-		string[] shown = new[] { 595 + mine, 95 + mine, mine }.Select((t, i) => "--> Fingers " + Mathf.Min(t, kept[i]).ToString("00.00")).ToArray();
+		Assert.True(Best(1) < 5);
+		// Back to chapter 1's levels, its dark side, and level 1-X.
+		Input("release", "tap SummaryController.BackPressed", "wait 2", "tap LevelSelectController.DarkPressed", "wait 1",
+			"tap LevelObjectController@Level1.OnClick", "wait 1.5", "tap LevelSelectedController.PlayPressed", "wait 1.5");
+		Assert.Equal(1001, LevelLoader.LevelName);
+		PlayToFinish();
+		Assert.True(Best(1001) < 5);
+		// The row shows the better of the time posted now (overall, chapter 1 and level 1, light and dark) and the one kept.
+		string[] shown = new[] { 595 + Best(1), 95 + Best(1), Best(1), 595 + Best(1001), 95 + Best(1001) }
+			.Select((t, i) => "--> Fingers " + Mathf.Min(t, kept[i]).ToString("00.00")).ToArray();
 
 		Input("quit");
 		BootToMenu(true);
-		Input("tap MenuController.LeaderboardsPressed", "wait 1");
-		LBChapterObject[] chapters = Object.FindObjectsOfType<LBChapterObject>();
-		Tap(chapters.First(c => c.chapter == 0 && !c.isdark), "OnClick");
+		// The picker's chapter list: Overall, Overall-X, Chapter 1, Chapter 1-X, ...; a chapter's level list: Overall, Level 1, ...
+		Input("tap MenuController.LeaderboardsPressed", "wait 1", "tap LeaderboardSelectController.ChapterButtonPressed", "wait 0.5");
+		Row(0);
 		Assert.Equal(new[] { "1", "-->" }, Rows().Select(r => r.Split(' ')[0]));
 		Assert.Equal(shown[0], Rows()[1]);
 
-		Tap(Object.FindObjectOfType<LeaderboardController>(), "BackPressed");
-		Tap(chapters.First(c => c.chapter == 1 && !c.isdark), "OnClick");
-		LBLevelObject[] levels = Object.FindObjectsOfType<LBLevelObject>();
-		Tap(levels.First(l => l.shouldBeOverall), "OnClick");
+		Input("tap LeaderboardController.BackPressed", "wait 1", "tap LeaderboardSelectController.ChapterButtonPressed", "wait 0.5");
+		Row(1);
+		Assert.Equal(new[] { "1", "-->" }, Rows().Select(r => r.Split(' ')[0]));
+		Assert.Equal(shown[3], Rows()[1]);
+
+		Input("tap LeaderboardController.BackPressed", "wait 1", "tap LeaderboardSelectController.ChapterButtonPressed", "wait 0.5");
+		Row(3);
+		Input("tap LeaderboardSelectController.LevelButtonPressed", "wait 0.5");
+		Row(0);
+		Assert.Equal(shown[4], Rows()[1]);
+
+		Input("tap LeaderboardController.BackPressed", "wait 1", "tap LeaderboardSelectController.ChapterButtonPressed", "wait 0.5");
+		Row(2);
+		Input("tap LeaderboardSelectController.LevelButtonPressed", "wait 0.5");
+		Row(0);
 		Assert.Equal(shown[1], Rows()[1]);
 
-		Tap(Object.FindObjectOfType<LeaderboardController>(), "BackPressed");
-		Tap(levels.First(l => l.level == 1), "OnClick");
+		Input("tap LeaderboardController.BackPressed", "wait 1", "tap LeaderboardSelectController.LevelButtonPressed", "wait 0.5");
+		Row(1);
 		Assert.Equal("Level 1", Object.FindObjectOfType<LeaderboardController>().titleLabel.text);
 		Assert.Equal(shown[2], Rows()[1]);
 		Assert.Equal(1, PlayerPrefs.GetInt("Top1000LB"));

@@ -78,20 +78,22 @@ public class TrailTrophyTests : GameTest
 	[Fact]
 	public void TrophyPanelAndDetailShowProgressAndTheUnlockedState()
 	{
-		BootToMenu(("WallDeaths", 250), ("Deaths", 250));
+		// Chapter 1 finished (trophy 1); five gold medals of the 20 that trophy 13 asks.
+		BootToMenu(Enumerable.Range(1, 5).Select(n => ("Level" + n + "BestSeconds", 2)).Append(("Chapter1Finished", 1)).ToArray());
 		Input("tap MenuController.TrophyPressed", "wait 1.5");
 		TrophyController[] tiles = Object.FindObjectsOfType<TrophyController>();
 		Assert.Equal(46, tiles.Length);
-		Assert.True(tiles.Single(t => t.trophyID == 28).checkSprite.activeSelf);
-		TrophyController walk = tiles.Single(t => t.trophyID == 34);
-		Assert.False(walk.checkSprite.activeSelf);
-		Assert.Equal(0.25f, walk.progressSprite.fillAmount, 2);
+		Assert.True(tiles.Single(t => t.trophyID == 1).checkSprite.activeSelf);
+		TrophyController gold = tiles.Single(t => t.trophyID == 13);
+		Assert.False(gold.checkSprite.activeSelf);
+		Assert.Equal(0.25f, gold.progressSprite.fillAmount, 2);
 
-		Input("tap TrophyController@Trophy28.OnClick", "wait 1");
+		// The finger on a tile of the first page (rows of six): trophy 1 first in the top row, trophy 13 first in the third.
+		Input("touch 140 585", "release", "wait 1");
 		TrophyDetailController detail = Object.FindObjectOfType<TrophyDetailController>();
-		Assert.Equal("Crash Test Dummy", detail.titleLabel.text);
+		Assert.Equal("Breaking Blue", detail.titleLabel.text);
 		Assert.Equal("Unlocked!", detail.progressLabel.text);
-		Input("key Escape", "wait 1", "tap TrophyController@Trophy34.OnClick", "wait 1");
+		Input("key Escape", "wait 1", "touch 140 285", "release", "wait 1");
 		Assert.Equal("Progress: [999999]25%", detail.progressLabel.text);
 	}
 }
