@@ -10,8 +10,11 @@ public class GameTests : GameTest
 	void Play(int level)
 	{
 		BootLevel(level);
-		Input("wait 2", "touch 288 456", "tap StartPress.NowPress", "wait 0.1");
+		Input("wait 2");
+		PressStart();
 	}
+
+	static void PressStart() { Input("touch 288 456", "tap StartPress.NowPress", "wait 0.1"); }
 
 	// Drags the finger along the middle row to screen x `to`.
 	static void Drag(int to)
@@ -98,7 +101,7 @@ public class GameTests : GameTest
 		UILabel count = Object.FindObjectOfType<Finish>().prismLabel;
 		Assert.True(count.gameObject.activeInHierarchy);
 		Assert.Equal("0/2", count.text);
-		Input("touch 288 456", "tap StartPress.NowPress", "wait 0.1");
+		PressStart();
 		Drag(992);
 		Assert.Equal(1, SummaryController.PrismCount);
 		Assert.Equal(2, SummaryController.PrismTotal);
