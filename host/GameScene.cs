@@ -71,7 +71,7 @@ public static partial class Scenes
 			summary.replayText = Child(root, "ReplayText", typeof(UILabel));
 			// The friends' times beside the score.
 			summary.leaderboardPanel = Child(mp, "FriendBoard", typeof(UIPanel));
-			summary.lbView = Child(summary.leaderboardPanel, "Scroll", typeof(UIPanel), typeof(UIScrollView)).GetComponent<UIScrollView>();
+			summary.lbView = VerticalScroll(summary.leaderboardPanel, "Scroll").GetComponent<UIScrollView>();
 			summary.lbGrid = Child(summary.lbView.gameObject, "Grid", typeof(UIGrid)).GetComponent<UIGrid>();
 			summary.lbGrid.arrangement = UIGrid.Arrangement.Vertical;
 			summary.lbGrid.cellHeight = 60;
@@ -84,7 +84,7 @@ public static partial class Scenes
 			summary.pausePanel = Child(root, "PausePanel", typeof(UIPanel), typeof(PauseManager));
 			PauseManager pause = summary.pausePanel.GetComponent<PauseManager>();
 			pause.leaderboardPanel = Child(summary.pausePanel, "FriendBoard", typeof(UIPanel));
-			pause.lbView = Child(pause.leaderboardPanel, "Scroll", typeof(UIPanel), typeof(UIScrollView)).GetComponent<UIScrollView>();
+			pause.lbView = VerticalScroll(pause.leaderboardPanel, "Scroll").GetComponent<UIScrollView>();
 			pause.lbGrid = Child(pause.lbView.gameObject, "Grid", typeof(UIGrid)).GetComponent<UIGrid>();
 			pause.lbGrid.arrangement = UIGrid.Arrangement.Vertical;
 			pause.lbGrid.cellHeight = 60;

@@ -38,7 +38,7 @@ public static partial class Scenes
 		{
 			GameObject g = Obj("StatsPanel", typeof(UIPanel), typeof(StatsManager));
 			StatsManager s = g.GetComponent<StatsManager>();
-			s.grid = Child(Child(g, "Scroll", typeof(UIPanel), typeof(UIScrollView)), "Grid", typeof(UIGrid)).GetComponent<UIGrid>();
+			s.grid = Child(VerticalScroll(g, "Scroll"), "Grid", typeof(UIGrid)).GetComponent<UIGrid>();
 			s.grid.arrangement = UIGrid.Arrangement.Vertical;
 			s.grid.cellHeight = 60;
 			s.statPrefab = Engine.Prefab("Prefabs/StatObject");
@@ -171,7 +171,7 @@ public static partial class Scenes
 			mc.levelSelectedPanel = Child(center, "LevelSelected", typeof(UIPanel), typeof(LevelSelectedController));
 			LevelSelectedController sel = mc.levelSelectedPanel.GetComponent<LevelSelectedController>();
 			sel.leaderboardPanel = Child(mc.levelSelectedPanel, "FriendBoard", typeof(UIPanel));
-			sel.lbView = Child(sel.leaderboardPanel, "Scroll", typeof(UIPanel), typeof(UIScrollView)).GetComponent<UIScrollView>();
+			sel.lbView = VerticalScroll(sel.leaderboardPanel, "Scroll").GetComponent<UIScrollView>();
 			sel.lbGrid = Child(sel.lbView.gameObject, "Grid", typeof(UIGrid)).GetComponent<UIGrid>();
 			sel.LevelFRLBObject = Engine.Prefab("Prefabs/LevelFRLBObject");
 			sel.InviteFriendsObject = Engine.Prefab("Prefabs/InviteFriendsObject");

@@ -48,4 +48,12 @@ public static partial class Scenes
 		g.transform.SetParent(parent.transform, false);
 		return g;
 	}
+
+	/// <summary>A scroll view of a vertical list: the finger drags it up and down.</summary>
+	static GameObject VerticalScroll(GameObject parent, string name)
+	{
+		GameObject g = Child(parent, name, typeof(UIPanel), typeof(UIScrollView));
+		g.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+		return g;
+	}
 }

@@ -27,9 +27,9 @@ public static partial class Scenes
 			board.SetActive(false);
 			LeaderboardSelectController s = select.GetComponent<LeaderboardSelectController>();
 			s.chapterPanel = Child(select, "ChapterPanel", typeof(UIPanel)).GetComponent<UIPanel>();
-			s.chapterGrid = Child(Child(s.chapterPanel.gameObject, "ChapterScroll", typeof(UIPanel), typeof(UIScrollView)), "ChapterGrid", typeof(UIGrid)).GetComponent<UIGrid>();
+			s.chapterGrid = Child(VerticalScroll(s.chapterPanel.gameObject, "ChapterScroll"), "ChapterGrid", typeof(UIGrid)).GetComponent<UIGrid>();
 			s.levelPanel = Child(select, "LevelPanel", typeof(UIPanel)).GetComponent<UIPanel>();
-			s.levelGrid = Child(Child(s.levelPanel.gameObject, "LevelScroll", typeof(UIPanel), typeof(UIScrollView)), "LevelGrid", typeof(UIGrid)).GetComponent<UIGrid>();
+			s.levelGrid = Child(VerticalScroll(s.levelPanel.gameObject, "LevelScroll"), "LevelGrid", typeof(UIGrid)).GetComponent<UIGrid>();
 			s.chapterGrid.arrangement = s.levelGrid.arrangement = UIGrid.Arrangement.Vertical;
 			s.chapterGrid.cellHeight = s.levelGrid.cellHeight = 80;
 			s.LBChapterObject = Engine.Prefab("Prefabs/LBChapterObject");
@@ -37,7 +37,7 @@ public static partial class Scenes
 			s.lbPanel = board;
 			LeaderboardController lb = board.GetComponent<LeaderboardController>();
 			lb.lbSelectPanel = select;
-			lb.lbView = Child(board, "Scroll", typeof(UIPanel), typeof(UIScrollView)).GetComponent<UIScrollView>();
+			lb.lbView = VerticalScroll(board, "Scroll").GetComponent<UIScrollView>();
 			lb.lbGrid = Child(lb.lbView.gameObject, "Grid", typeof(UIGrid)).GetComponent<UIGrid>();
 			lb.lbGrid.arrangement = UIGrid.Arrangement.Vertical;
 			lb.lbGrid.cellHeight = 60;
@@ -58,7 +58,7 @@ public static partial class Scenes
 			c.timeLeft = Child(g, "TimeLeft", typeof(UILabel), typeof(ChallengeCountdown)).GetComponent<UILabel>();
 			c.logInButton = Child(c.signedOutPanel, "LogInButton", typeof(UISprite), typeof(BoxCollider));
 			c.playButton = Child(c.signedInPanel, "PlayButton", typeof(UISprite), typeof(BoxCollider));
-			c.lbView = Child(c.signedInPanel, "Scroll", typeof(UIPanel), typeof(UIScrollView)).GetComponent<UIScrollView>();
+			c.lbView = VerticalScroll(c.signedInPanel, "Scroll").GetComponent<UIScrollView>();
 			c.lbGrid = Child(c.lbView.gameObject, "Grid", typeof(UIGrid)).GetComponent<UIGrid>();
 			c.lbGrid.arrangement = UIGrid.Arrangement.Vertical;
 			c.lbGrid.cellHeight = 50;

@@ -29,10 +29,16 @@ public static partial class Scenes
 		Engine.Prefabs["Prefabs/TrophyPage4"] = () => TrophyPage("TrophyPage4", 27, 31, 32, 35, 36, 37, 40);
 	}
 
+	// The tiles of a page in rows of five, each the size of a tile.
 	static GameObject TrailPage(string name, int from, int to)
 	{
 		GameObject g = Obj(name);
-		for (int id = from; id <= to; id++) Child(g, "Trail" + id, typeof(UISprite), typeof(BoxCollider), typeof(TrailObject)).GetComponent<TrailObject>().ID = id;
+		for (int id = from; id <= to; id++)
+		{
+			GameObject t = Box(Child(g, "Trail" + id, typeof(UISprite), typeof(TrailObject)), 160, 130, 10);
+			t.transform.localPosition = new Vector3(-400 + 200 * ((id - from) % 5), 150 - 150 * ((id - from) / 5), 0);
+			t.GetComponent<TrailObject>().ID = id;
+		}
 		return g;
 	}
 

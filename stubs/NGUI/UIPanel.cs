@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UIPanel, UIScrollView and SpringPanel: the panel keeps its alpha and clip
-// offset; the scroll view can go back to where it started; SpringPanel springs a panel's
-// localPosition to a target over real time, shifting the clip offset the opposite way.
+// offset; the scroll view follows a dragging finger along its axis and can go back to where it
+// started; SpringPanel springs a panel's localPosition to a target over real time, shifting the
+// clip offset the opposite way.
 using UnityEngine;
 
 public class UIPanel : MonoBehaviour
@@ -14,6 +15,9 @@ public class UIPanel : MonoBehaviour
 
 public class UIScrollView : MonoBehaviour
 {
+	public enum Movement { Horizontal, Vertical, Unrestricted }
+	public Movement movement = Movement.Horizontal;
+
 	Vector3 mStartPos;
 	Vector2 mStartClip;
 	bool mRecorded;
@@ -37,6 +41,19 @@ public class UIScrollView : MonoBehaviour
 		transform.localPosition = mStartPos;
 		UIPanel panel = NGUITools.FindOn<UIPanel>(gameObject);
 		if (panel != null) panel.clipOffset = mStartClip;
+	}
+
+	// A finger dragged from one world point to another moves the view as far, along its axis, in its
+	// parent's units; the clip offset moves the other way, so what is shown follows the finger.
+	internal void Drag(Vector3 from, Vector3 to)
+	{
+		Vector3 d = transform.parent.InverseTransformPoint(to) - transform.parent.InverseTransformPoint(from);
+		if (movement == Movement.Horizontal) d.y = 0;
+		if (movement == Movement.Vertical) d.x = 0;
+		d.z = 0;
+		transform.localPosition += d;
+		UIPanel panel = NGUITools.FindOn<UIPanel>(gameObject);
+		if (panel != null) panel.clipOffset = new Vector2(panel.clipOffset.x - d.x, panel.clipOffset.y - d.y);
 	}
 }
 

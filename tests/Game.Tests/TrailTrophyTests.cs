@@ -78,8 +78,8 @@ public class TrailTrophyTests : GameTest
 	[Fact]
 	public void TrophyPanelAndDetailShowProgressAndTheUnlockedState()
 	{
-		// Chapter 1 finished (trophy 1); five gold medals of the 20 that trophy 13 asks.
-		BootToMenu(Enumerable.Range(1, 5).Select(n => ("Level" + n + "BestSeconds", 2)).Append(("Chapter1Finished", 1)).ToArray());
+		// Chapter 1 finished (trophy 1); five gold medals of the 20 that trophy 13 asks; ten deaths on level 1 (trophy 21).
+		BootToMenu(Enumerable.Range(1, 5).Select(n => ("Level" + n + "BestSeconds", 2)).Append(("Chapter1Finished", 1)).Append(("Level1Deaths", 10)).ToArray());
 		Input("tap MenuController.TrophyPressed", "wait 1.5");
 		TrophyController[] tiles = Object.FindObjectsOfType<TrophyController>();
 		Assert.Equal(46, tiles.Length);
@@ -95,5 +95,17 @@ public class TrailTrophyTests : GameTest
 		Assert.Equal("Unlocked!", detail.progressLabel.text);
 		Input("key Escape", "wait 1", "touch 140 285", "release", "wait 1");
 		Assert.Equal("Progress: [999999]25%", detail.progressLabel.text);
+
+		// Dragging a page to the left, from a tile, opens no detail and shows the next category; a second drag
+		// brings the deaths, False Start first.
+		string[] drag = { "touch 1200 585", "touch 600 585", "touch 0 585", "release", "wait 1" };
+		Input("key Escape", "wait 1");
+		Input(drag);
+		Assert.False(detail.gameObject.activeSelf);
+		Assert.Equal("Challenges", Object.FindObjectOfType<TrophyPanelController>().categoryLabel.text);
+		Input(drag);
+		Input("touch 140 585", "release", "wait 1");
+		Assert.Equal("False Start", detail.titleLabel.text);
+		Assert.Equal("Unlocked!", detail.progressLabel.text);
 	}
 }
