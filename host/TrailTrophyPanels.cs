@@ -29,28 +29,30 @@ public static partial class Scenes
 		Engine.Prefabs["Prefabs/TrophyPage4"] = () => TrophyPage("TrophyPage4", 27, 31, 32, 35, 36, 37, 40);
 	}
 
-	// The tiles of a page in rows of five, each the size of a tile.
+	// Tile i of a page, under the finger: rows of the given number of tiles from the top row's y, 200 px across and 150 down.
+	static GameObject Tile(GameObject page, string name, System.Type component, int i, int perRow, float top)
+	{
+		GameObject t = Box(Child(page, name, typeof(UISprite), component), 160, 130, 10);
+		t.transform.localPosition = new Vector3(-100 * (perRow - 1) + 200 * (i % perRow), top - 150 * (i / perRow), 0);
+		return t;
+	}
+
+	// The tiles of a page in rows of five.
 	static GameObject TrailPage(string name, int from, int to)
 	{
 		GameObject g = Obj(name);
-		for (int id = from; id <= to; id++)
-		{
-			GameObject t = Box(Child(g, "Trail" + id, typeof(UISprite), typeof(TrailObject)), 160, 130, 10);
-			t.transform.localPosition = new Vector3(-400 + 200 * ((id - from) % 5), 150 - 150 * ((id - from) / 5), 0);
-			t.GetComponent<TrailObject>().ID = id;
-		}
+		for (int id = from; id <= to; id++) Tile(g, "Trail" + id, typeof(TrailObject), id - from, 5, 150).GetComponent<TrailObject>().ID = id;
 		return g;
 	}
 
-	// The tiles of a page in rows of six, each under the finger; the check shows only once the trophy is complete.
+	// The tiles of a page in rows of six; the check shows only once the trophy is complete.
 	static GameObject TrophyPage(string name, params int[] ids)
 	{
 		GameObject g = Obj(name);
 		for (int i = 0; i < ids.Length; i++)
 		{
 			int id = ids[i];
-			TrophyController t = Box(Child(g, "Trophy" + id, typeof(UISprite), typeof(TrophyController)), 160, 130, 10).GetComponent<TrophyController>();
-			t.transform.localPosition = new Vector3(-500 + 200 * (i % 6), 225 - 150 * (i / 6), 0);
+			TrophyController t = Tile(g, "Trophy" + id, typeof(TrophyController), i, 6, 225).GetComponent<TrophyController>();
 			t.trophyID = id;
 			t.checkSprite = Child(t.gameObject, "Check", typeof(UISprite));
 			t.checkSprite.SetActive(false);

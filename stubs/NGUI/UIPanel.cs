@@ -51,8 +51,15 @@ public class UIScrollView : MonoBehaviour
 		if (movement == Movement.Horizontal) d.y = 0;
 		if (movement == Movement.Vertical) d.x = 0;
 		d.z = 0;
-		transform.localPosition += d;
-		UIPanel panel = NGUITools.FindOn<UIPanel>(gameObject);
+		MoveTo(gameObject, transform.localPosition + d);
+	}
+
+	// Puts a view at a local position and moves its panel's clip offset the other way.
+	internal static void MoveTo(GameObject view, Vector3 pos)
+	{
+		Vector3 d = pos - view.transform.localPosition;
+		view.transform.localPosition = pos;
+		UIPanel panel = NGUITools.FindOn<UIPanel>(view);
 		if (panel != null) panel.clipOffset = new Vector2(panel.clipOffset.x - d.x, panel.clipOffset.y - d.y);
 	}
 }
@@ -79,13 +86,7 @@ public class SpringPanel : MonoBehaviour
 		Vector3 after = Vector3.Lerp(before, target, 1f - Mathf.Exp(-strength * delta));
 		bool done = (after - target).sqrMagnitude < 0.01f;
 		if (done) after = target;
-		transform.localPosition = after;
-		UIPanel panel = NGUITools.FindOn<UIPanel>(gameObject);
-		if (panel != null)
-		{
-			Vector2 offset = panel.clipOffset;
-			panel.clipOffset = new Vector2(offset.x - (after.x - before.x), offset.y - (after.y - before.y));
-		}
+		UIScrollView.MoveTo(gameObject, after);
 		if (done) enabled = false;
 	}
 }
