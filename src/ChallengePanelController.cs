@@ -131,6 +131,10 @@ public class ChallengePanelController : MonoBehaviour {
 					wwwLB.Dispose();
 				}
 				
+				// Without an answer the server's reward flag is unknown, so the reward waits for the next try.
+				if (object.ReferenceEquals(jsonUserData, null)) {
+					continue;
+				}
 				string rewardString = string.Empty;
 				bool rewardedAlready = false;
 				if (jsonUserData[0][NetworkManager.ChallengeLBName + "Rewarded"] != null) {
@@ -191,6 +195,10 @@ public class ChallengePanelController : MonoBehaviour {
 				wwwLB.Dispose();
 			}
 			
+			if (object.ReferenceEquals(jsonUserData, null)) {
+				winnerObject.SetActive(false);
+				yield break;
+			}
 			if (jsonUserData[0]["userMadeName"] != null) {
 				serverName = jsonUserData[0]["userMadeName"].Value;
 			} else if (jsonUserData[0]["randomName"] != null){
@@ -280,6 +288,8 @@ public class ChallengePanelController : MonoBehaviour {
     	
 		if(wwwLB.error != null) {     
 			Debug.Log(wwwLB.error);
+			loading.SetActive(false);
+			doneLoadingLB = true;
 		} else {
 			StartCoroutine(ViewLB(wwwLB.text));
     	}
@@ -305,6 +315,7 @@ public class ChallengePanelController : MonoBehaviour {
 		
 		SimpleJSON.JSONNode lbJSON = SimpleJSON.JSON.Parse(result);
 		for (int i = 0; i < lbJSON["leaderboard"].Count; i++) {
+			jsonUserData = null;
 
 			WWWForm udidS = new WWWForm();
 			udidS.AddField("type", "getuserdata");
@@ -327,6 +338,9 @@ public class ChallengePanelController : MonoBehaviour {
 				wwwLB.Dispose();
 			}
 
+			if (object.ReferenceEquals(jsonUserData, null)) {
+				continue;
+			}
 			if (jsonUserData[0]["userMadeName"] != null) {
 				serverName = jsonUserData[0]["userMadeName"].Value;
 			} else if (jsonUserData[0]["randomName"] != null){
@@ -536,6 +550,8 @@ public class ChallengePanelController : MonoBehaviour {
     	
 		if(wwwLB.error != null) {     
 			Debug.Log(wwwLB.error);
+			loading.SetActive(false);
+			doneLoadingLB = true;
 		} else {
 			StartCoroutine(ViewLB(wwwLB.text));
     	}
