@@ -34,7 +34,7 @@ public class Death : MonoBehaviour {
 		string prevValue = SummaryController.deathCoords;
 		SummaryController.deathCoords = prevValue + "" + gameObject.transform.position.x + "," + gameObject.transform.position.y + ",";
 		
-		StartCoroutine(DiedAnimation(gameObject.transform.position));
+		PathologicalGames.PoolManager.Pools["Pool"].StartCoroutine(DiedAnimation(gameObject.transform.position));
 		
 		dead = false;
 		StartPress.pressed = false;

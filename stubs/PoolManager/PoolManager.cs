@@ -1,5 +1,5 @@
 // Stand-in for PathologicalGames' PoolManager: named pools that copy registered prefabs on Spawn and keep
-// despawned copies, switched off, for reuse.
+// despawned copies, switched off, for reuse. A pool is a component on its own object in the scene.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,20 +15,23 @@ namespace PathologicalGames
 		readonly Dictionary<string, SpawnPool> pools = new Dictionary<string, SpawnPool>();
 
 		/// <summary>The pool of that name, made empty on first use in each scene (a SpawnPool is an object of
-		/// its scene: its registered prefabs don't carry into the next one).</summary>
+		/// its scene: its registered prefabs and coroutines don't carry into the next one).</summary>
 		public SpawnPool this[string poolName]
 		{
 			get
 			{
 				SpawnPool pool;
-				if (!pools.TryGetValue(poolName, out pool) || pool.scene != Application.loadedLevelName)
-					pools[poolName] = pool = new SpawnPool { scene = Application.loadedLevelName };
+				if (!pools.TryGetValue(poolName, out pool) || pool == null || pool.scene != Application.loadedLevelName)
+				{
+					pools[poolName] = pool = new GameObject(poolName).AddComponent<SpawnPool>();
+					pool.scene = Application.loadedLevelName;
+				}
 				return pool;
 			}
 		}
 	}
 
-	public class SpawnPool
+	public class SpawnPool : MonoBehaviour
 	{
 		internal string scene;
 		readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
