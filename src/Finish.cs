@@ -198,7 +198,7 @@ public class Finish : MonoBehaviour {
 		Time.timeScale = 1;
 		
 		yield return new WaitForSeconds(3f);
-		Destroy (explosion.gameObject);
+		PoolManager.Pools["Pool"].Despawn(explosion);
 	}
 	
 	void CheatDeathCall(GameObject go) {
