@@ -89,9 +89,9 @@ public class GoogleAnalytics : MonoBehaviour {
 			firstLogin = System.DateTime.Parse (PlayerPrefs.GetString ("FirstLogin"));
 		}
 		
-		// Whole days from the stored UTC time to today's local midnight. For example, stored 02/27
-		// 18:00 and today 02/29 gives 1 day 6 h, so 1.
-		int retentionDay = (today - firstLogin).Days;
+		// Whole calendar days from the local date of the stored UTC time to today's local date.
+		// For example, a first login on local 02/27 and today 02/29 gives 2.
+		int retentionDay = (today - DateTime.SpecifyKind (firstLogin, DateTimeKind.Utc).ToLocalTime ().Date).Days;
 
 		// The same day, or a clock set earlier than the first login, counts as Day0.
 		if (retentionDay <= 0) {
