@@ -254,8 +254,9 @@ public class LaserCannonEnemy : MonoBehaviour
 		laserGlow.SetActive(false);
 		hitParticle.SetActive(false);
 		yield return new WaitForSeconds(0.5f);
-		foreach (Transform trans in laserOrigin.transform) 
+		for (int i = laserOrigin.transform.childCount - 1; i >= 0; i--) 
 		{
+			Transform trans = laserOrigin.transform.GetChild(i);
 			if(PathologicalGames.PoolManager.Pools["Pool"].IsSpawned(trans))
 			{
 				PathologicalGames.PoolManager.Pools["Pool"].Despawn(trans);
@@ -375,8 +376,9 @@ public class LaserCannonEnemy : MonoBehaviour
 	{
 		laserGlow.SetActive(false);
 		hitParticle.SetActive(false);
-		foreach (Transform trans in laserOrigin.transform) 
+		for (int i = laserOrigin.transform.childCount - 1; i >= 0; i--) 
 		{
+			Transform trans = laserOrigin.transform.GetChild(i);
 			if(PathologicalGames.PoolManager.Pools["Pool"].IsSpawned(trans))
 			{
 				PathologicalGames.PoolManager.Pools["Pool"].Despawn(trans);
