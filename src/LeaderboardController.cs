@@ -208,6 +208,8 @@ public class LeaderboardController : MonoBehaviour {
 		
 		if (jsonLB.error != null) {
 			print(jsonLB.error);
+			loading.SetActive(false);
+			doneLoadingLB = true;
 		}
 		else {
 			StartCoroutine(ViewChallengeLB(jsonLB.text));
@@ -315,6 +317,8 @@ public class LeaderboardController : MonoBehaviour {
 		
 		if (jsonLB.error != null) {
 			print(jsonLB.error);
+			loading.SetActive(false);
+			doneLoadingLB = true;
 		}
 		else {
 			StartCoroutine(ViewLB(jsonLB.text));
@@ -388,7 +392,7 @@ public class LeaderboardController : MonoBehaviour {
 							string test = user[0][NetworkManager.ChallengeLBName + "time"].Value;
 							
 							if(test != null && test.Length > 0) {
-								score = float.Parse(test);
+								score = float.Parse(test, System.Globalization.CultureInfo.InvariantCulture);
 							}
 
 							GameObject row = Instantiate(lbPrefab) as GameObject;
@@ -526,7 +530,7 @@ public class LeaderboardController : MonoBehaviour {
 									string test = user[0]["darkchapter"+options+"time"].Value;
 
 									if(test != null && test.Length > 0) {
-										score = float.Parse(test);
+										score = float.Parse(test, System.Globalization.CultureInfo.InvariantCulture);
 									}
 
 									GameObject row = Instantiate(lbPrefab) as GameObject;
@@ -540,7 +544,7 @@ public class LeaderboardController : MonoBehaviour {
 									string test = user[0]["chapter"+options+"time"].Value;
 
 									if(test != null && test.Length > 0) {
-										score = float.Parse(test);
+										score = float.Parse(test, System.Globalization.CultureInfo.InvariantCulture);
 									}
 									
 									GameObject row = Instantiate(lbPrefab) as GameObject;
@@ -556,7 +560,7 @@ public class LeaderboardController : MonoBehaviour {
 									string test = user[0]["overallDarkTime"].Value;
 									
 									if(test != null && test.Length > 0) {
-										score = float.Parse(test);
+										score = float.Parse(test, System.Globalization.CultureInfo.InvariantCulture);
 									}
 
 									GameObject row = Instantiate(lbPrefab) as GameObject;
@@ -570,7 +574,7 @@ public class LeaderboardController : MonoBehaviour {
 									string test = user[0]["overallTime"].Value;
 									
 									if(test != null && test.Length > 0) {
-										score = float.Parse(test);
+										score = float.Parse(test, System.Globalization.CultureInfo.InvariantCulture);
 									}
 									
 									GameObject row = Instantiate(lbPrefab) as GameObject;
@@ -585,7 +589,7 @@ public class LeaderboardController : MonoBehaviour {
 								string test = user[0]["level"+options+"time"].Value;
 
 								if(test != null && test.Length > 0) {
-									score = float.Parse(test);
+									score = float.Parse(test, System.Globalization.CultureInfo.InvariantCulture);
 								}
 
 								string replay = string.Empty;
@@ -738,6 +742,8 @@ public class LeaderboardController : MonoBehaviour {
 		
 		if (jsonLB.error != null) {
 			print(jsonLB.error);
+			loading.SetActive(false);
+			doneLoadingLB = true;
 		}
 		else {
 			StartCoroutine(ViewChallengeLB(jsonLB.text));
@@ -798,6 +804,8 @@ public class LeaderboardController : MonoBehaviour {
 		
 		if (jsonLB.error != null) {
 			print(jsonLB.error);
+			loading.SetActive(false);
+			doneLoadingLB = true;
 		}
 		else {
 			StartCoroutine(ViewLB(jsonLB.text));
@@ -839,6 +847,8 @@ public class LeaderboardController : MonoBehaviour {
 			
 			if (jsonLB.error != null) {
 				print(jsonLB.error);
+				jsonLB.Dispose();
+				continue;
 			}
 			else {
 				string response = jsonLB.text;
@@ -983,6 +993,8 @@ public class LeaderboardController : MonoBehaviour {
 			
 			if (jsonLB.error != null) {
 				print(jsonLB.error);
+				jsonLB.Dispose();
+				continue;
 			}
 			else {
 				string response = jsonLB.text;
