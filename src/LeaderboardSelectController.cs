@@ -127,6 +127,7 @@ public class LeaderboardSelectController : MonoBehaviour {
             chapterSelectLabel.text = LocalizationController.Instance().LocalizedString("LOC_KEY_Menu_Chapter");
             chapterSelectLabel.text = chapterSelectLabel.text.Replace("<CHAPTER_NUMBER>", chapterSelected.ToString());
             gameOverall = false;
+            chapterOverall = true;
         }
         else {
             chapterSelectLabel.text = LocalizationController.Instance().LocalizedString("LOC_KEY_Menu_Overall");
