@@ -153,9 +153,8 @@ public class LevelEditorController : MonoBehaviour
 		sr.WriteLine("            \"tile\"\n            {\n               \"name\": \"Silver Time\",\n               \"sec\": "+SilverSeconds.ToString("00")+",\n               \"msec\": "+SilverMSeconds.ToString("00")+"\n            },");
 		sr.WriteLine("            \"tile\"\n            {\n               \"name\": \"Bronze Time\",\n               \"sec\": "+BronzeSeconds.ToString("00")+",\n               \"msec\": "+BronzeMSeconds.ToString("00")+"\n            },");
 
-		// Requires a start piece: when start is null this throws, and when its name has neither
-		// Tall nor Short no start entry is written.
-		if(start.transform.name.Contains("Tall"))
+		// When start is null, or its name has neither Tall nor Short, no start entry is written.
+		if(start != null && start.transform.name.Contains("Tall"))
 		{
 			// Rotation z is rounded to whole degrees before comparing; 0 maps to right, 270 to
 			// down, 180 to left and anything else, normally 90, to up.
@@ -176,7 +175,7 @@ public class LevelEditorController : MonoBehaviour
 				sr.WriteLine("            \"tile\"\n            {\n               \"name\": \"Start Tall Facing Up\",\n               \"x\": "+(Mathf.RoundToInt(start.transform.localPosition.x)).ToString()+",\n               \"y\": "+(Mathf.RoundToInt(start.transform.localPosition.y)).ToString()+"\n            },");
 			}
 		}
-		else if(start.transform.name.Contains("Short"))
+		else if(start != null && start.transform.name.Contains("Short"))
 		{
 			if(Mathf.RoundToInt(start.transform.localEulerAngles.z) == 0)
 			{
@@ -196,9 +195,9 @@ public class LevelEditorController : MonoBehaviour
 			}
 		}
 
-		// Requires a finish piece as well. A tall finish at 0 degrees is saved as vertical and at
-		// any other angle as horizontal; a short finish has no orientation.
-		if(finish.transform.name.Contains("Tall"))
+		// When finish is null no finish entry is written either. A tall finish at 0 degrees is saved
+		// as vertical and at any other angle as horizontal; a short finish has no orientation.
+		if(finish != null && finish.transform.name.Contains("Tall"))
 		{
 			if(Mathf.RoundToInt(finish.transform.localEulerAngles.z) == 0)
 			{
@@ -209,7 +208,7 @@ public class LevelEditorController : MonoBehaviour
 				sr.WriteLine("            \"tile\"\n            {\n               \"name\": \"Finish Tall Horizontal\",\n               \"x\": "+(Mathf.RoundToInt(finish.transform.localPosition.x)).ToString()+",\n               \"y\": "+(Mathf.RoundToInt(finish.transform.localPosition.y)).ToString()+"\n            }");
 			}
 		}
-		else if(finish.transform.name.Contains("Short"))
+		else if(finish != null && finish.transform.name.Contains("Short"))
 		{
 			sr.WriteLine("            \"tile\"\n            {\n               \"name\": \"Finish Short\",\n               \"x\": "+(Mathf.RoundToInt(finish.transform.localPosition.x)).ToString()+",\n               \"y\": "+(Mathf.RoundToInt(finish.transform.localPosition.y)).ToString()+"\n            }");
 		}
