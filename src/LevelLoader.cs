@@ -246,6 +246,8 @@ public class LevelLoader : MonoBehaviour
 			this.tileXCoords[i] = jsonnode["data"]["tiles"][i]["x"].AsInt;
 			this.tileYCoords[i] = jsonnode["data"]["tiles"][i]["y"].AsInt;
 		}
+		Array.Resize<int>(ref this.tileXCoords, jsonnode["data"]["tiles"].Count);
+		Array.Resize<int>(ref this.tileYCoords, jsonnode["data"]["tiles"].Count);
 		// Each tile name is tested against every keyword with separate ifs, not else-ifs. One name
 		// can therefore trigger several blocks: a floor keyword, a hazard keyword and the edge
 		// pass at the bottom. The order of these blocks decides which pooled objects are spawned
@@ -1839,9 +1841,9 @@ public class LevelLoader : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reports whether any tile in the layout sits exactly at the given coordinates. It scans all
-	/// 400 slots every call, so each lookup costs the full array length no matter how many tiles
-	/// the level has. Coordinates must match exactly: tiles sit on a 64-unit grid, and every
+	/// Reports whether any tile in the layout sits exactly at the given coordinates. It scans every
+	/// stored tile position on each call, so each lookup costs the level's tile count. Coordinates
+	/// must match exactly: tiles sit on a 64-unit grid, and every
 	/// neighbour test in CreateLevel passes offsets that are multiples of 64.
 	/// </summary>
 	private bool TileAtPosition(int xCord, int yCord)
