@@ -35,10 +35,10 @@ public class LevelObjectController : MonoBehaviour {
         bestSeconds = PlayerPrefs.GetInt("Level" + levelNumber + "BestSeconds");
         bestMSeconds = PlayerPrefs.GetInt("Level" + levelNumber + "BestMSeconds");
         if(!dark) {
-            // Open when a time is stored (hundredths above zero), when cheats unlock everything,
+            // Open when a time is stored (seconds or hundredths above zero), when cheats unlock everything,
             // or when this is the first level of an unlocked chapter; e.g. chapter 3 starts at
             // (3-1)*20+1 = 41.
-            if( (bestSeconds >= 0 && bestMSeconds > 0) || Cheats.EverythingUnlocked || (level == ((GetLevelMedal.GetChapterForLevel(level) - 1) * 20) + 1 && PlayerPrefs.GetInt("Chapter" + GetLevelMedal.GetChapterForLevel(level) + "Unlocked", 0) == 1) ) {
+            if( (bestSeconds > 0 || bestMSeconds > 0) || Cheats.EverythingUnlocked || (level == ((GetLevelMedal.GetChapterForLevel(level) - 1) * 20) + 1 && PlayerPrefs.GetInt("Chapter" + GetLevelMedal.GetChapterForLevel(level) + "Unlocked", 0) == 1) ) {
                 locked = false;
                 noMedal.SetActive(true);
                 bronzeMedal.SetActive(false);
@@ -71,7 +71,7 @@ public class LevelObjectController : MonoBehaviour {
             }
         }
         else {
-            if( (bestSeconds >= 0 && bestMSeconds > 0) || Cheats.EverythingUnlocked || (level == ((GetLevelMedal.GetChapterForLevel(level) - 1) * 20) + 1 && PlayerPrefs.GetInt("Chapter" + GetLevelMedal.GetChapterForLevel(level) + "Unlocked", 0) == 1) ) {
+            if( (bestSeconds > 0 || bestMSeconds > 0) || Cheats.EverythingUnlocked || (level == ((GetLevelMedal.GetChapterForLevel(level) - 1) * 20) + 1 && PlayerPrefs.GetInt("Chapter" + GetLevelMedal.GetChapterForLevel(level) + "Unlocked", 0) == 1) ) {
                 locked = false;
                 noMedal.SetActive(true);
                 bronzeMedal.SetActive(false);
