@@ -136,7 +136,8 @@ public class LevelSelectController : MonoBehaviour {
         Dictionary<string, string> headers = new Dictionary<string, string>();
         headers["Authorization"] = "Basic " + authStringBase64;
 
-        // takenSpots[i] is indexed by friend position, so the list must hold at most 300 friends.
+        // takenSpots is filled in order of placed markers, at most one per level of the chapter.
+        int spot = 0;
         for(int i = 0; i < MenuController.friends.Count; i++) {
             Dictionary<string, string> friend = Util.GetFriend(MenuController.friends, i);
             if(friend["installed"].Contains("true")) {
@@ -192,7 +193,7 @@ public class LevelSelectController : MonoBehaviour {
                             friendo.transform.localScale = Vector3.one;
                             friendo.transform.localPosition = levelObjects[highestLevel - startIndex - 1].transform.localPosition;
                             friendo.GetComponent<FriendProgressController>().Init(friend["id"]);
-                            takenSpots[i] = highestLevel;
+                            takenSpots[spot++] = highestLevel;
                         }
                     }
                 }
