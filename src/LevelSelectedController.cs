@@ -135,7 +135,7 @@ public class LevelSelectedController : MonoBehaviour {
                             string test = jsonUserData[0]["level" + level + "time"].Value;
                             if(test != null && test.Length > 0) {
                                 // Times are whole seconds plus hundredths as a float, e.g. 12.34.
-                                thisScore = float.Parse(test);
+                                thisScore = float.Parse(test, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             GameObject go = (GameObject)Instantiate(LevelFRLBObject);
                             go.transform.parent = lbGrid.transform;
