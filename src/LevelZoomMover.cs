@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class LevelZoomMover : MonoBehaviour {
     
@@ -120,7 +121,7 @@ public class LevelZoomMover : MonoBehaviour {
     IEnumerator ReplayLevel(string run) {
         string[] coords = run.Split(new char[]{','}, System.StringSplitOptions.RemoveEmptyEntries);
         if(coords.Length >= 2) {
-            transform.position = new Vector3(float.Parse(coords[0]), float.Parse(coords[1]), 0);
+            transform.position = new Vector3(float.Parse(coords[0], CultureInfo.InvariantCulture), float.Parse(coords[1], CultureInfo.InvariantCulture), 0);
         }
         for(int i = 0; i < coords.Length; i++) {
             if(SummaryController.menuButtonPressed) { yield break; }
@@ -128,7 +129,7 @@ public class LevelZoomMover : MonoBehaviour {
              // frame.
              if(SummaryController.finishEnemyReplay) {
                  if(i % 2 == 0) {
-                        transform.position = new Vector3(float.Parse(coords[i]), float.Parse(coords[i + 1]), 0);
+                        transform.position = new Vector3(float.Parse(coords[i], CultureInfo.InvariantCulture), float.Parse(coords[i + 1], CultureInfo.InvariantCulture), 0);
                     yield return new WaitForSeconds(0.001f);
                  }
             }
@@ -162,7 +163,9 @@ public class LevelZoomMover : MonoBehaviour {
                 // Counts frames rather than seconds; the camera waits past 0.5, about six frames,
                 // before following.
                 timer += 0.1f;
-                finishMove = false;
+                if(!SummaryController.finishEnemyReplay) {
+                    finishMove = false;
+                }
                 if(target == null) {
                     LoadTarget();
                 }
@@ -209,7 +212,7 @@ public class LevelZoomMover : MonoBehaviour {
                 // Each frame's camera position is appended while the run is live, building the
                 // replay path.
                 if(!DeathCollide.died && !DeathCollide.deathFinal && !Finish.finished) {
-                    levelCoords = (levelCoords + transform.position.x + "," + transform.position.y + ",");
+                    levelCoords = (levelCoords + transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + transform.position.y.ToString(CultureInfo.InvariantCulture) + ",");
                 }
 
             }
