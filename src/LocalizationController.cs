@@ -103,6 +103,11 @@ public class LocalizationController : MonoBehaviour {
 	void CreateTextDictionary()
 	{
 		//load in the text and break it down into a dictionary for faster use during the game
+		if(MasterTextFile == null)
+		{
+			Debug.Log("Dictionary is blank");
+			return;
+		}
 		ByteReader masterTextByteReader = new ByteReader(MasterTextFile);
 		textDictionary = masterTextByteReader.ReadDictionary();
 		
