@@ -255,6 +255,12 @@ public class MissileEnemy : MonoBehaviour
 		}
 	}
 	
+	void OnDisable()
+	{
+		// A despawn stops running coroutines, so the one-life guard is cleared here as well.
+		removeLifeOnce = false;
+	}
+	
 	void LoadTarget()
 	{
 		if( SummaryController.finishEnemyReplay )
@@ -518,6 +524,8 @@ public class MissileEnemy : MonoBehaviour
 			explosion.localScale = Vector3.one;	
 		}
 		explosion.transform.position = pos;
+		// The pool times this despawn itself, so it still happens if this missile is despawned first.
+		PoolManager.Pools[ "Pool" ].Despawn( explosion, 1.1f );
 		
 		yield return new WaitForSeconds( 0.1f );
 		removeLifeOnce = false;
