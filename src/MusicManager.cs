@@ -33,6 +33,8 @@ public class MusicManager : MonoBehaviour
         // Stopping the running tween first keeps two ValueTo tweens from writing the volume in the
         // same frame.
         iTween.Stop(this.gameObject);//stop old itween
+        CancelInvoke("StopMusic");
+        CancelInvoke("DelayMusic");
         iTween.ValueTo(this.gameObject, iTween.Hash("from", masterMusicVolume, "to", 0, "time", 1.0f, "onupdate", "UpdateVolume", "easetype", iTween.EaseType.linear));
         // The one-second delay matches the fade time, so the track is stopped only once it reaches
         // zero.
@@ -42,6 +44,11 @@ public class MusicManager : MonoBehaviour
     public void FadeInMusic(string name, bool intro)
     {
         iTween.Stop(this.gameObject);
+        if (IsInvoking("StopMusic"))
+        {
+            CancelInvoke("StopMusic");
+            StopMusic();
+        }
         switch (name)
         {
             case "menu":
