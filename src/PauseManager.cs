@@ -231,7 +231,7 @@ public class PauseManager : MonoBehaviour {
 						if(jsonUserData[0]["level" + LevelLoader.LevelName + "time"] != null){
 							string test = jsonUserData[0]["level" + LevelLoader.LevelName + "time"].Value;
 							if(test != null && test.Length > 0){
-								thisScore = float.Parse(test);
+								thisScore = float.Parse(test, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						
 						
