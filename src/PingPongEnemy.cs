@@ -60,6 +60,7 @@ public class PingPongEnemy : MonoBehaviour
         else if (amount > 0.25f)
         {
             amount = 0.25f;
+            fireOnce = false;
         }
 
         // startOnce starts the tween once per run, and reset runs ResetNow once per stop, instead
