@@ -26,7 +26,7 @@ public class PrismPlusRotateController : MonoBehaviour
 		else if (size > 10)
 			size = 10;
 		
-		// All four arms start at i = 0, so four prisms sit on the centre; size 3 gives 12 spawns
+		// All four arms start at i = 0, but only the right arm spawns the centre prism; size 3 gives 9 spawns
 		// in 9 places.
 		for (int i = 0; i < size; i++) 
 		{ 
@@ -35,6 +35,9 @@ public class PrismPlusRotateController : MonoBehaviour
 			blueBoxR.transform.parent = this.transform;
 			blueBoxR.transform.localPosition = new Vector3 (i * 64, 0, 0);
 			blueBoxR.transform.localScale = new Vector3(0.6f, 0.7f, 1f);
+
+			if (i == 0)
+				continue;
 
 			// UP
 			Transform blueBoxU = PoolManager.Pools ["Pool"].Spawn ("PrismSingle");
