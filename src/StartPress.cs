@@ -292,9 +292,10 @@ public class StartPress : MonoBehaviour
 			DeathCollide.died = false;
 			Vector3 mousePos = Input.mousePosition;
 			yield return new WaitForEndOfFrame();
-			// The player is spawned at raw screen pixel coordinates, not at a world point.
-			Transform player = PoolManager.Pools["Pool"].Spawn("Player", new Vector3(mousePos.x, mousePos.y, 0f), Quaternion.Euler(0, 0, 0));
-			if(player != null) player.transform.position = new Vector3(mousePos.x, mousePos.y, 0f);
+			// The player is spawned at the world point under the press.
+			Vector3 worldPos = UICamera.currentCamera.ScreenToWorldPoint(mousePos);
+			Transform player = PoolManager.Pools["Pool"].Spawn("Player", new Vector3(worldPos.x, worldPos.y, 0f), Quaternion.Euler(0, 0, 0));
+			if(player != null) player.transform.position = new Vector3(worldPos.x, worldPos.y, 0f);
 		}
 	}
 }
