@@ -201,6 +201,7 @@ public class TrophyPanelController : MonoBehaviour {
 			// Hides both arrows whenever the trophy pages are not the current menu.
 			leftArrow.SetActive(false);
 			rightArrow.SetActive(false);
+			categoryLabel.text = string.Empty;
 		}
 		
 		// The back key closes only the detail view. Other menus handle their own back key.
