@@ -59,9 +59,9 @@ public class LevelSelectedController : MonoBehaviour {
         silverTime.text = GetLevelMedal.GetSilverMedalSecondsForLevel(levelNumber).ToString("00")  + "." + GetLevelMedal.GetSilverMedalMSecondsForLevel(levelNumber).ToString("00");
         bronzeTime.text = GetLevelMedal.GetBronzeMedalSecondsForLevel(levelNumber).ToString("00")  + "." + GetLevelMedal.GetBronzeMedalMSecondsForLevel(levelNumber).ToString("00");
 
-        // A best time counts only when hundredths are above zero; a zero-hundredth best shows
+        // A best time counts when seconds or hundredths are above zero; with none stored it shows
         // "???".
-        if(bestSeconds >= 0 && bestMSeconds > 0) { 
+        if(bestSeconds > 0 || bestMSeconds > 0) { 
             bestLabel.text = string.Empty + bestSeconds + "." + bestMSeconds.ToString("00");
             CalculateMedal(bestSeconds, bestMSeconds);
         }

@@ -119,9 +119,9 @@ public class PauseManager : MonoBehaviour {
 			else
 				levelLabel.text = levelLabel.text.Replace("<LEVEL_NUMBER>",LevelLoader.LevelName+"");
 		
-			// A stored best time only counts when the hundredths are above zero, so an exact
-			// whole-second best such as 12.00 shows "???".
-			if(bestSeconds >= 0 && bestMSeconds > 0){
+			// A stored best time counts when seconds or hundredths are above zero, so a whole-second
+			// best such as 12.00 shows too.
+			if(bestSeconds > 0 || bestMSeconds > 0){
 				// Hundredths are padded to two digits: 12 s and 5 hundredths shows as "12.05".
 				bestTimeLabel.text = "" + bestSeconds + "." + bestMSeconds.ToString("00");
 				CalculateMedal(bestSeconds,bestMSeconds);
@@ -139,7 +139,7 @@ public class PauseManager : MonoBehaviour {
 			else
 				levelLabel.text = levelLabel.text.Replace("<LEVEL_NUMBER>",LevelLoader.LevelName+"");
 		
-			if(bestSeconds >= 0 && bestMSeconds > 0){
+			if(bestSeconds > 0 || bestMSeconds > 0){
 				bestTimeLabel.text = "" + bestSeconds + "." + bestMSeconds.ToString("00");
 				CalculateMedal(bestSeconds,bestMSeconds);
 			}else{
