@@ -458,7 +458,7 @@ public class ChallengePanelController : MonoBehaviour {
 	    				if (jsonUserData[0][NetworkManager.ChallengeLBName + "time"] != null) {
 							string test = jsonUserData[0][NetworkManager.ChallengeLBName + "time"].Value;
 	    					if (test != null && test.Length > 0) {
-	    						thisScore = float.Parse(test);
+	    						thisScore = float.Parse(test, System.Globalization.CultureInfo.InvariantCulture);
 	    					}
 	    					
 							GameObject go = (GameObject)Instantiate(lbPrefab);

@@ -2366,7 +2366,7 @@ public class SummaryController : MonoBehaviour {
 							string test = jsonUserData[0]["level" + LevelLoader.LevelName + "time"].Value;
 							
 							if (test != null && test.Length > 0) {
-								thisScore = float.Parse(test);
+								thisScore = float.Parse(test, System.Globalization.CultureInfo.InvariantCulture);
 							}
 							
 							GameObject LBItem = (GameObject) Instantiate(LevelFRLBObject);
@@ -2468,7 +2468,7 @@ public class SummaryController : MonoBehaviour {
 							string test = jsonUserData[0][NetworkManager.ChallengeLBName + "time"].Value;
 							
 							if (test != null && test.Length > 0) {
-								thisScore = float.Parse(test);
+								thisScore = float.Parse(test, System.Globalization.CultureInfo.InvariantCulture);
 							}
 							
 							GameObject LBItem = (GameObject) Instantiate(LevelFRLBObject);
