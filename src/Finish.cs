@@ -167,7 +167,7 @@ public class Finish : MonoBehaviour {
 		}
 		string temp = SummaryController.playerCoords;
         // Appends this finish's x,y and an "fe" marker to the recorded path.
-        SummaryController.playerCoords = temp + transform.position.x + "," + transform.position.y + ",fe,";
+        SummaryController.playerCoords = temp + transform.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + transform.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",fe,";
 		
 		// CharChange listeners are told after the player object is gone.
 		Destroy (go.gameObject);

@@ -232,7 +232,7 @@ public class Moving : MonoBehaviour {
 			// run's length.
 			if(!DeathCollide.died && !DeathCollide.deathFinal && !Finish.finished){
 				string tmp = SummaryController.playerCoords;
-				SummaryController.playerCoords = tmp + transform.position.x + "," + transform.position.y + ",";
+				SummaryController.playerCoords = tmp + transform.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + transform.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
 			}
 					
 			if(sprite.enabled){

@@ -1763,16 +1763,16 @@ public class SummaryController : MonoBehaviour {
 		}
 		
 		player.gameObject.SetActive(false);
-		player.position = new Vector3(float.Parse(coords[0]),float.Parse(coords[1]), 0f);
+		player.position = new Vector3(float.Parse(coords[0], System.Globalization.CultureInfo.InvariantCulture),float.Parse(coords[1], System.Globalization.CultureInfo.InvariantCulture), 0f);
 		
 		for(int i = 0; i < coords.Length; i++) {
 			if (!menuButtonPressed) {
 				if (i%2 == 0) {
 					
 					if (Util.isTablet() || (!Util.isTablet() && PlayerPrefs.GetInt("ZoomOn") < 2)) {
-						player.position = new Vector3(float.Parse(coords[i])*0.75f,float.Parse(coords[i+1])*0.75f, 0f);
+						player.position = new Vector3(float.Parse(coords[i], System.Globalization.CultureInfo.InvariantCulture)*0.75f,float.Parse(coords[i+1], System.Globalization.CultureInfo.InvariantCulture)*0.75f, 0f);
 					} else {
-						player.position = new Vector3(float.Parse(coords[i]),float.Parse(coords[i+1]), 0f);
+						player.position = new Vector3(float.Parse(coords[i], System.Globalization.CultureInfo.InvariantCulture),float.Parse(coords[i+1], System.Globalization.CultureInfo.InvariantCulture), 0f);
 					}
 					yield return new WaitForSeconds(0.001f);
 				}
