@@ -247,7 +247,7 @@ namespace UnityEngine
 
 		static bool SelfActiveUpTo(GameObject d, GameObject top)
 		{
-			for (Transform t = d.transform; t != null; t = t.parent) { if (!t.gameObject.selfActive) return false; if (t.gameObject == top) break; }
+			for (Transform t = d.transform; t != null; t = t.parent) { if (t.gameObject == top) break; if (!t.gameObject.selfActive) return false; }
 			return true;
 		}
 
