@@ -46,6 +46,8 @@ public class GameTests : GameTest
 		Assert.Null(GameObject.FindGameObjectWithTag("Char"));
 		Assert.Equal(Constants.MaxLives - 1, PlayerPrefs.GetInt("Lives"));
 		Assert.NotEqual("", PlayerPrefs.GetString("LastLifeIncreasedTime"));
+		Input("wait 1");
+		Assert.Null(GameObject.Find("ExplosionEffect(Clone)"));
 	}
 
 	[Fact]
@@ -91,6 +93,13 @@ public class GameTests : GameTest
 		Input("touch 416 424", "touch 416 392", "wait 2");
 		Assert.True(DeathCollide.died);
 		Assert.Equal(1, PlayerPrefs.GetInt("MissileDeaths"));
+		// The pooled missile comes back for the next run, and its next kill takes a life too.
+		Input("release", "wait 1");
+		PressStart();
+		Drag(416);
+		Input("wait 0.3", "touch 416 424", "touch 416 392", "wait 2");
+		Assert.Equal(2, PlayerPrefs.GetInt("MissileDeaths"));
+		Assert.Equal(Constants.MaxLives - 2, PlayerPrefs.GetInt("Lives"));
 	}
 
 	[Fact]

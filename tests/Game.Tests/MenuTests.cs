@@ -7,10 +7,12 @@ public class MenuTests : GameTest
 	[Fact]
 	public void PlayChapterLevelShowsMedalsAndPlaysWhileLivesRemain()
 	{
-		BootToMenu(("Level1BestSeconds", 2), ("Level1BestMSeconds", 50), ("HighestLevelBeat", 1));
+		BootToMenu(("Level1BestSeconds", 2), ("Level1BestMSeconds", 50), ("Level2BestSeconds", 3), ("HighestLevelBeat", 1));
 		PlayerPrefs.SetInt("Lives", 0); // the first lives that LifeRegeneration gave a fresh player are spent
 		Input("tap MenuController.PlayPressed", "wait 1", "tap ChapterObjectController.OnClick", "wait 1.5");
 		Assert.Equal("LevelSelect", menu.currentMenuShowing);
+		// A best of whole seconds (3.00 on level 2) is a stored time too.
+		Assert.True(Object.FindObjectsOfType<LevelObjectController>().Single(l => l.levelNumber == 2).goldMedal.activeSelf);
 		Input("tap LevelObjectController@Level1.OnClick", "wait 1.5");
 		LevelSelectedController sel = menu.levelSelectedPanel.GetComponent<LevelSelectedController>();
 		Assert.Equal("2.50", sel.bestLabel.text);

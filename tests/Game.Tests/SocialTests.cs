@@ -115,6 +115,12 @@ public class SocialTests : GameTest
 		Assert.Equal("Level 1", Object.FindObjectOfType<LeaderboardController>().titleLabel.text);
 		Assert.Equal(shown[2], Rows()[1]);
 		Assert.Equal(1, PlayerPrefs.GetInt("Top1000LB"));
+
+		// A chapter confirmed before any of its levels is picked opens the chapter's board.
+		Input("tap LeaderboardController.BackPressed", "wait 1", "tap LeaderboardSelectController.ChapterButtonPressed", "wait 0.5");
+		Row(3);
+		Input("tap LeaderboardSelectController.ConfirmButtonPressed", "wait 1");
+		Assert.Equal(shown[4], Rows()[1]);
 	}
 
 	[Fact]
@@ -140,6 +146,14 @@ public class SocialTests : GameTest
 		Assert.Equal("Top", board.filterLabel.text);
 		Assert.EndsWith(" 00.10", Rows()[0]);
 		Assert.StartsWith("1 ", Rows()[0]);
+
+		// With the server gone the board stops loading, and the filter buttons still answer.
+		GameServerStub.GameServer.Stop();
+		Input("tap LeaderboardController.RightButtonPressed", "wait 1");
+		Assert.Equal("You", board.filterLabel.text);
+		Assert.False(board.loading.activeSelf);
+		Input("tap LeaderboardController.RightButtonPressed", "wait 1");
+		Assert.Equal("Friends", board.filterLabel.text);
 
 		Input("tap LeaderboardController.BackPressed", "wait 1");
 		Assert.Null(Object.FindObjectOfType<LeaderboardController>());

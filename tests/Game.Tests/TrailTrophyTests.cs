@@ -93,7 +93,9 @@ public class TrailTrophyTests : GameTest
 		TrophyDetailController detail = Object.FindObjectOfType<TrophyDetailController>();
 		Assert.Equal("Breaking Blue", detail.titleLabel.text);
 		Assert.Equal("Unlocked!", detail.progressLabel.text);
-		Input("key Escape", "wait 1", "touch 140 285", "release", "wait 1");
+		Input("key Escape", "wait 1");
+		Assert.True(Object.FindObjectOfType<TrophyPanelController>().rightArrow.activeSelf);
+		Input("touch 140 285", "release", "wait 1");
 		Assert.Equal("Progress: [999999]25%", detail.progressLabel.text);
 
 		// Dragging a page to the left, from a tile, opens no detail and shows the next category; a second drag
