@@ -231,12 +231,12 @@ public class LevelLoader : MonoBehaviour
 		// file is missing or its JSON does not parse.
 		TextAsset textAsset = (TextAsset)Resources.Load("Data/Levels/" + LevelLoader.LevelName.ToString(), typeof(TextAsset));
 		JSONNode jsonnode = JSON.Parse(textAsset.text);
-		Transform transform = PoolManager.Pools["Pool"].Spawn("LevelPanel");
-		transform.parent = base.transform;
-		transform.localScale = Vector3.one;
+		Transform levelPanel = PoolManager.Pools["Pool"].Spawn("LevelPanel");
+		levelPanel.parent = base.transform;
+		levelPanel.localScale = Vector3.one;
 		// The panel starts 2000 units left of centre. MoveIntoView adds the same 2000 back, so it
 		// slides in from off-screen.
-		transform.localPosition = new Vector3(-2000f, 0f, 0f);
+		levelPanel.localPosition = new Vector3(-2000f, 0f, 0f);
 		// This first pass stores every tile position before anything is spawned. Edge, corner,
 		// laser and missile choices in the second pass all ask about neighbours, and a neighbour
 		// may appear later in the file. Merging the two loops would make the result depend on the
@@ -254,18 +254,16 @@ public class LevelLoader : MonoBehaviour
 		// first.
 		for (int j = 0; j < jsonnode["data"]["tiles"].Count; j++)
 		{
-			string value = jsonnode["data"]["tiles"][j]["name"].Value;
-			int asInt = jsonnode["data"]["tiles"][j]["x"].AsInt;
-			int asInt2 = jsonnode["data"]["tiles"][j]["y"].AsInt;
+			string tileName = jsonnode["data"]["tiles"][j]["name"].Value;
+			int x = jsonnode["data"]["tiles"][j]["x"].AsInt;
+			int y = jsonnode["data"]["tiles"][j]["y"].AsInt;
 			// The Zoom1 tile is a marker, not floor. Its coordinates become the point the follow
 			// mode tweens to.
-			if (value.Contains("Zoom1"))
+			if (tileName.Contains("Zoom1"))
 			{
-				int asInt3 = jsonnode["data"]["tiles"][j]["x"].AsInt;
-				int asInt4 = jsonnode["data"]["tiles"][j]["y"].AsInt;
-				LevelLoader.zoomLevel1 = new Vector3((float)asInt3, (float)asInt4, 0f);
+				LevelLoader.zoomLevel1 = new Vector3(x, y, 0f);
 			}
-			if (value.Contains("Zoom2"))
+			if (tileName.Contains("Zoom2"))
 			{
 				// Each aspect band reads its own key from the Zoom2 tile: at least 1.7 reads
 				// "169", at least 1.5 reads "32", and anything narrower reads "43". Checking from
@@ -293,17 +291,17 @@ public class LevelLoader : MonoBehaviour
 					LevelLoader.moveYAmount = jsonnode["data"]["tiles"][j]["moveY"].AsInt;
 				}
 			}
-			if (value.Contains("Time"))
+			if (tileName.Contains("Time"))
 			{
-				int asInt5 = jsonnode["data"]["tiles"][j]["sec"].AsInt;
-				int asInt6 = jsonnode["data"]["tiles"][j]["msec"].AsInt;
+				int sec = jsonnode["data"]["tiles"][j]["sec"].AsInt;
+				int msec = jsonnode["data"]["tiles"][j]["msec"].AsInt;
 				// A Time tile that is neither Gold nor Silver is taken as Bronze.
-				if (value.Contains("Gold"))
+				if (tileName.Contains("Gold"))
 				{
 					if (Util.isTablet())
 					{
-						this.scontroller.GoldSecond = asInt5;
-						this.scontroller.GoldMSecond = asInt6;
+						this.scontroller.GoldSecond = sec;
+						this.scontroller.GoldMSecond = msec;
 					}
 					else
 					{
@@ -313,445 +311,445 @@ public class LevelLoader : MonoBehaviour
 						// msec 120, which is at least 100, so the result is second 24 + 1 = 25 and
 						// msec 20. The carry is at most one second. That holds while msec *
 						// multiplier stays below 200.
-						int num = Mathf.RoundToInt((float)asInt6 * this.smallScreenMultiplier);
+						int scaledMSec = Mathf.RoundToInt(msec * this.smallScreenMultiplier);
 						// The carry keeps the stored hundredths in 0–99. Seconds are rounded on
 						// their own, so a fractional multiplier could put rounding error on both
 						// parts.
-						if (num >= 100)
+						if (scaledMSec >= 100)
 						{
-							this.scontroller.GoldSecond = Mathf.RoundToInt((float)asInt5 * this.smallScreenMultiplier) + 1;
-							this.scontroller.GoldMSecond = num - 100;
+							this.scontroller.GoldSecond = Mathf.RoundToInt(sec * this.smallScreenMultiplier) + 1;
+							this.scontroller.GoldMSecond = scaledMSec - 100;
 						}
 						else
 						{
-							this.scontroller.GoldSecond = Mathf.RoundToInt((float)asInt5 * this.smallScreenMultiplier);
-							this.scontroller.GoldMSecond = num;
+							this.scontroller.GoldSecond = Mathf.RoundToInt(sec * this.smallScreenMultiplier);
+							this.scontroller.GoldMSecond = scaledMSec;
 						}
 					}
 				}
-				else if (value.Contains("Silver"))
+				else if (tileName.Contains("Silver"))
 				{
 					if (Util.isTablet())
 					{
-						this.scontroller.SilverSecond = asInt5;
-						this.scontroller.SilverMSecond = asInt6;
+						this.scontroller.SilverSecond = sec;
+						this.scontroller.SilverMSecond = msec;
 					}
 					else
 					{
-						int num2 = Mathf.RoundToInt((float)asInt6 * this.smallScreenMultiplier);
-						if (num2 >= 100)
+						int scaledMSec = Mathf.RoundToInt(msec * this.smallScreenMultiplier);
+						if (scaledMSec >= 100)
 						{
-							this.scontroller.SilverSecond = Mathf.RoundToInt((float)asInt5 * this.smallScreenMultiplier) + 1;
-							this.scontroller.SilverMSecond = num2 - 100;
+							this.scontroller.SilverSecond = Mathf.RoundToInt(sec * this.smallScreenMultiplier) + 1;
+							this.scontroller.SilverMSecond = scaledMSec - 100;
 						}
 						else
 						{
-							this.scontroller.SilverSecond = Mathf.RoundToInt((float)asInt5 * this.smallScreenMultiplier);
-							this.scontroller.SilverMSecond = num2;
+							this.scontroller.SilverSecond = Mathf.RoundToInt(sec * this.smallScreenMultiplier);
+							this.scontroller.SilverMSecond = scaledMSec;
 						}
 					}
 				}
 				else if (Util.isTablet())
 				{
-					this.scontroller.BronzeSecond = asInt5;
-					this.scontroller.BronzeMSecond = asInt6;
+					this.scontroller.BronzeSecond = sec;
+					this.scontroller.BronzeMSecond = msec;
 				}
 				else
 				{
-					int num3 = Mathf.RoundToInt((float)asInt6 * this.smallScreenMultiplier);
-					if (num3 >= 100)
+					int scaledMSec = Mathf.RoundToInt(msec * this.smallScreenMultiplier);
+					if (scaledMSec >= 100)
 					{
-						this.scontroller.BronzeSecond = Mathf.RoundToInt((float)asInt5 * this.smallScreenMultiplier) + 1;
-						this.scontroller.BronzeMSecond = num3 - 100;
+						this.scontroller.BronzeSecond = Mathf.RoundToInt(sec * this.smallScreenMultiplier) + 1;
+						this.scontroller.BronzeMSecond = scaledMSec - 100;
 					}
 					else
 					{
-						this.scontroller.BronzeSecond = Mathf.RoundToInt((float)asInt5 * this.smallScreenMultiplier);
-						this.scontroller.BronzeMSecond = num3;
+						this.scontroller.BronzeSecond = Mathf.RoundToInt(sec * this.smallScreenMultiplier);
+						this.scontroller.BronzeMSecond = scaledMSec;
 					}
 				}
 			}
-			if (value.Contains("dark"))
+			if (tileName.Contains("dark"))
 			{
-				Transform transform2 = null;
+				Transform floor = null;
 				// Each floor tile picks its sprite from which of its four orthogonal neighbours
 				// exist. Exactly one neighbour gives a rounded "Top" end, rotated toward that
 				// neighbour. Two adjacent neighbours give a "Corner" plus an outer border corner.
 				// Anything else gives a plain tile. Opposite pairs, three or four neighbours, and
 				// none all fall to the plain tile.
-				if (!this.TileAtPosition(asInt - 64, asInt2) && !this.TileAtPosition(asInt, asInt2 + 64) && !this.TileAtPosition(asInt + 64, asInt2) && this.TileAtPosition(asInt, asInt2 - 64))
+				if (!this.TileAtPosition(x - 64, y) && !this.TileAtPosition(x, y + 64) && !this.TileAtPosition(x + 64, y) && this.TileAtPosition(x, y - 64))
 				{
-					transform2 = PoolManager.Pools["Pool"].Spawn("DarkTop");
-					transform2.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+					floor = PoolManager.Pools["Pool"].Spawn("DarkTop");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 				}
-				else if (this.TileAtPosition(asInt - 64, asInt2) && !this.TileAtPosition(asInt, asInt2 + 64) && !this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt, asInt2 - 64))
+				else if (this.TileAtPosition(x - 64, y) && !this.TileAtPosition(x, y + 64) && !this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x, y - 64))
 				{
-					transform2 = PoolManager.Pools["Pool"].Spawn("DarkTop");
-					transform2.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+					floor = PoolManager.Pools["Pool"].Spawn("DarkTop");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
 				}
-				else if (!this.TileAtPosition(asInt - 64, asInt2) && this.TileAtPosition(asInt, asInt2 + 64) && !this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt, asInt2 - 64))
+				else if (!this.TileAtPosition(x - 64, y) && this.TileAtPosition(x, y + 64) && !this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x, y - 64))
 				{
-					transform2 = PoolManager.Pools["Pool"].Spawn("DarkTop");
-					transform2.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+					floor = PoolManager.Pools["Pool"].Spawn("DarkTop");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
 				}
-				else if (!this.TileAtPosition(asInt - 64, asInt2) && !this.TileAtPosition(asInt, asInt2 + 64) && this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt, asInt2 - 64))
+				else if (!this.TileAtPosition(x - 64, y) && !this.TileAtPosition(x, y + 64) && this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x, y - 64))
 				{
-					transform2 = PoolManager.Pools["Pool"].Spawn("DarkTop");
-					transform2.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+					floor = PoolManager.Pools["Pool"].Spawn("DarkTop");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
 				}
-				else if (this.TileAtPosition(asInt - 64, asInt2) && !this.TileAtPosition(asInt, asInt2 + 64) && !this.TileAtPosition(asInt + 64, asInt2) && this.TileAtPosition(asInt, asInt2 - 64))
+				else if (this.TileAtPosition(x - 64, y) && !this.TileAtPosition(x, y + 64) && !this.TileAtPosition(x + 64, y) && this.TileAtPosition(x, y - 64))
 				{
-					transform2 = PoolManager.Pools["Pool"].Spawn("DarkCorner");
-					transform2.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-					Transform transform3 = null;
+					floor = PoolManager.Pools["Pool"].Spawn("DarkCorner");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+					Transform borderCorner = null;
 					// The small border corner variant depends on the two diagonals beside this
 					// corner. It reads which diagonal holds a tile, so the border joins the next
 					// edge instead of drawing a full cap.
-					if (this.TileAtPosition(asInt + 64, asInt2 - 64) && !this.TileAtPosition(asInt - 64, asInt2 + 64))
+					if (this.TileAtPosition(x + 64, y - 64) && !this.TileAtPosition(x - 64, y + 64))
 					{
-						transform3 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
 					}
-					else if (this.TileAtPosition(asInt + 64, asInt2 - 64) && this.TileAtPosition(asInt - 64, asInt2 + 64))
+					else if (this.TileAtPosition(x + 64, y - 64) && this.TileAtPosition(x - 64, y + 64))
 					{
-						transform3 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
-					else if (!this.TileAtPosition(asInt + 64, asInt2 - 64) && this.TileAtPosition(asInt - 64, asInt2 + 64))
+					else if (!this.TileAtPosition(x + 64, y - 64) && this.TileAtPosition(x - 64, y + 64))
 					{
-						transform3 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
 					}
 					else
 					{
-						transform3 = PoolManager.Pools["Pool"].Spawn("BorderCorner");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCorner");
 					}
-					transform3.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-					transform3.parent = transform.transform;
-					transform3.localScale = Vector3.one;
+					borderCorner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+					borderCorner.parent = levelPanel;
+					borderCorner.localScale = Vector3.one;
 					// Borders sit at z -5, in front of the floor tiles at z 0. Start and finish
 					// sit at z -1, between them. Keep this order when adding layers, or the pieces
 					// will hide each other.
-					transform3.localPosition = new Vector3((float)asInt, (float)(asInt2 + 64), -5f);
+					borderCorner.localPosition = new Vector3(x, (y + 64), -5f);
 				}
-				else if (this.TileAtPosition(asInt - 64, asInt2) && this.TileAtPosition(asInt, asInt2 + 64) && !this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt, asInt2 - 64))
+				else if (this.TileAtPosition(x - 64, y) && this.TileAtPosition(x, y + 64) && !this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x, y - 64))
 				{
-					transform2 = PoolManager.Pools["Pool"].Spawn("DarkCorner");
-					transform2.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-					Transform transform4 = null;
-					if (this.TileAtPosition(asInt + 64, asInt2 + 64) && !this.TileAtPosition(asInt - 64, asInt2 - 64))
+					floor = PoolManager.Pools["Pool"].Spawn("DarkCorner");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+					Transform borderCorner = null;
+					if (this.TileAtPosition(x + 64, y + 64) && !this.TileAtPosition(x - 64, y - 64))
 					{
-						transform4 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
 					}
-					else if (this.TileAtPosition(asInt + 64, asInt2 + 64) && this.TileAtPosition(asInt - 64, asInt2 - 64))
+					else if (this.TileAtPosition(x + 64, y + 64) && this.TileAtPosition(x - 64, y - 64))
 					{
-						transform4 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
-					else if (!this.TileAtPosition(asInt + 64, asInt2 + 64) && this.TileAtPosition(asInt - 64, asInt2 - 64))
+					else if (!this.TileAtPosition(x + 64, y + 64) && this.TileAtPosition(x - 64, y - 64))
 					{
-						transform4 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
 					}
 					else
 					{
-						transform4 = PoolManager.Pools["Pool"].Spawn("BorderCorner");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCorner");
 					}
-					transform4.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-					transform4.parent = transform.transform;
-					transform4.localScale = Vector3.one;
-					transform4.localPosition = new Vector3((float)asInt + 64f, (float)asInt2, -5f);
+					borderCorner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+					borderCorner.parent = levelPanel;
+					borderCorner.localScale = Vector3.one;
+					borderCorner.localPosition = new Vector3(x + 64f, y, -5f);
 				}
-				else if (!this.TileAtPosition(asInt - 64, asInt2) && !this.TileAtPosition(asInt, asInt2 + 64) && this.TileAtPosition(asInt + 64, asInt2) && this.TileAtPosition(asInt, asInt2 - 64))
+				else if (!this.TileAtPosition(x - 64, y) && !this.TileAtPosition(x, y + 64) && this.TileAtPosition(x + 64, y) && this.TileAtPosition(x, y - 64))
 				{
-					transform2 = PoolManager.Pools["Pool"].Spawn("DarkCorner");
-					transform2.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-					Transform transform5 = null;
-					if (this.TileAtPosition(asInt + 64, asInt2 + 64) && !this.TileAtPosition(asInt - 64, asInt2 - 64))
+					floor = PoolManager.Pools["Pool"].Spawn("DarkCorner");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+					Transform borderCorner = null;
+					if (this.TileAtPosition(x + 64, y + 64) && !this.TileAtPosition(x - 64, y - 64))
 					{
-						transform5 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
 					}
-					else if (this.TileAtPosition(asInt + 64, asInt2 + 64) && this.TileAtPosition(asInt - 64, asInt2 - 64))
+					else if (this.TileAtPosition(x + 64, y + 64) && this.TileAtPosition(x - 64, y - 64))
 					{
-						transform5 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
-					else if (!this.TileAtPosition(asInt + 64, asInt2 + 64) && this.TileAtPosition(asInt - 64, asInt2 - 64))
+					else if (!this.TileAtPosition(x + 64, y + 64) && this.TileAtPosition(x - 64, y - 64))
 					{
-						transform5 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
 					}
 					else
 					{
-						transform5 = PoolManager.Pools["Pool"].Spawn("BorderCorner");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCorner");
 					}
-					transform5.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-					transform5.parent = transform.transform;
-					transform5.localScale = Vector3.one;
-					transform5.localPosition = new Vector3((float)asInt - 64f, (float)asInt2, -5f);
+					borderCorner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+					borderCorner.parent = levelPanel;
+					borderCorner.localScale = Vector3.one;
+					borderCorner.localPosition = new Vector3(x - 64f, y, -5f);
 				}
-				else if (!this.TileAtPosition(asInt - 64, asInt2) && this.TileAtPosition(asInt, asInt2 + 64) && this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt, asInt2 - 64))
+				else if (!this.TileAtPosition(x - 64, y) && this.TileAtPosition(x, y + 64) && this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x, y - 64))
 				{
-					transform2 = PoolManager.Pools["Pool"].Spawn("DarkCorner");
-					transform2.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-					Transform transform6 = null;
-					if (this.TileAtPosition(asInt - 64, asInt2 + 64) && !this.TileAtPosition(asInt + 64, asInt2 - 64))
+					floor = PoolManager.Pools["Pool"].Spawn("DarkCorner");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+					Transform borderCorner = null;
+					if (this.TileAtPosition(x - 64, y + 64) && !this.TileAtPosition(x + 64, y - 64))
 					{
-						transform6 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
 					}
-					else if (this.TileAtPosition(asInt - 64, asInt2 + 64) && this.TileAtPosition(asInt + 64, asInt2 - 64))
+					else if (this.TileAtPosition(x - 64, y + 64) && this.TileAtPosition(x + 64, y - 64))
 					{
-						transform6 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
-					else if (!this.TileAtPosition(asInt - 64, asInt2 + 64) && this.TileAtPosition(asInt + 64, asInt2 - 64))
+					else if (!this.TileAtPosition(x - 64, y + 64) && this.TileAtPosition(x + 64, y - 64))
 					{
-						transform6 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
 					}
 					else
 					{
-						transform6 = PoolManager.Pools["Pool"].Spawn("BorderCorner");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCorner");
 					}
-					transform6.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-					transform6.parent = transform.transform;
-					transform6.localScale = Vector3.one;
-					transform6.localPosition = new Vector3((float)asInt, (float)asInt2 - 64f, -5f);
+					borderCorner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+					borderCorner.parent = levelPanel;
+					borderCorner.localScale = Vector3.one;
+					borderCorner.localPosition = new Vector3(x, y - 64f, -5f);
 				}
 				else
 				{
-					transform2 = PoolManager.Pools["Pool"].Spawn("Dark");
+					floor = PoolManager.Pools["Pool"].Spawn("Dark");
 				}
-				transform2.parent = transform.transform;
-				transform2.localScale = Vector3.one;
-				transform2.localPosition = new Vector3((float)asInt, (float)asInt2, 0f);
+				floor.parent = levelPanel;
+				floor.localScale = Vector3.one;
+				floor.localPosition = new Vector3(x, y, 0f);
 			}
-			if (value.Contains("light"))
+			if (tileName.Contains("light"))
 			{
-				Transform transform7 = null;
-				if (!this.TileAtPosition(asInt - 64, asInt2) && !this.TileAtPosition(asInt, asInt2 + 64) && !this.TileAtPosition(asInt + 64, asInt2) && this.TileAtPosition(asInt, asInt2 - 64))
+				Transform floor = null;
+				if (!this.TileAtPosition(x - 64, y) && !this.TileAtPosition(x, y + 64) && !this.TileAtPosition(x + 64, y) && this.TileAtPosition(x, y - 64))
 				{
-					transform7 = PoolManager.Pools["Pool"].Spawn("LightTop");
-					transform7.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+					floor = PoolManager.Pools["Pool"].Spawn("LightTop");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 				}
-				else if (this.TileAtPosition(asInt - 64, asInt2) && !this.TileAtPosition(asInt, asInt2 + 64) && !this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt, asInt2 - 64))
+				else if (this.TileAtPosition(x - 64, y) && !this.TileAtPosition(x, y + 64) && !this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x, y - 64))
 				{
-					transform7 = PoolManager.Pools["Pool"].Spawn("LightTop");
-					transform7.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+					floor = PoolManager.Pools["Pool"].Spawn("LightTop");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
 				}
-				else if (!this.TileAtPosition(asInt - 64, asInt2) && this.TileAtPosition(asInt, asInt2 + 64) && !this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt, asInt2 - 64))
+				else if (!this.TileAtPosition(x - 64, y) && this.TileAtPosition(x, y + 64) && !this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x, y - 64))
 				{
-					transform7 = PoolManager.Pools["Pool"].Spawn("LightTop");
-					transform7.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+					floor = PoolManager.Pools["Pool"].Spawn("LightTop");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
 				}
-				else if (!this.TileAtPosition(asInt - 64, asInt2) && !this.TileAtPosition(asInt, asInt2 + 64) && this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt, asInt2 - 64))
+				else if (!this.TileAtPosition(x - 64, y) && !this.TileAtPosition(x, y + 64) && this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x, y - 64))
 				{
-					transform7 = PoolManager.Pools["Pool"].Spawn("LightTop");
-					transform7.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+					floor = PoolManager.Pools["Pool"].Spawn("LightTop");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
 				}
-				else if (this.TileAtPosition(asInt - 64, asInt2) && !this.TileAtPosition(asInt, asInt2 + 64) && !this.TileAtPosition(asInt + 64, asInt2) && this.TileAtPosition(asInt, asInt2 - 64))
+				else if (this.TileAtPosition(x - 64, y) && !this.TileAtPosition(x, y + 64) && !this.TileAtPosition(x + 64, y) && this.TileAtPosition(x, y - 64))
 				{
-					transform7 = PoolManager.Pools["Pool"].Spawn("LightCorner");
-					transform7.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-					Transform transform8 = null;
-					if (this.TileAtPosition(asInt + 64, asInt2 - 64) && !this.TileAtPosition(asInt - 64, asInt2 + 64))
+					floor = PoolManager.Pools["Pool"].Spawn("LightCorner");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+					Transform borderCorner = null;
+					if (this.TileAtPosition(x + 64, y - 64) && !this.TileAtPosition(x - 64, y + 64))
 					{
-						transform8 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
 					}
-					else if (this.TileAtPosition(asInt + 64, asInt2 - 64) && this.TileAtPosition(asInt - 64, asInt2 + 64))
+					else if (this.TileAtPosition(x + 64, y - 64) && this.TileAtPosition(x - 64, y + 64))
 					{
-						transform8 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
-					else if (!this.TileAtPosition(asInt + 64, asInt2 - 64) && this.TileAtPosition(asInt - 64, asInt2 + 64))
+					else if (!this.TileAtPosition(x + 64, y - 64) && this.TileAtPosition(x - 64, y + 64))
 					{
-						transform8 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
 					}
 					else
 					{
-						transform8 = PoolManager.Pools["Pool"].Spawn("BorderCorner");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCorner");
 					}
-					transform8.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-					transform8.parent = transform.transform;
-					transform8.localScale = Vector3.one;
-					transform8.localPosition = new Vector3((float)asInt, (float)(asInt2 + 64), -5f);
+					borderCorner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+					borderCorner.parent = levelPanel;
+					borderCorner.localScale = Vector3.one;
+					borderCorner.localPosition = new Vector3(x, (y + 64), -5f);
 				}
-				else if (this.TileAtPosition(asInt - 64, asInt2) && this.TileAtPosition(asInt, asInt2 + 64) && !this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt, asInt2 - 64))
+				else if (this.TileAtPosition(x - 64, y) && this.TileAtPosition(x, y + 64) && !this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x, y - 64))
 				{
-					transform7 = PoolManager.Pools["Pool"].Spawn("LightCorner");
-					transform7.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-					Transform transform9 = null;
-					if (this.TileAtPosition(asInt + 64, asInt2 + 64) && !this.TileAtPosition(asInt - 64, asInt2 - 64))
+					floor = PoolManager.Pools["Pool"].Spawn("LightCorner");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+					Transform borderCorner = null;
+					if (this.TileAtPosition(x + 64, y + 64) && !this.TileAtPosition(x - 64, y - 64))
 					{
-						transform9 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
 					}
-					else if (this.TileAtPosition(asInt + 64, asInt2 + 64) && this.TileAtPosition(asInt - 64, asInt2 - 64))
+					else if (this.TileAtPosition(x + 64, y + 64) && this.TileAtPosition(x - 64, y - 64))
 					{
-						transform9 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
-					else if (!this.TileAtPosition(asInt + 64, asInt2 + 64) && this.TileAtPosition(asInt - 64, asInt2 - 64))
+					else if (!this.TileAtPosition(x + 64, y + 64) && this.TileAtPosition(x - 64, y - 64))
 					{
-						transform9 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
 					}
 					else
 					{
-						transform9 = PoolManager.Pools["Pool"].Spawn("BorderCorner");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCorner");
 					}
-					transform9.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-					transform9.parent = transform.transform;
-					transform9.localScale = Vector3.one;
-					transform9.localPosition = new Vector3((float)asInt + 64f, (float)asInt2, -5f);
+					borderCorner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+					borderCorner.parent = levelPanel;
+					borderCorner.localScale = Vector3.one;
+					borderCorner.localPosition = new Vector3(x + 64f, y, -5f);
 				}
-				else if (!this.TileAtPosition(asInt - 64, asInt2) && !this.TileAtPosition(asInt, asInt2 + 64) && this.TileAtPosition(asInt + 64, asInt2) && this.TileAtPosition(asInt, asInt2 - 64))
+				else if (!this.TileAtPosition(x - 64, y) && !this.TileAtPosition(x, y + 64) && this.TileAtPosition(x + 64, y) && this.TileAtPosition(x, y - 64))
 				{
-					transform7 = PoolManager.Pools["Pool"].Spawn("LightCorner");
-					transform7.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-					Transform transform10 = null;
-					if (this.TileAtPosition(asInt + 64, asInt2 + 64) && !this.TileAtPosition(asInt - 64, asInt2 - 64))
+					floor = PoolManager.Pools["Pool"].Spawn("LightCorner");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+					Transform borderCorner = null;
+					if (this.TileAtPosition(x + 64, y + 64) && !this.TileAtPosition(x - 64, y - 64))
 					{
-						transform10 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
 					}
-					else if (this.TileAtPosition(asInt + 64, asInt2 + 64) && this.TileAtPosition(asInt - 64, asInt2 - 64))
+					else if (this.TileAtPosition(x + 64, y + 64) && this.TileAtPosition(x - 64, y - 64))
 					{
-						transform10 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
-					else if (!this.TileAtPosition(asInt + 64, asInt2 + 64) && this.TileAtPosition(asInt - 64, asInt2 - 64))
+					else if (!this.TileAtPosition(x + 64, y + 64) && this.TileAtPosition(x - 64, y - 64))
 					{
-						transform10 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
 					}
 					else
 					{
-						transform10 = PoolManager.Pools["Pool"].Spawn("BorderCorner");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCorner");
 					}
-					transform10.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-					transform10.parent = transform.transform;
-					transform10.localScale = Vector3.one;
-					transform10.localPosition = new Vector3((float)asInt - 64f, (float)asInt2, -5f);
+					borderCorner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+					borderCorner.parent = levelPanel;
+					borderCorner.localScale = Vector3.one;
+					borderCorner.localPosition = new Vector3(x - 64f, y, -5f);
 				}
-				else if (!this.TileAtPosition(asInt - 64, asInt2) && this.TileAtPosition(asInt, asInt2 + 64) && this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt, asInt2 - 64))
+				else if (!this.TileAtPosition(x - 64, y) && this.TileAtPosition(x, y + 64) && this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x, y - 64))
 				{
-					transform7 = PoolManager.Pools["Pool"].Spawn("LightCorner");
-					transform7.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-					Transform transform11 = null;
-					if (this.TileAtPosition(asInt - 64, asInt2 + 64) && !this.TileAtPosition(asInt + 64, asInt2 - 64))
+					floor = PoolManager.Pools["Pool"].Spawn("LightCorner");
+					floor.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+					Transform borderCorner = null;
+					if (this.TileAtPosition(x - 64, y + 64) && !this.TileAtPosition(x + 64, y - 64))
 					{
-						transform11 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
 					}
-					else if (this.TileAtPosition(asInt - 64, asInt2 + 64) && this.TileAtPosition(asInt + 64, asInt2 - 64))
+					else if (this.TileAtPosition(x - 64, y + 64) && this.TileAtPosition(x + 64, y - 64))
 					{
-						transform11 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
-					else if (!this.TileAtPosition(asInt - 64, asInt2 + 64) && this.TileAtPosition(asInt + 64, asInt2 - 64))
+					else if (!this.TileAtPosition(x - 64, y + 64) && this.TileAtPosition(x + 64, y - 64))
 					{
-						transform11 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
 					}
 					else
 					{
-						transform11 = PoolManager.Pools["Pool"].Spawn("BorderCorner");
+						borderCorner = PoolManager.Pools["Pool"].Spawn("BorderCorner");
 					}
-					transform11.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-					transform11.parent = transform.transform;
-					transform11.localScale = Vector3.one;
-					transform11.localPosition = new Vector3((float)asInt, (float)asInt2 - 64f, -5f);
+					borderCorner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+					borderCorner.parent = levelPanel;
+					borderCorner.localScale = Vector3.one;
+					borderCorner.localPosition = new Vector3(x, y - 64f, -5f);
 				}
 				else
 				{
-					transform7 = PoolManager.Pools["Pool"].Spawn("Light");
+					floor = PoolManager.Pools["Pool"].Spawn("Light");
 				}
-				transform7.parent = transform.transform;
-				transform7.localScale = Vector3.one;
-				transform7.localPosition = new Vector3((float)asInt, (float)asInt2, 0f);
+				floor.parent = levelPanel;
+				floor.localScale = Vector3.one;
+				floor.localPosition = new Vector3(x, y, 0f);
 			}
 			// A start tile name carries a size (Tall/Short) and a facing (Right/Left/Up/Down). The
 			// four direction statics are set exclusively, so exactly one is true after a match. A
-			// name with no size word leaves transform12 null, and setting the rotation would then
+			// name with no size word leaves start null, and setting the rotation would then
 			// throw.
-			if (value.Contains("Start"))
+			if (tileName.Contains("Start"))
 			{
-				Transform transform12 = null;
-				if (value.Contains("Tall"))
+				Transform start = null;
+				if (tileName.Contains("Tall"))
 				{
 					// startTall is static and shared with other code. It is written only when a
 					// start tile is present, so a level without one keeps the previous level's
-					// value.
+					// tileName.
 					LevelLoader.startTall = true;
-					transform12 = PoolManager.Pools["Pool"].Spawn("StartTall");
+					start = PoolManager.Pools["Pool"].Spawn("StartTall");
 				}
-				else if (value.Contains("Short"))
+				else if (tileName.Contains("Short"))
 				{
 					LevelLoader.startTall = false;
-					transform12 = PoolManager.Pools["Pool"].Spawn("StartShort");
+					start = PoolManager.Pools["Pool"].Spawn("StartShort");
 				}
-				if (value.Contains("Right"))
+				if (tileName.Contains("Right"))
 				{
 					LevelLoader.startRight = true;
 					LevelLoader.startLeft = false;
 					LevelLoader.startUp = false;
 					LevelLoader.startDown = false;
-					transform12.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+					start.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 				}
-				else if (value.Contains("Left"))
+				else if (tileName.Contains("Left"))
 				{
 					LevelLoader.startRight = false;
 					LevelLoader.startLeft = true;
 					LevelLoader.startUp = false;
 					LevelLoader.startDown = false;
-					transform12.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+					start.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
 				}
-				else if (value.Contains("Up"))
+				else if (tileName.Contains("Up"))
 				{
 					LevelLoader.startRight = false;
 					LevelLoader.startLeft = false;
 					LevelLoader.startUp = true;
 					LevelLoader.startDown = false;
-					transform12.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+					start.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
 				}
-				else if (value.Contains("Down"))
+				else if (tileName.Contains("Down"))
 				{
 					LevelLoader.startRight = false;
 					LevelLoader.startLeft = false;
 					LevelLoader.startUp = false;
 					LevelLoader.startDown = true;
-					transform12.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+					start.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
 				}
-				transform12.parent = transform.transform;
-				transform12.localScale = Vector3.one;
-				transform12.localPosition = new Vector3((float)asInt, (float)asInt2, -1f);
+				start.parent = levelPanel;
+				start.localScale = Vector3.one;
+				start.localPosition = new Vector3(x, y, -1f);
 			}
-			// The finish needs a size word just as the start does, or transform13 stays null.
+			// The finish needs a size word just as the start does, or finish stays null.
 			// Vertical and Horizontal differ by a -90° turn.
-			if (value.Contains("Finish"))
+			if (tileName.Contains("Finish"))
 			{
-				Transform transform13 = null;
-				if (value.Contains("Tall"))
+				Transform finish = null;
+				if (tileName.Contains("Tall"))
 				{
-					transform13 = PoolManager.Pools["Pool"].Spawn("FinishTall");
+					finish = PoolManager.Pools["Pool"].Spawn("FinishTall");
 				}
-				else if (value.Contains("Short"))
+				else if (tileName.Contains("Short"))
 				{
-					transform13 = PoolManager.Pools["Pool"].Spawn("FinishShort");
+					finish = PoolManager.Pools["Pool"].Spawn("FinishShort");
 				}
-				if (value.Contains("Vertical"))
+				if (tileName.Contains("Vertical"))
 				{
-					transform13.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+					finish.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 				}
-				else if (value.Contains("Horizontal"))
+				else if (tileName.Contains("Horizontal"))
 				{
-					transform13.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+					finish.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
 				}
-				transform13.parent = transform.transform;
-				transform13.localScale = Vector3.one;
-				transform13.localPosition = new Vector3((float)asInt, (float)asInt2, -1f);
+				finish.parent = levelPanel;
+				finish.localScale = Vector3.one;
+				finish.localPosition = new Vector3(x, y, -1f);
 			}
-			if (value.Contains("Moving"))
+			if (tileName.Contains("Moving"))
 			{
 				// The moving enemy's start direction is clamped to 1–4. A missing option reads as
 				// 0 and becomes 1.
-				int num4 = jsonnode["data"]["tiles"][j]["option"].AsInt;
-				if (num4 > 4)
+				int direction = jsonnode["data"]["tiles"][j]["option"].AsInt;
+				if (direction > 4)
 				{
-					num4 = 4;
+					direction = 4;
 				}
-				else if (num4 < 1)
+				else if (direction < 1)
 				{
-					num4 = 1;
+					direction = 1;
 				}
-				Transform transform14 = PoolManager.Pools["Pool"].Spawn("MovingEnemy");
-				MovingEnemy component = transform14.GetComponent<MovingEnemy>();
-				component.startDirection = num4;
-				transform14.parent = transform.transform;
-				transform14.localScale = Vector3.one;
-				transform14.localPosition = new Vector3((float)asInt, (float)asInt2, -5f);
+				Transform moving = PoolManager.Pools["Pool"].Spawn("MovingEnemy");
+				MovingEnemy movingEnemy = moving.GetComponent<MovingEnemy>();
+				movingEnemy.startDirection = direction;
+				moving.parent = levelPanel;
+				moving.localScale = Vector3.one;
+				moving.localPosition = new Vector3(x, y, -5f);
 				if (!PowerupManager.canUseTimeOnThisLevel)
 				{
 					PowerupManager.canUseTimeOnThisLevel = true;
@@ -763,52 +761,52 @@ public class LevelLoader : MonoBehaviour
 					this.sawSoundPlaying = true;
 				}
 			}
-			if (value.Contains("Stationary"))
+			if (tileName.Contains("Stationary"))
 			{
-				Transform transform15 = PoolManager.Pools["Pool"].Spawn("StationaryEnemy");
-				transform15.parent = transform.transform;
-				transform15.localScale = Vector3.one;
-				transform15.localPosition = new Vector3((float)asInt, (float)asInt2, -5f);
+				Transform stationary = PoolManager.Pools["Pool"].Spawn("StationaryEnemy");
+				stationary.parent = levelPanel;
+				stationary.localScale = Vector3.one;
+				stationary.localPosition = new Vector3(x, y, -5f);
 				if (!this.sawSoundPlaying && PlayerPrefs.GetInt("Sound", 0) == 0)
 				{
 					this.sawSoundPlaying = true;
 				}
 			}
-			if (value.Contains("PingPong"))
+			if (tileName.Contains("PingPong"))
 			{
-				int asInt7 = jsonnode["data"]["tiles"][j]["option"].AsInt;
-				Transform transform16 = PoolManager.Pools["Pool"].Spawn("PingPongEnemy");
-				PingPongEnemy component2 = transform16.GetComponent<PingPongEnemy>();
-				component2.size = asInt7;
+				int size = jsonnode["data"]["tiles"][j]["option"].AsInt;
+				Transform pingPong = PoolManager.Pools["Pool"].Spawn("PingPongEnemy");
+				PingPongEnemy pingPongEnemy = pingPong.GetComponent<PingPongEnemy>();
+				pingPongEnemy.size = size;
 				// A ping-pong enemy is vertical when its name contains "Vertical". The N or E
 				// suffix makes it start at its max end.
-				if (value.Contains("Vertical"))
+				if (tileName.Contains("Vertical"))
 				{
-					transform16.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-					if (value.Contains("VerticalN"))
+					pingPong.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+					if (tileName.Contains("VerticalN"))
 					{
-						component2.atMax = true;
+						pingPongEnemy.atMax = true;
 					}
 					else
 					{
-						component2.atMax = false;
+						pingPongEnemy.atMax = false;
 					}
 				}
 				else
 				{
-					transform16.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-					if (value.Contains("HorizontalE"))
+					pingPong.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+					if (tileName.Contains("HorizontalE"))
 					{
-						component2.atMax = true;
+						pingPongEnemy.atMax = true;
 					}
 					else
 					{
-						component2.atMax = false;
+						pingPongEnemy.atMax = false;
 					}
 				}
-				transform16.parent = transform.transform;
-				transform16.localScale = Vector3.one;
-				transform16.localPosition = new Vector3((float)asInt, (float)asInt2, -5f);
+				pingPong.parent = levelPanel;
+				pingPong.localScale = Vector3.one;
+				pingPong.localPosition = new Vector3(x, y, -5f);
 				if (!PowerupManager.canUseTimeOnThisLevel)
 				{
 					PowerupManager.canUseTimeOnThisLevel = true;
@@ -818,121 +816,121 @@ public class LevelLoader : MonoBehaviour
 					this.sawSoundPlaying = true;
 				}
 			}
-			if (value.Contains("Rotate"))
+			if (tileName.Contains("Rotate"))
 			{
-				int asInt8 = jsonnode["data"]["tiles"][j]["option"].AsInt;
-				Transform transform17;
+				int speed = jsonnode["data"]["tiles"][j]["option"].AsInt;
+				Transform rotating;
 				// "Short" picks the small rotating prefab, and any other name picks the long one.
 				// The name is checked for "Counter" to set direction, so "Counterclockwise" must
 				// be spelled with that exact capital.
-				if (value.Contains("Short"))
+				if (tileName.Contains("Short"))
 				{
-					transform17 = PoolManager.Pools["Pool"].Spawn("RotatingSmallEnemy");
+					rotating = PoolManager.Pools["Pool"].Spawn("RotatingSmallEnemy");
 				}
 				else
 				{
-					transform17 = PoolManager.Pools["Pool"].Spawn("RotatingLongEnemy");
+					rotating = PoolManager.Pools["Pool"].Spawn("RotatingLongEnemy");
 				}
 				// The RotatingEnemy sits on a child, hence GetComponentInChildren. The root is
 				// rotated for the starting angle and the child spins.
-				RotatingEnemy componentInChildren = transform17.GetComponentInChildren<RotatingEnemy>();
-				if (value.Contains("Counter"))
+				RotatingEnemy rotatingEnemy = rotating.GetComponentInChildren<RotatingEnemy>();
+				if (tileName.Contains("Counter"))
 				{
-					componentInChildren.clockwise = false;
+					rotatingEnemy.clockwise = false;
 				}
 				else
 				{
-					componentInChildren.clockwise = true;
+					rotatingEnemy.clockwise = true;
 				}
-				componentInChildren.speed = asInt8;
+				rotatingEnemy.speed = speed;
 				// North and South are checked before West and East. A name containing more than
 				// one of these words takes the first match. With no word it faces the same way as
 				// West.
-				if (value.Contains("North"))
+				if (tileName.Contains("North"))
 				{
-					transform17.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+					rotating.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
 				}
-				else if (value.Contains("South"))
+				else if (tileName.Contains("South"))
 				{
-					transform17.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+					rotating.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
 				}
-				else if (value.Contains("West"))
+				else if (tileName.Contains("West"))
 				{
-					transform17.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+					rotating.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 				}
-				else if (value.Contains("East"))
+				else if (tileName.Contains("East"))
 				{
-					transform17.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+					rotating.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
 				}
 				else
 				{
-					transform17.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+					rotating.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 				}
-				transform17.parent = transform.transform;
-				transform17.localScale = Vector3.one;
-				transform17.localPosition = new Vector3((float)asInt, (float)asInt2, 0f);
+				rotating.parent = levelPanel;
+				rotating.localScale = Vector3.one;
+				rotating.localPosition = new Vector3(x, y, 0f);
 				if (!PowerupManager.canUseTimeOnThisLevel)
 				{
 					PowerupManager.canUseTimeOnThisLevel = true;
 				}
 			}
-			if (value.Contains("Laser"))
+			if (tileName.Contains("Laser"))
 			{
-				int asInt9 = jsonnode["data"]["tiles"][j]["option"].AsInt;
-				Transform transform18 = PoolManager.Pools["Pool"].Spawn("LaserEnemy");
-				LaserCannonEnemy component3 = transform18.GetComponent<LaserCannonEnemy>();
-				transform18.parent = transform.transform;
-				transform18.localScale = Vector3.one;
-				transform18.localPosition = new Vector3((float)asInt, (float)asInt2, -6f);
-				component3.delay = asInt9;
-				if (value.Contains("North"))
+				int delay = jsonnode["data"]["tiles"][j]["option"].AsInt;
+				Transform laser = PoolManager.Pools["Pool"].Spawn("LaserEnemy");
+				LaserCannonEnemy laserEnemy = laser.GetComponent<LaserCannonEnemy>();
+				laser.parent = levelPanel;
+				laser.localScale = Vector3.one;
+				laser.localPosition = new Vector3(x, y, -6f);
+				laserEnemy.delay = delay;
+				if (tileName.Contains("North"))
 				{
-					transform18.localRotation = Quaternion.Euler(0f, 0f, -90f);
+					laser.localRotation = Quaternion.Euler(0f, 0f, -90f);
 					// The beam length is the number of consecutive cells with floor, counted from
 					// the cannon's own cell outward. Example facing north: tiles at y, y+64 and
 					// y+128 but none at y+192 give spawnAmount 3. The loop stops at 20. A run
-					// longer than that leaves spawnAmount at its prefab value.
+					// longer than that leaves spawnAmount at its prefab tileName.
 					for (int i = 0; i <= 20; i++)
 					{
-						if (!this.TileAtPosition(asInt, asInt2 + i * 64))
+						if (!this.TileAtPosition(x, y + i * 64))
 						{
-							component3.spawnAmount = i;
+							laserEnemy.spawnAmount = i;
 							break;
 						}
 					}
 				}
-				else if (value.Contains("East"))
+				else if (tileName.Contains("East"))
 				{
-					transform18.localRotation = Quaternion.Euler(0f, 0f, 180f);
+					laser.localRotation = Quaternion.Euler(0f, 0f, 180f);
 					for (int n = 0; n <= 20; n++)
 					{
-						if (!this.TileAtPosition(asInt + n * 64, asInt2))
+						if (!this.TileAtPosition(x + n * 64, y))
 						{
-							component3.spawnAmount = n;
+							laserEnemy.spawnAmount = n;
 							break;
 						}
 					}
 				}
-				else if (value.Contains("South"))
+				else if (tileName.Contains("South"))
 				{
-					transform18.localRotation = Quaternion.Euler(0f, 0f, 90f);
+					laser.localRotation = Quaternion.Euler(0f, 0f, 90f);
 					for (int k = 0; k <= 20; k++)
 					{
-						if (!this.TileAtPosition(asInt, asInt2 - k * 64))
+						if (!this.TileAtPosition(x, y - k * 64))
 						{
-							component3.spawnAmount = k;
+							laserEnemy.spawnAmount = k;
 							break;
 						}
 					}
 				}
-				else if (value.Contains("West"))
+				else if (tileName.Contains("West"))
 				{
-					transform18.localRotation = Quaternion.Euler(0f, 0f, 0f);
+					laser.localRotation = Quaternion.Euler(0f, 0f, 0f);
 					for (int l = 0; l <= 20; l++)
 					{
-						if (!this.TileAtPosition(asInt - l * 64, asInt2))
+						if (!this.TileAtPosition(x - l * 64, y))
 						{
-							component3.spawnAmount = l;
+							laserEnemy.spawnAmount = l;
 							break;
 						}
 					}
@@ -940,12 +938,12 @@ public class LevelLoader : MonoBehaviour
 				else
 				{
 					Debug.Log("NO DIRECTION LISTED");
-					transform18.localRotation = Quaternion.Euler(0f, 0f, -90f);
+					laser.localRotation = Quaternion.Euler(0f, 0f, -90f);
 					for (int m = 0; m <= 20; m++)
 					{
-						if (!this.TileAtPosition(asInt, asInt2 + m * 64))
+						if (!this.TileAtPosition(x, y + m * 64))
 						{
-							component3.spawnAmount = m;
+							laserEnemy.spawnAmount = m;
 							break;
 						}
 					}
@@ -955,40 +953,40 @@ public class LevelLoader : MonoBehaviour
 					PowerupManager.canUseTimeOnThisLevel = true;
 				}
 			}
-			if (value.Contains("Missile"))
+			if (tileName.Contains("Missile"))
 			{
-				Transform transform19 = PoolManager.Pools["Pool"].Spawn("CannonEnemy");
+				Transform cannon = PoolManager.Pools["Pool"].Spawn("CannonEnemy");
 				// The missile cannon faces the first open side it finds, checked in the order
 				// east, south, west, else north. The Euler values rotate around both X and Y, so
 				// the pooled model is laid out in 3D rather than flat in Z.
-				if (!this.TileAtPosition(asInt + 64, asInt2))
+				if (!this.TileAtPosition(x + 64, y))
 				{
-					if (this.TileAtPosition(asInt, asInt2 - 64))
+					if (this.TileAtPosition(x, y - 64))
 					{
-						transform19.localRotation = Quaternion.Euler(new Vector3(90f, 90f, 0f));
+						cannon.localRotation = Quaternion.Euler(new Vector3(90f, 90f, 0f));
 					}
-					else if (this.TileAtPosition(asInt - 64, asInt2))
+					else if (this.TileAtPosition(x - 64, y))
 					{
-						transform19.localRotation = Quaternion.Euler(new Vector3(180f, 90f, 0f));
+						cannon.localRotation = Quaternion.Euler(new Vector3(180f, 90f, 0f));
 					}
 					else
 					{
-						transform19.localRotation = Quaternion.Euler(new Vector3(270f, 90f, 0f));
+						cannon.localRotation = Quaternion.Euler(new Vector3(270f, 90f, 0f));
 					}
 				}
 				else
 				{
-					transform19.localRotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
+					cannon.localRotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
 				}
-				transform19.parent = transform.transform;
-				transform19.localScale = Vector3.one;
-				transform19.localPosition = new Vector3((float)asInt, (float)asInt2, 0f);
+				cannon.parent = levelPanel;
+				cannon.localScale = Vector3.one;
+				cannon.localPosition = new Vector3(x, y, 0f);
 				// Every missile cannon also gets a stationary enemy in the same cell. Reaching the
 				// cell is therefore fatal, not only being hit by missiles.
-				Transform transform20 = PoolManager.Pools["Pool"].Spawn("StationaryEnemy");
-				transform20.parent = transform.transform;
-				transform20.localScale = Vector3.one;
-				transform20.localPosition = new Vector3((float)asInt, (float)asInt2, 0f);
+				Transform stationary = PoolManager.Pools["Pool"].Spawn("StationaryEnemy");
+				stationary.parent = levelPanel;
+				stationary.localScale = Vector3.one;
+				stationary.localPosition = new Vector3(x, y, 0f);
 				if (!PowerupManager.canUseTimeOnThisLevel)
 				{
 					PowerupManager.canUseTimeOnThisLevel = true;
@@ -1002,745 +1000,745 @@ public class LevelLoader : MonoBehaviour
 			// has neighbours on both sides along one axis and nothing on the open side, including
 			// both diagonals there. It places paired small corners at the tips of one-wide dead
 			// ends.
-			if (value.Contains("dark") || value.Contains("light"))
+			if (tileName.Contains("dark") || tileName.Contains("light"))
 			{
 				// The straight border goes above the tile only if the left and right neighbours
 				// exist and the cells above, above-left and above-right are all empty. Without the
 				// diagonal checks, a border would overlap an inner-corner piece.
-				if (this.TileAtPosition(asInt - 64, asInt2) && !this.TileAtPosition(asInt, asInt2 + 64) && this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt + 64, asInt2 + 64) && !this.TileAtPosition(asInt - 64, asInt2 + 64))
+				if (this.TileAtPosition(x - 64, y) && !this.TileAtPosition(x, y + 64) && this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x + 64, y + 64) && !this.TileAtPosition(x - 64, y + 64))
 				{
-					Transform transform21 = PoolManager.Pools["Pool"].Spawn("Border");
-					transform21.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-					transform21.parent = transform.transform;
-					transform21.localScale = Vector3.one;
-					transform21.localPosition = new Vector3((float)asInt, (float)(asInt2 + 64), -5f);
+					Transform border = PoolManager.Pools["Pool"].Spawn("Border");
+					border.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+					border.parent = levelPanel;
+					border.localScale = Vector3.one;
+					border.localPosition = new Vector3(x, (y + 64), -5f);
 				}
-				if (this.TileAtPosition(asInt - 64, asInt2) && this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt, asInt2 - 64) && !this.TileAtPosition(asInt - 64, asInt2 - 64) && !this.TileAtPosition(asInt + 64, asInt2 - 64))
+				if (this.TileAtPosition(x - 64, y) && this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x, y - 64) && !this.TileAtPosition(x - 64, y - 64) && !this.TileAtPosition(x + 64, y - 64))
 				{
-					Transform transform22 = PoolManager.Pools["Pool"].Spawn("Border");
-					transform22.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-					transform22.parent = transform.transform;
-					transform22.localScale = Vector3.one;
-					transform22.localPosition = new Vector3((float)asInt, (float)asInt2 - 64f, -5f);
+					Transform border = PoolManager.Pools["Pool"].Spawn("Border");
+					border.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+					border.parent = levelPanel;
+					border.localScale = Vector3.one;
+					border.localPosition = new Vector3(x, y - 64f, -5f);
 				}
-				if (!this.TileAtPosition(asInt - 64, asInt2) && this.TileAtPosition(asInt, asInt2 + 64) && this.TileAtPosition(asInt, asInt2 - 64) && !this.TileAtPosition(asInt - 64, asInt2 - 64) && !this.TileAtPosition(asInt - 64, asInt2 + 64))
+				if (!this.TileAtPosition(x - 64, y) && this.TileAtPosition(x, y + 64) && this.TileAtPosition(x, y - 64) && !this.TileAtPosition(x - 64, y - 64) && !this.TileAtPosition(x - 64, y + 64))
 				{
-					Transform transform23 = PoolManager.Pools["Pool"].Spawn("Border");
-					transform23.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-					transform23.parent = transform.transform;
-					transform23.localScale = Vector3.one;
-					transform23.localPosition = new Vector3((float)asInt - 64f, (float)asInt2, -5f);
+					Transform border = PoolManager.Pools["Pool"].Spawn("Border");
+					border.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+					border.parent = levelPanel;
+					border.localScale = Vector3.one;
+					border.localPosition = new Vector3(x - 64f, y, -5f);
 				}
-				if (!this.TileAtPosition(asInt + 64, asInt2) && this.TileAtPosition(asInt, asInt2 + 64) && this.TileAtPosition(asInt, asInt2 - 64) && !this.TileAtPosition(asInt + 64, asInt2 - 64) && !this.TileAtPosition(asInt + 64, asInt2 + 64))
+				if (!this.TileAtPosition(x + 64, y) && this.TileAtPosition(x, y + 64) && this.TileAtPosition(x, y - 64) && !this.TileAtPosition(x + 64, y - 64) && !this.TileAtPosition(x + 64, y + 64))
 				{
-					Transform transform24 = PoolManager.Pools["Pool"].Spawn("Border");
-					transform24.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-					transform24.parent = transform.transform;
-					transform24.localScale = Vector3.one;
-					transform24.localPosition = new Vector3((float)asInt + 64f, (float)asInt2, -5f);
+					Transform border = PoolManager.Pools["Pool"].Spawn("Border");
+					border.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+					border.parent = levelPanel;
+					border.localScale = Vector3.one;
+					border.localPosition = new Vector3(x + 64f, y, -5f);
 				}
 				// This handles a tile whose only neighbour is to the left, the end of a one-wide
 				// strip. It caps the open end with two small corners, each choosing "All" when a
 				// diagonal tile would meet it.
-				if (!this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt, asInt2 + 64) && !this.TileAtPosition(asInt, asInt2 - 64) && this.TileAtPosition(asInt - 64, asInt2))
+				if (!this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x, y + 64) && !this.TileAtPosition(x, y - 64) && this.TileAtPosition(x - 64, y))
 				{
-					Transform transform25 = null;
-					Transform transform26 = null;
-					if (this.TileAtPosition(asInt - 64, asInt2 - 64))
+					Transform corner = null;
+					Transform otherCorner = null;
+					if (this.TileAtPosition(x - 64, y - 64))
 					{
-						transform25 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						corner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
 					else
 					{
-						transform25 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
+						corner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
 					}
-					transform25.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-					transform25.parent = transform.transform;
-					transform25.localScale = Vector3.one;
-					transform25.localPosition = new Vector3((float)asInt + 64f, (float)asInt2, -5f);
-					if (this.TileAtPosition(asInt - 64, asInt2 + 64))
+					corner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+					corner.parent = levelPanel;
+					corner.localScale = Vector3.one;
+					corner.localPosition = new Vector3(x + 64f, y, -5f);
+					if (this.TileAtPosition(x - 64, y + 64))
 					{
-						transform26 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						otherCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
 					else
 					{
-						transform26 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
+						otherCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
 					}
-					transform26.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-					transform26.parent = transform.transform;
-					transform26.localScale = Vector3.one;
-					transform26.localPosition = new Vector3((float)asInt, (float)asInt2 + 64f, -5f);
+					otherCorner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+					otherCorner.parent = levelPanel;
+					otherCorner.localScale = Vector3.one;
+					otherCorner.localPosition = new Vector3(x, y + 64f, -5f);
 				}
-				if (this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt, asInt2 + 64) && !this.TileAtPosition(asInt, asInt2 - 64) && !this.TileAtPosition(asInt - 64, asInt2))
+				if (this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x, y + 64) && !this.TileAtPosition(x, y - 64) && !this.TileAtPosition(x - 64, y))
 				{
-					Transform transform27 = null;
-					Transform transform28 = null;
-					if (this.TileAtPosition(asInt + 64, asInt2 + 64))
+					Transform corner = null;
+					Transform otherCorner = null;
+					if (this.TileAtPosition(x + 64, y + 64))
 					{
-						transform27 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						corner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
 					else
 					{
-						transform27 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
+						corner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
 					}
-					transform27.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-					transform27.parent = transform.transform;
-					transform27.localScale = Vector3.one;
-					transform27.localPosition = new Vector3((float)asInt - 64f, (float)asInt2, -5f);
-					if (this.TileAtPosition(asInt + 64, asInt2 - 64))
+					corner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+					corner.parent = levelPanel;
+					corner.localScale = Vector3.one;
+					corner.localPosition = new Vector3(x - 64f, y, -5f);
+					if (this.TileAtPosition(x + 64, y - 64))
 					{
-						transform28 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						otherCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
 					else
 					{
-						transform28 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
+						otherCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
 					}
-					transform28.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-					transform28.parent = transform.transform;
-					transform28.localScale = Vector3.one;
-					transform28.localPosition = new Vector3((float)asInt, (float)asInt2 - 64f, -5f);
+					otherCorner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+					otherCorner.parent = levelPanel;
+					otherCorner.localScale = Vector3.one;
+					otherCorner.localPosition = new Vector3(x, y - 64f, -5f);
 				}
-				if (!this.TileAtPosition(asInt + 64, asInt2) && !this.TileAtPosition(asInt, asInt2 + 64) && this.TileAtPosition(asInt, asInt2 - 64) && !this.TileAtPosition(asInt - 64, asInt2))
+				if (!this.TileAtPosition(x + 64, y) && !this.TileAtPosition(x, y + 64) && this.TileAtPosition(x, y - 64) && !this.TileAtPosition(x - 64, y))
 				{
-					Transform transform29 = null;
-					Transform transform30 = null;
-					if (this.TileAtPosition(asInt + 64, asInt2 - 64))
+					Transform corner = null;
+					Transform otherCorner = null;
+					if (this.TileAtPosition(x + 64, y - 64))
 					{
-						transform29 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						corner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
 					else
 					{
-						transform29 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
+						corner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
 					}
-					transform29.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-					transform29.parent = transform.transform;
-					transform29.localScale = Vector3.one;
-					transform29.localPosition = new Vector3((float)asInt, (float)asInt2 + 64f, -5f);
-					if (this.TileAtPosition(asInt - 64, asInt2 - 64))
+					corner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+					corner.parent = levelPanel;
+					corner.localScale = Vector3.one;
+					corner.localPosition = new Vector3(x, y + 64f, -5f);
+					if (this.TileAtPosition(x - 64, y - 64))
 					{
-						transform30 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						otherCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
 					else
 					{
-						transform30 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
+						otherCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
 					}
-					transform30.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-					transform30.parent = transform.transform;
-					transform30.localScale = Vector3.one;
-					transform30.localPosition = new Vector3((float)asInt - 64f, (float)asInt2, -5f);
+					otherCorner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+					otherCorner.parent = levelPanel;
+					otherCorner.localScale = Vector3.one;
+					otherCorner.localPosition = new Vector3(x - 64f, y, -5f);
 				}
-				if (!this.TileAtPosition(asInt + 64, asInt2) && this.TileAtPosition(asInt, asInt2 + 64) && !this.TileAtPosition(asInt, asInt2 - 64) && !this.TileAtPosition(asInt - 64, asInt2))
+				if (!this.TileAtPosition(x + 64, y) && this.TileAtPosition(x, y + 64) && !this.TileAtPosition(x, y - 64) && !this.TileAtPosition(x - 64, y))
 				{
-					Transform transform31 = null;
-					Transform transform32 = null;
-					if (this.TileAtPosition(asInt + 64, asInt2 + 64))
+					Transform corner = null;
+					Transform otherCorner = null;
+					if (this.TileAtPosition(x + 64, y + 64))
 					{
-						transform31 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						corner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
 					else
 					{
-						transform31 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
+						corner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallBot");
 					}
-					transform31.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-					transform31.parent = transform.transform;
-					transform31.localScale = Vector3.one;
-					transform31.localPosition = new Vector3((float)asInt + 64f, (float)asInt2, -5f);
-					if (this.TileAtPosition(asInt - 64, asInt2 + 64))
+					corner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+					corner.parent = levelPanel;
+					corner.localScale = Vector3.one;
+					corner.localPosition = new Vector3(x + 64f, y, -5f);
+					if (this.TileAtPosition(x - 64, y + 64))
 					{
-						transform32 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
+						otherCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallAll");
 					}
 					else
 					{
-						transform32 = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
+						otherCorner = PoolManager.Pools["Pool"].Spawn("BorderCornerSmallTop");
 					}
-					transform32.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-					transform32.parent = transform.transform;
-					transform32.localScale = Vector3.one;
-					transform32.localPosition = new Vector3((float)asInt, (float)asInt2 - 64f, -5f);
+					otherCorner.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+					otherCorner.parent = levelPanel;
+					otherCorner.localScale = Vector3.one;
+					otherCorner.localPosition = new Vector3(x, y - 64f, -5f);
 				}
 				// An inner corner is a cell where this tile and its left and upper neighbours
 				// exist but the upper-left diagonal is empty. The rounded piece goes half a cell
 				// toward that gap, at (-32, +32).
-				if (!this.TileAtPosition(asInt - 64, asInt2 + 64) && this.TileAtPosition(asInt, asInt2) && this.TileAtPosition(asInt, asInt2 + 64) && this.TileAtPosition(asInt - 64, asInt2))
+				if (!this.TileAtPosition(x - 64, y + 64) && this.TileAtPosition(x, y) && this.TileAtPosition(x, y + 64) && this.TileAtPosition(x - 64, y))
 				{
 					// This chooses between the light and dark rounded inner-corner piece so it
 					// matches the checkerboard of floor tiles. The cell index is taken as (|coord|
 					// + 32) / 64 and tested for parity. Example: x = -64 gives (64 + 32) / 64 = 1,
 					// which is odd; x = 128 gives 160 / 64 = 2, which is even. Using the absolute
-					// value mirrors the index across zero, so each sign quadrant has its own
+					// tileName mirrors the index across zero, so each sign quadrant has its own
 					// parity test to keep the colours alternating across the axes.
-					if (asInt < 0)
+					if (x < 0)
 					{
-						if (asInt2 < 0)
+						if (y < 0)
 						{
-							if ((Mathf.Abs(asInt) + 32) / 64 % 2 == 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0)
+							if ((Mathf.Abs(x) + 32) / 64 % 2 == 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0)
 							{
-								Transform transform33 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-								transform33.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-								transform33.parent = transform.transform;
-								transform33.localScale = Vector3.one;
-								transform33.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 + 32f, -5f);
+								Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+								roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+								roundBorder.parent = levelPanel;
+								roundBorder.localScale = Vector3.one;
+								roundBorder.localPosition = new Vector3(x - 32f, y + 32f, -5f);
 								// Init can run twice here, once per side. The first argument
 								// appears to cover one edge and the second the other. The checks
 								// look two cells out to see whether the neighbouring edge
 								// continues or turns.
-								if (!this.TileAtPosition(asInt, asInt2 + 128) || this.TileAtPosition(asInt - 64, asInt2 + 128))
+								if (!this.TileAtPosition(x, y + 128) || this.TileAtPosition(x - 64, y + 128))
 								{
-									transform33.GetComponent<BorderRoundController>().Init(false, true);
+									roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 								}
-								if (this.TileAtPosition(asInt - 128, asInt2 + 64) || !this.TileAtPosition(asInt - 128, asInt2))
+								if (this.TileAtPosition(x - 128, y + 64) || !this.TileAtPosition(x - 128, y))
 								{
-									transform33.GetComponent<BorderRoundController>().Init(true, false);
+									roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 								}
 							}
 							else
 							{
-								Transform transform34 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-								transform34.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-								transform34.parent = transform.transform;
-								transform34.localScale = Vector3.one;
-								transform34.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 + 32f, -5f);
-								if (!this.TileAtPosition(asInt, asInt2 + 128) || this.TileAtPosition(asInt - 64, asInt2 + 128))
+								Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+								roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+								roundBorder.parent = levelPanel;
+								roundBorder.localScale = Vector3.one;
+								roundBorder.localPosition = new Vector3(x - 32f, y + 32f, -5f);
+								if (!this.TileAtPosition(x, y + 128) || this.TileAtPosition(x - 64, y + 128))
 								{
-									transform34.GetComponent<BorderRoundController>().Init(false, true);
+									roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 								}
-								if (this.TileAtPosition(asInt - 128, asInt2 + 64) || !this.TileAtPosition(asInt - 128, asInt2))
+								if (this.TileAtPosition(x - 128, y + 64) || !this.TileAtPosition(x - 128, y))
 								{
-									transform34.GetComponent<BorderRoundController>().Init(true, false);
+									roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 								}
 							}
 						}
-						else if ((Mathf.Abs(asInt) + 32) / 64 % 2 == 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0)
+						else if ((Mathf.Abs(x) + 32) / 64 % 2 == 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0)
 						{
-							Transform transform35 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-							transform35.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-							transform35.parent = transform.transform;
-							transform35.localScale = Vector3.one;
-							transform35.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 + 32f, -5f);
-							if (!this.TileAtPosition(asInt, asInt2 + 128) || this.TileAtPosition(asInt - 64, asInt2 + 128))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x - 32f, y + 32f, -5f);
+							if (!this.TileAtPosition(x, y + 128) || this.TileAtPosition(x - 64, y + 128))
 							{
-								transform35.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (this.TileAtPosition(asInt - 128, asInt2 + 64) || !this.TileAtPosition(asInt - 128, asInt2))
+							if (this.TileAtPosition(x - 128, y + 64) || !this.TileAtPosition(x - 128, y))
 							{
-								transform35.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 						else
 						{
-							Transform transform36 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-							transform36.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-							transform36.parent = transform.transform;
-							transform36.localScale = Vector3.one;
-							transform36.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 + 32f, -5f);
-							if (!this.TileAtPosition(asInt, asInt2 + 128) || this.TileAtPosition(asInt - 64, asInt2 + 128))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x - 32f, y + 32f, -5f);
+							if (!this.TileAtPosition(x, y + 128) || this.TileAtPosition(x - 64, y + 128))
 							{
-								transform36.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (this.TileAtPosition(asInt - 128, asInt2 + 64) || !this.TileAtPosition(asInt - 128, asInt2))
+							if (this.TileAtPosition(x - 128, y + 64) || !this.TileAtPosition(x - 128, y))
 							{
-								transform36.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 					}
-					else if (asInt2 > 0)
+					else if (y > 0)
 					{
-						if ((Mathf.Abs(asInt) + 32) / 64 % 2 != 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0)
+						if ((Mathf.Abs(x) + 32) / 64 % 2 != 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0)
 						{
-							Transform transform37 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-							transform37.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-							transform37.parent = transform.transform;
-							transform37.localScale = Vector3.one;
-							transform37.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 + 32f, -5f);
-							if (!this.TileAtPosition(asInt, asInt2 + 128) || this.TileAtPosition(asInt - 64, asInt2 + 128))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x - 32f, y + 32f, -5f);
+							if (!this.TileAtPosition(x, y + 128) || this.TileAtPosition(x - 64, y + 128))
 							{
-								transform37.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (this.TileAtPosition(asInt - 128, asInt2 + 64) || !this.TileAtPosition(asInt - 128, asInt2))
+							if (this.TileAtPosition(x - 128, y + 64) || !this.TileAtPosition(x - 128, y))
 							{
-								transform37.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 						else
 						{
-							Transform transform38 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-							transform38.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-							transform38.parent = transform.transform;
-							transform38.localScale = Vector3.one;
-							transform38.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 + 32f, -5f);
-							if (!this.TileAtPosition(asInt, asInt2 + 128) || this.TileAtPosition(asInt - 64, asInt2 + 128))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x - 32f, y + 32f, -5f);
+							if (!this.TileAtPosition(x, y + 128) || this.TileAtPosition(x - 64, y + 128))
 							{
-								transform38.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (this.TileAtPosition(asInt - 128, asInt2 + 64) || !this.TileAtPosition(asInt - 128, asInt2))
+							if (this.TileAtPosition(x - 128, y + 64) || !this.TileAtPosition(x - 128, y))
 							{
-								transform38.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 					}
-					else if ((Mathf.Abs(asInt) + 32) / 64 % 2 != 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0 || (Mathf.Abs(asInt) + 32) / 64 % 2 == 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 == 0)
+					else if ((Mathf.Abs(x) + 32) / 64 % 2 != 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0 || (Mathf.Abs(x) + 32) / 64 % 2 == 0 && (Mathf.Abs(y) + 32) / 64 % 2 == 0)
 					{
-						Transform transform39 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-						transform39.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-						transform39.parent = transform.transform;
-						transform39.localScale = Vector3.one;
-						transform39.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 + 32f, -5f);
-						if (!this.TileAtPosition(asInt, asInt2 + 128) || this.TileAtPosition(asInt - 64, asInt2 + 128))
+						Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+						roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+						roundBorder.parent = levelPanel;
+						roundBorder.localScale = Vector3.one;
+						roundBorder.localPosition = new Vector3(x - 32f, y + 32f, -5f);
+						if (!this.TileAtPosition(x, y + 128) || this.TileAtPosition(x - 64, y + 128))
 						{
-							transform39.GetComponent<BorderRoundController>().Init(false, true);
+							roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 						}
-						if (this.TileAtPosition(asInt - 128, asInt2 + 64) || !this.TileAtPosition(asInt - 128, asInt2))
+						if (this.TileAtPosition(x - 128, y + 64) || !this.TileAtPosition(x - 128, y))
 						{
-							transform39.GetComponent<BorderRoundController>().Init(true, false);
+							roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 						}
 					}
 					else
 					{
-						Transform transform40 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-						transform40.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-						transform40.parent = transform.transform;
-						transform40.localScale = Vector3.one;
-						transform40.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 + 32f, -5f);
-						if (!this.TileAtPosition(asInt, asInt2 + 128) || this.TileAtPosition(asInt - 64, asInt2 + 128))
+						Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+						roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+						roundBorder.parent = levelPanel;
+						roundBorder.localScale = Vector3.one;
+						roundBorder.localPosition = new Vector3(x - 32f, y + 32f, -5f);
+						if (!this.TileAtPosition(x, y + 128) || this.TileAtPosition(x - 64, y + 128))
 						{
-							transform40.GetComponent<BorderRoundController>().Init(false, true);
+							roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 						}
-						if (this.TileAtPosition(asInt - 128, asInt2 + 64) || !this.TileAtPosition(asInt - 128, asInt2))
+						if (this.TileAtPosition(x - 128, y + 64) || !this.TileAtPosition(x - 128, y))
 						{
-							transform40.GetComponent<BorderRoundController>().Init(true, false);
+							roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 						}
 					}
 				}
 				// This is the lower-left inner corner, mirrored from the block above. It uses a
 				// 90° rotation and an offset of (-32, -32), and the light/dark choice for each
 				// sign quadrant is swapped to match.
-				if (!this.TileAtPosition(asInt - 64, asInt2 - 64) && this.TileAtPosition(asInt, asInt2) && this.TileAtPosition(asInt, asInt2 - 64) && this.TileAtPosition(asInt - 64, asInt2))
+				if (!this.TileAtPosition(x - 64, y - 64) && this.TileAtPosition(x, y) && this.TileAtPosition(x, y - 64) && this.TileAtPosition(x - 64, y))
 				{
-					if (asInt < 0)
+					if (x < 0)
 					{
-						if (asInt2 < 0)
+						if (y < 0)
 						{
-							if ((Mathf.Abs(asInt) + 32) / 64 % 2 != 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0 || (Mathf.Abs(asInt) + 32) / 64 % 2 == 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 == 0)
+							if ((Mathf.Abs(x) + 32) / 64 % 2 != 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0 || (Mathf.Abs(x) + 32) / 64 % 2 == 0 && (Mathf.Abs(y) + 32) / 64 % 2 == 0)
 							{
-								Transform transform41 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-								transform41.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-								transform41.parent = transform.transform;
-								transform41.localScale = Vector3.one;
-								transform41.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 - 32f, -5f);
-								if (this.TileAtPosition(asInt - 128, asInt2 - 64) || !this.TileAtPosition(asInt - 128, asInt2))
+								Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+								roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+								roundBorder.parent = levelPanel;
+								roundBorder.localScale = Vector3.one;
+								roundBorder.localPosition = new Vector3(x - 32f, y - 32f, -5f);
+								if (this.TileAtPosition(x - 128, y - 64) || !this.TileAtPosition(x - 128, y))
 								{
-									transform41.GetComponent<BorderRoundController>().Init(false, true);
+									roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 								}
-								if (!this.TileAtPosition(asInt, asInt2 - 128) || this.TileAtPosition(asInt - 64, asInt2 - 128))
+								if (!this.TileAtPosition(x, y - 128) || this.TileAtPosition(x - 64, y - 128))
 								{
-									transform41.GetComponent<BorderRoundController>().Init(true, false);
+									roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 								}
 							}
 							else
 							{
-								Transform transform42 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-								transform42.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-								transform42.parent = transform.transform;
-								transform42.localScale = Vector3.one;
-								transform42.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 - 32f, -5f);
-								if (this.TileAtPosition(asInt - 128, asInt2 - 64) || !this.TileAtPosition(asInt - 128, asInt2))
+								Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+								roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+								roundBorder.parent = levelPanel;
+								roundBorder.localScale = Vector3.one;
+								roundBorder.localPosition = new Vector3(x - 32f, y - 32f, -5f);
+								if (this.TileAtPosition(x - 128, y - 64) || !this.TileAtPosition(x - 128, y))
 								{
-									transform42.GetComponent<BorderRoundController>().Init(false, true);
+									roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 								}
-								if (!this.TileAtPosition(asInt, asInt2 - 128) || this.TileAtPosition(asInt - 64, asInt2 - 128))
+								if (!this.TileAtPosition(x, y - 128) || this.TileAtPosition(x - 64, y - 128))
 								{
-									transform42.GetComponent<BorderRoundController>().Init(true, false);
+									roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 								}
 							}
 						}
-						else if ((Mathf.Abs(asInt) + 32) / 64 % 2 != 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0 || (Mathf.Abs(asInt) + 32) / 64 % 2 == 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 == 0)
+						else if ((Mathf.Abs(x) + 32) / 64 % 2 != 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0 || (Mathf.Abs(x) + 32) / 64 % 2 == 0 && (Mathf.Abs(y) + 32) / 64 % 2 == 0)
 						{
-							Transform transform43 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-							transform43.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-							transform43.parent = transform.transform;
-							transform43.localScale = Vector3.one;
-							transform43.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 - 32f, -5f);
-							if (this.TileAtPosition(asInt - 128, asInt2 - 64) || !this.TileAtPosition(asInt - 128, asInt2))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x - 32f, y - 32f, -5f);
+							if (this.TileAtPosition(x - 128, y - 64) || !this.TileAtPosition(x - 128, y))
 							{
-								transform43.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (!this.TileAtPosition(asInt, asInt2 - 128) || this.TileAtPosition(asInt - 64, asInt2 - 128))
+							if (!this.TileAtPosition(x, y - 128) || this.TileAtPosition(x - 64, y - 128))
 							{
-								transform43.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 						else
 						{
-							Transform transform44 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-							transform44.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-							transform44.parent = transform.transform;
-							transform44.localScale = Vector3.one;
-							transform44.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 - 32f, -5f);
-							if (this.TileAtPosition(asInt - 128, asInt2 - 64) || !this.TileAtPosition(asInt - 128, asInt2))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x - 32f, y - 32f, -5f);
+							if (this.TileAtPosition(x - 128, y - 64) || !this.TileAtPosition(x - 128, y))
 							{
-								transform44.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (!this.TileAtPosition(asInt, asInt2 - 128) || this.TileAtPosition(asInt - 64, asInt2 - 128))
+							if (!this.TileAtPosition(x, y - 128) || this.TileAtPosition(x - 64, y - 128))
 							{
-								transform44.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 					}
-					else if (asInt2 < 0)
+					else if (y < 0)
 					{
-						if ((Mathf.Abs(asInt) + 32) / 64 % 2 == 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0 || (Mathf.Abs(asInt) + 32) / 64 % 2 != 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 == 0)
+						if ((Mathf.Abs(x) + 32) / 64 % 2 == 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0 || (Mathf.Abs(x) + 32) / 64 % 2 != 0 && (Mathf.Abs(y) + 32) / 64 % 2 == 0)
 						{
-							Transform transform45 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-							transform45.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-							transform45.parent = transform.transform;
-							transform45.localScale = Vector3.one;
-							transform45.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 - 32f, -5f);
-							if (this.TileAtPosition(asInt - 128, asInt2 - 64) || !this.TileAtPosition(asInt - 128, asInt2))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x - 32f, y - 32f, -5f);
+							if (this.TileAtPosition(x - 128, y - 64) || !this.TileAtPosition(x - 128, y))
 							{
-								transform45.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (!this.TileAtPosition(asInt, asInt2 - 128) || this.TileAtPosition(asInt - 64, asInt2 - 128))
+							if (!this.TileAtPosition(x, y - 128) || this.TileAtPosition(x - 64, y - 128))
 							{
-								transform45.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 						else
 						{
-							Transform transform46 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-							transform46.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-							transform46.parent = transform.transform;
-							transform46.localScale = Vector3.one;
-							transform46.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 - 32f, -5f);
-							if (this.TileAtPosition(asInt - 128, asInt2 - 64) || !this.TileAtPosition(asInt - 128, asInt2))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x - 32f, y - 32f, -5f);
+							if (this.TileAtPosition(x - 128, y - 64) || !this.TileAtPosition(x - 128, y))
 							{
-								transform46.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (!this.TileAtPosition(asInt, asInt2 - 128) || this.TileAtPosition(asInt - 64, asInt2 - 128))
+							if (!this.TileAtPosition(x, y - 128) || this.TileAtPosition(x - 64, y - 128))
 							{
-								transform46.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 					}
-					else if ((Mathf.Abs(asInt) + 32) / 64 % 2 != 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0)
+					else if ((Mathf.Abs(x) + 32) / 64 % 2 != 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0)
 					{
-						Transform transform47 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-						transform47.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-						transform47.parent = transform.transform;
-						transform47.localScale = Vector3.one;
-						transform47.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 - 32f, -5f);
-						if (this.TileAtPosition(asInt - 128, asInt2 - 64) || !this.TileAtPosition(asInt - 128, asInt2))
+						Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+						roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+						roundBorder.parent = levelPanel;
+						roundBorder.localScale = Vector3.one;
+						roundBorder.localPosition = new Vector3(x - 32f, y - 32f, -5f);
+						if (this.TileAtPosition(x - 128, y - 64) || !this.TileAtPosition(x - 128, y))
 						{
-							transform47.GetComponent<BorderRoundController>().Init(false, true);
+							roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 						}
-						if (!this.TileAtPosition(asInt, asInt2 - 128) || this.TileAtPosition(asInt - 64, asInt2 - 128))
+						if (!this.TileAtPosition(x, y - 128) || this.TileAtPosition(x - 64, y - 128))
 						{
-							transform47.GetComponent<BorderRoundController>().Init(true, false);
+							roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 						}
 					}
 					else
 					{
-						Transform transform48 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-						transform48.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
-						transform48.parent = transform.transform;
-						transform48.localScale = Vector3.one;
-						transform48.localPosition = new Vector3((float)asInt - 32f, (float)asInt2 - 32f, -5f);
-						if (this.TileAtPosition(asInt - 128, asInt2 - 64) || !this.TileAtPosition(asInt - 128, asInt2))
+						Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+						roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+						roundBorder.parent = levelPanel;
+						roundBorder.localScale = Vector3.one;
+						roundBorder.localPosition = new Vector3(x - 32f, y - 32f, -5f);
+						if (this.TileAtPosition(x - 128, y - 64) || !this.TileAtPosition(x - 128, y))
 						{
-							transform48.GetComponent<BorderRoundController>().Init(false, true);
+							roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 						}
-						if (!this.TileAtPosition(asInt, asInt2 - 128) || this.TileAtPosition(asInt - 64, asInt2 - 128))
+						if (!this.TileAtPosition(x, y - 128) || this.TileAtPosition(x - 64, y - 128))
 						{
-							transform48.GetComponent<BorderRoundController>().Init(true, false);
+							roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 						}
 					}
 				}
 				// This is the lower-right inner corner, with a 180° rotation and an offset of
 				// (+32, -32). Its sign branches test x > 0 first, unlike the other corners, so x
 				// == 0 falls into the else path.
-				if (!this.TileAtPosition(asInt + 64, asInt2 - 64) && this.TileAtPosition(asInt, asInt2) && this.TileAtPosition(asInt + 64, asInt2) && this.TileAtPosition(asInt, asInt2 - 64))
+				if (!this.TileAtPosition(x + 64, y - 64) && this.TileAtPosition(x, y) && this.TileAtPosition(x + 64, y) && this.TileAtPosition(x, y - 64))
 				{
-					if (asInt > 0)
+					if (x > 0)
 					{
-						if (asInt2 > 0)
+						if (y > 0)
 						{
-							if ((Mathf.Abs(asInt) + 32) / 64 % 2 != 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0)
+							if ((Mathf.Abs(x) + 32) / 64 % 2 != 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0)
 							{
-								Transform transform49 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-								transform49.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-								transform49.parent = transform.transform;
-								transform49.localScale = Vector3.one;
-								transform49.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 - 32f, -5f);
-								if (this.TileAtPosition(asInt + 64, asInt2 - 128) || !this.TileAtPosition(asInt, asInt2 - 128))
+								Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+								roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+								roundBorder.parent = levelPanel;
+								roundBorder.localScale = Vector3.one;
+								roundBorder.localPosition = new Vector3(x + 32f, y - 32f, -5f);
+								if (this.TileAtPosition(x + 64, y - 128) || !this.TileAtPosition(x, y - 128))
 								{
-									transform49.GetComponent<BorderRoundController>().Init(false, true);
+									roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 								}
-								if (this.TileAtPosition(asInt + 128, asInt2 - 64) || !this.TileAtPosition(asInt + 128, asInt2))
+								if (this.TileAtPosition(x + 128, y - 64) || !this.TileAtPosition(x + 128, y))
 								{
-									transform49.GetComponent<BorderRoundController>().Init(true, false);
+									roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 								}
 							}
 							else
 							{
-								Transform transform50 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-								transform50.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-								transform50.parent = transform.transform;
-								transform50.localScale = Vector3.one;
-								transform50.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 - 32f, -5f);
-								if (this.TileAtPosition(asInt + 64, asInt2 - 128) || !this.TileAtPosition(asInt, asInt2 - 128))
+								Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+								roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+								roundBorder.parent = levelPanel;
+								roundBorder.localScale = Vector3.one;
+								roundBorder.localPosition = new Vector3(x + 32f, y - 32f, -5f);
+								if (this.TileAtPosition(x + 64, y - 128) || !this.TileAtPosition(x, y - 128))
 								{
-									transform50.GetComponent<BorderRoundController>().Init(false, true);
+									roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 								}
-								if (this.TileAtPosition(asInt + 128, asInt2 - 64) || !this.TileAtPosition(asInt + 128, asInt2))
+								if (this.TileAtPosition(x + 128, y - 64) || !this.TileAtPosition(x + 128, y))
 								{
-									transform50.GetComponent<BorderRoundController>().Init(true, false);
+									roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 								}
 							}
 						}
-						else if ((Mathf.Abs(asInt) + 32) / 64 % 2 != 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0 || (Mathf.Abs(asInt) + 32) / 64 % 2 == 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 == 0)
+						else if ((Mathf.Abs(x) + 32) / 64 % 2 != 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0 || (Mathf.Abs(x) + 32) / 64 % 2 == 0 && (Mathf.Abs(y) + 32) / 64 % 2 == 0)
 						{
-							Transform transform51 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-							transform51.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-							transform51.parent = transform.transform;
-							transform51.localScale = Vector3.one;
-							transform51.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 - 32f, -5f);
-							if (this.TileAtPosition(asInt + 64, asInt2 - 128) || !this.TileAtPosition(asInt, asInt2 - 128))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x + 32f, y - 32f, -5f);
+							if (this.TileAtPosition(x + 64, y - 128) || !this.TileAtPosition(x, y - 128))
 							{
-								transform51.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (this.TileAtPosition(asInt + 128, asInt2 - 64) || !this.TileAtPosition(asInt + 128, asInt2))
+							if (this.TileAtPosition(x + 128, y - 64) || !this.TileAtPosition(x + 128, y))
 							{
-								transform51.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 						else
 						{
-							Transform transform52 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-							transform52.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-							transform52.parent = transform.transform;
-							transform52.localScale = Vector3.one;
-							transform52.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 - 32f, -5f);
-							if (this.TileAtPosition(asInt + 64, asInt2 - 128) || !this.TileAtPosition(asInt, asInt2 - 128))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x + 32f, y - 32f, -5f);
+							if (this.TileAtPosition(x + 64, y - 128) || !this.TileAtPosition(x, y - 128))
 							{
-								transform52.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (this.TileAtPosition(asInt + 128, asInt2 - 64) || !this.TileAtPosition(asInt + 128, asInt2))
+							if (this.TileAtPosition(x + 128, y - 64) || !this.TileAtPosition(x + 128, y))
 							{
-								transform52.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 					}
-					else if (asInt2 < 0)
+					else if (y < 0)
 					{
-						if ((Mathf.Abs(asInt) + 32) / 64 % 2 != 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0)
+						if ((Mathf.Abs(x) + 32) / 64 % 2 != 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0)
 						{
-							Transform transform53 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-							transform53.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-							transform53.parent = transform.transform;
-							transform53.localScale = Vector3.one;
-							transform53.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 - 32f, -5f);
-							if (this.TileAtPosition(asInt + 64, asInt2 - 128) || !this.TileAtPosition(asInt, asInt2 - 128))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x + 32f, y - 32f, -5f);
+							if (this.TileAtPosition(x + 64, y - 128) || !this.TileAtPosition(x, y - 128))
 							{
-								transform53.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (this.TileAtPosition(asInt + 128, asInt2 - 64) || !this.TileAtPosition(asInt + 128, asInt2))
+							if (this.TileAtPosition(x + 128, y - 64) || !this.TileAtPosition(x + 128, y))
 							{
-								transform53.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 						else
 						{
-							Transform transform54 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-							transform54.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-							transform54.parent = transform.transform;
-							transform54.localScale = Vector3.one;
-							transform54.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 - 32f, -5f);
-							if (this.TileAtPosition(asInt + 64, asInt2 - 128) || !this.TileAtPosition(asInt, asInt2 - 128))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x + 32f, y - 32f, -5f);
+							if (this.TileAtPosition(x + 64, y - 128) || !this.TileAtPosition(x, y - 128))
 							{
-								transform54.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (this.TileAtPosition(asInt + 128, asInt2 - 64) || !this.TileAtPosition(asInt + 128, asInt2))
+							if (this.TileAtPosition(x + 128, y - 64) || !this.TileAtPosition(x + 128, y))
 							{
-								transform54.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 					}
-					else if ((Mathf.Abs(asInt) + 32) / 64 % 2 != 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0)
+					else if ((Mathf.Abs(x) + 32) / 64 % 2 != 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0)
 					{
-						Transform transform55 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-						transform55.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-						transform55.parent = transform.transform;
-						transform55.localScale = Vector3.one;
-						transform55.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 - 32f, -5f);
-						if (this.TileAtPosition(asInt + 64, asInt2 - 128) || !this.TileAtPosition(asInt, asInt2 - 128))
+						Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+						roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+						roundBorder.parent = levelPanel;
+						roundBorder.localScale = Vector3.one;
+						roundBorder.localPosition = new Vector3(x + 32f, y - 32f, -5f);
+						if (this.TileAtPosition(x + 64, y - 128) || !this.TileAtPosition(x, y - 128))
 						{
-							transform55.GetComponent<BorderRoundController>().Init(false, true);
+							roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 						}
-						if (this.TileAtPosition(asInt + 128, asInt2 - 64) || !this.TileAtPosition(asInt + 128, asInt2))
+						if (this.TileAtPosition(x + 128, y - 64) || !this.TileAtPosition(x + 128, y))
 						{
-							transform55.GetComponent<BorderRoundController>().Init(true, false);
+							roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 						}
 					}
 					else
 					{
-						Transform transform56 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-						transform56.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
-						transform56.parent = transform.transform;
-						transform56.localScale = Vector3.one;
-						transform56.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 - 32f, -5f);
-						if (this.TileAtPosition(asInt + 64, asInt2 - 128) || !this.TileAtPosition(asInt, asInt2 - 128))
+						Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+						roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 180f));
+						roundBorder.parent = levelPanel;
+						roundBorder.localScale = Vector3.one;
+						roundBorder.localPosition = new Vector3(x + 32f, y - 32f, -5f);
+						if (this.TileAtPosition(x + 64, y - 128) || !this.TileAtPosition(x, y - 128))
 						{
-							transform56.GetComponent<BorderRoundController>().Init(false, true);
+							roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 						}
-						if (this.TileAtPosition(asInt + 128, asInt2 - 64) || !this.TileAtPosition(asInt + 128, asInt2))
+						if (this.TileAtPosition(x + 128, y - 64) || !this.TileAtPosition(x + 128, y))
 						{
-							transform56.GetComponent<BorderRoundController>().Init(true, false);
+							roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 						}
 					}
 				}
 				// This is the upper-right inner corner, with a -90° rotation and an offset of
 				// (+32, +32).
-				if (!this.TileAtPosition(asInt + 64, asInt2 + 64) && this.TileAtPosition(asInt, asInt2) && this.TileAtPosition(asInt + 64, asInt2) && this.TileAtPosition(asInt, asInt2 + 64))
+				if (!this.TileAtPosition(x + 64, y + 64) && this.TileAtPosition(x, y) && this.TileAtPosition(x + 64, y) && this.TileAtPosition(x, y + 64))
 				{
-					if (asInt < 0)
+					if (x < 0)
 					{
-						if (asInt2 > 0)
+						if (y > 0)
 						{
-							if ((Mathf.Abs(asInt) + 32) / 64 % 2 == 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0)
+							if ((Mathf.Abs(x) + 32) / 64 % 2 == 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0)
 							{
-								Transform transform57 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-								transform57.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-								transform57.parent = transform.transform;
-								transform57.localScale = Vector3.one;
-								transform57.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 + 32f, -5f);
-								if (this.TileAtPosition(asInt + 128, asInt2 + 64) || !this.TileAtPosition(asInt + 128, asInt2))
+								Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+								roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+								roundBorder.parent = levelPanel;
+								roundBorder.localScale = Vector3.one;
+								roundBorder.localPosition = new Vector3(x + 32f, y + 32f, -5f);
+								if (this.TileAtPosition(x + 128, y + 64) || !this.TileAtPosition(x + 128, y))
 								{
-									transform57.GetComponent<BorderRoundController>().Init(false, true);
+									roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 								}
-								if (this.TileAtPosition(asInt + 64, asInt2 + 128) || !this.TileAtPosition(asInt, asInt2 + 128))
+								if (this.TileAtPosition(x + 64, y + 128) || !this.TileAtPosition(x, y + 128))
 								{
-									transform57.GetComponent<BorderRoundController>().Init(true, false);
+									roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 								}
 							}
 							else
 							{
-								Transform transform58 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-								transform58.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-								transform58.parent = transform.transform;
-								transform58.localScale = Vector3.one;
-								transform58.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 + 32f, -5f);
-								if (this.TileAtPosition(asInt + 128, asInt2 + 64) || !this.TileAtPosition(asInt + 128, asInt2))
+								Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+								roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+								roundBorder.parent = levelPanel;
+								roundBorder.localScale = Vector3.one;
+								roundBorder.localPosition = new Vector3(x + 32f, y + 32f, -5f);
+								if (this.TileAtPosition(x + 128, y + 64) || !this.TileAtPosition(x + 128, y))
 								{
-									transform58.GetComponent<BorderRoundController>().Init(false, true);
+									roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 								}
-								if (this.TileAtPosition(asInt + 64, asInt2 + 128) || !this.TileAtPosition(asInt, asInt2 + 128))
+								if (this.TileAtPosition(x + 64, y + 128) || !this.TileAtPosition(x, y + 128))
 								{
-									transform58.GetComponent<BorderRoundController>().Init(true, false);
+									roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 								}
 							}
 						}
-						else if ((Mathf.Abs(asInt) + 32) / 64 % 2 == 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0 || (Mathf.Abs(asInt) + 32) / 64 % 2 != 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 == 0)
+						else if ((Mathf.Abs(x) + 32) / 64 % 2 == 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0 || (Mathf.Abs(x) + 32) / 64 % 2 != 0 && (Mathf.Abs(y) + 32) / 64 % 2 == 0)
 						{
-							Transform transform59 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-							transform59.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-							transform59.parent = transform.transform;
-							transform59.localScale = Vector3.one;
-							transform59.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 + 32f, -5f);
-							if (this.TileAtPosition(asInt + 128, asInt2 + 64) || !this.TileAtPosition(asInt + 128, asInt2))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x + 32f, y + 32f, -5f);
+							if (this.TileAtPosition(x + 128, y + 64) || !this.TileAtPosition(x + 128, y))
 							{
-								transform59.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (this.TileAtPosition(asInt + 64, asInt2 + 128) || !this.TileAtPosition(asInt, asInt2 + 128))
+							if (this.TileAtPosition(x + 64, y + 128) || !this.TileAtPosition(x, y + 128))
 							{
-								transform59.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 						else
 						{
-							Transform transform60 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-							transform60.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-							transform60.parent = transform.transform;
-							transform60.localScale = Vector3.one;
-							transform60.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 + 32f, -5f);
-							if (this.TileAtPosition(asInt + 128, asInt2 + 64) || !this.TileAtPosition(asInt + 128, asInt2))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x + 32f, y + 32f, -5f);
+							if (this.TileAtPosition(x + 128, y + 64) || !this.TileAtPosition(x + 128, y))
 							{
-								transform60.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (this.TileAtPosition(asInt + 64, asInt2 + 128) || !this.TileAtPosition(asInt, asInt2 + 128))
+							if (this.TileAtPosition(x + 64, y + 128) || !this.TileAtPosition(x, y + 128))
 							{
-								transform60.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 					}
-					else if (asInt2 > 0)
+					else if (y > 0)
 					{
-						if ((Mathf.Abs(asInt) + 32) / 64 % 2 != 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0)
+						if ((Mathf.Abs(x) + 32) / 64 % 2 != 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0)
 						{
-							Transform transform61 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-							transform61.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-							transform61.parent = transform.transform;
-							transform61.localScale = Vector3.one;
-							transform61.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 + 32f, -5f);
-							if (this.TileAtPosition(asInt + 128, asInt2 + 64) || !this.TileAtPosition(asInt + 128, asInt2))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x + 32f, y + 32f, -5f);
+							if (this.TileAtPosition(x + 128, y + 64) || !this.TileAtPosition(x + 128, y))
 							{
-								transform61.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (this.TileAtPosition(asInt + 64, asInt2 + 128) || !this.TileAtPosition(asInt, asInt2 + 128))
+							if (this.TileAtPosition(x + 64, y + 128) || !this.TileAtPosition(x, y + 128))
 							{
-								transform61.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 						else
 						{
-							Transform transform62 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-							transform62.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-							transform62.parent = transform.transform;
-							transform62.localScale = Vector3.one;
-							transform62.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 + 32f, -5f);
-							if (this.TileAtPosition(asInt + 128, asInt2 + 64) || !this.TileAtPosition(asInt + 128, asInt2))
+							Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+							roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+							roundBorder.parent = levelPanel;
+							roundBorder.localScale = Vector3.one;
+							roundBorder.localPosition = new Vector3(x + 32f, y + 32f, -5f);
+							if (this.TileAtPosition(x + 128, y + 64) || !this.TileAtPosition(x + 128, y))
 							{
-								transform62.GetComponent<BorderRoundController>().Init(false, true);
+								roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 							}
-							if (this.TileAtPosition(asInt + 64, asInt2 + 128) || !this.TileAtPosition(asInt, asInt2 + 128))
+							if (this.TileAtPosition(x + 64, y + 128) || !this.TileAtPosition(x, y + 128))
 							{
-								transform62.GetComponent<BorderRoundController>().Init(true, false);
+								roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 							}
 						}
 					}
-					else if ((Mathf.Abs(asInt) + 32) / 64 % 2 != 0 && (Mathf.Abs(asInt2) + 32) / 64 % 2 != 0)
+					else if ((Mathf.Abs(x) + 32) / 64 % 2 != 0 && (Mathf.Abs(y) + 32) / 64 % 2 != 0)
 					{
-						Transform transform63 = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
-						transform63.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-						transform63.parent = transform.transform;
-						transform63.localScale = Vector3.one;
-						transform63.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 + 32f, -5f);
-						if (this.TileAtPosition(asInt + 128, asInt2 + 64) || !this.TileAtPosition(asInt + 128, asInt2))
+						Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundDark");
+						roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+						roundBorder.parent = levelPanel;
+						roundBorder.localScale = Vector3.one;
+						roundBorder.localPosition = new Vector3(x + 32f, y + 32f, -5f);
+						if (this.TileAtPosition(x + 128, y + 64) || !this.TileAtPosition(x + 128, y))
 						{
-							transform63.GetComponent<BorderRoundController>().Init(false, true);
+							roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 						}
-						if (this.TileAtPosition(asInt + 64, asInt2 + 128) || !this.TileAtPosition(asInt, asInt2 + 128))
+						if (this.TileAtPosition(x + 64, y + 128) || !this.TileAtPosition(x, y + 128))
 						{
-							transform63.GetComponent<BorderRoundController>().Init(true, false);
+							roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 						}
 					}
 					else
 					{
-						Transform transform64 = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
-						transform64.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-						transform64.parent = transform.transform;
-						transform64.localScale = Vector3.one;
-						transform64.localPosition = new Vector3((float)asInt + 32f, (float)asInt2 + 32f, -5f);
-						if (this.TileAtPosition(asInt + 128, asInt2 + 64) || !this.TileAtPosition(asInt + 128, asInt2))
+						Transform roundBorder = PoolManager.Pools["Pool"].Spawn("BorderRoundLight");
+						roundBorder.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
+						roundBorder.parent = levelPanel;
+						roundBorder.localScale = Vector3.one;
+						roundBorder.localPosition = new Vector3(x + 32f, y + 32f, -5f);
+						if (this.TileAtPosition(x + 128, y + 64) || !this.TileAtPosition(x + 128, y))
 						{
-							transform64.GetComponent<BorderRoundController>().Init(false, true);
+							roundBorder.GetComponent<BorderRoundController>().Init(false, true);
 						}
-						if (this.TileAtPosition(asInt + 64, asInt2 + 128) || !this.TileAtPosition(asInt, asInt2 + 128))
+						if (this.TileAtPosition(x + 64, y + 128) || !this.TileAtPosition(x, y + 128))
 						{
-							transform64.GetComponent<BorderRoundController>().Init(true, false);
+							roundBorder.GetComponent<BorderRoundController>().Init(true, false);
 						}
 					}
 				}
 			}
-			if (value.Contains("Prism"))
+			if (tileName.Contains("Prism"))
 			{
 				// Prism counters are statics on SummaryController; they are cleared at the top of
 				// this method and raised here. Only "Single" prisms spawn an object, but every Prism
@@ -1750,28 +1748,27 @@ public class LevelLoader : MonoBehaviour
 					SummaryController.isPrismLevel = true;
 				}
 				SummaryController.PrismTotal++;
-				int asInt10 = jsonnode["data"]["tiles"][j]["option"].AsInt;
-				if (value.Contains("Single"))
+				if (tileName.Contains("Single"))
 				{
-					Transform transform65 = PoolManager.Pools["Pool"].Spawn("PrismSingle");
-					transform65.parent = transform.transform;
+					Transform prism = PoolManager.Pools["Pool"].Spawn("PrismSingle");
+					prism.parent = levelPanel;
 					// Prisms are drawn at 80% in X and Y, with Z left at 1 so depth is unchanged.
-					transform65.localScale = new Vector3(0.8f, 0.8f, 1f);
-					transform65.localPosition = new Vector3((float)asInt, (float)asInt2, -5f);
+					prism.localScale = new Vector3(0.8f, 0.8f, 1f);
+					prism.localPosition = new Vector3(x, y, -5f);
 				}
 			}
 		}
 		// levelObject must be set before any zoom change. ZoomPressed scales this object and would
 		// fail on a null before the first build.
-		this.levelObject = transform.gameObject;
-		this.MoveIntoView(transform.gameObject);
+		this.levelObject = levelPanel.gameObject;
+		this.MoveIntoView(levelPanel.gameObject);
 	}
 
 	/// <summary>
 	/// This derives isDarkLevel and the difficulty label from LevelName. 1000–2999 are dark levels
-	/// and 3000 and up are not. Both bands are offset to an in-band number num, and num and
-	/// LevelName are checked against the same twenty-level bands. Example: 1045 gives num 45, so
-	/// the level is dark and "Moderate". 3007 gives num 7, so "Very Easy".
+	/// and 3000 and up are not. Both bands are offset to an in-band number scaledMSec, and scaledMSec and
+	/// LevelName are checked against the same twenty-level bands. Example: 1045 gives scaledMSec 45, so
+	/// the level is dark and "Moderate". 3007 gives scaledMSec 7, so "Very Easy".
 	/// </summary>
 	private void SetDifficulty()
 	{
