@@ -18,9 +18,9 @@ public class TrailPanelController : MonoBehaviour
 
 	public UIGrid grid;
 
-	private GameObject go1;
+	private GameObject page1;
 
-	private GameObject go2;
+	private GameObject page2;
 
 	public static JSONNode trailJSON;
 
@@ -66,7 +66,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			unlockButton.SetActive(value: false);
+			unlockButton.SetActive(false);
 		}
 	}
 
@@ -78,27 +78,26 @@ public class TrailPanelController : MonoBehaviour
 			if (parent.transform.localPosition.x <= -900f)
 			{
 				mainDot.transform.localPosition = new Vector3(25f, mainDotY);
-				rightArrow.SetActive(value: false);
-				leftArrow.SetActive(value: true);
+				rightArrow.SetActive(false);
+				leftArrow.SetActive(true);
 			}
 			else
 			{
 				mainDot.transform.localPosition = new Vector3(-25f, mainDotY);
-				rightArrow.SetActive(value: true);
-				leftArrow.SetActive(value: false);
+				rightArrow.SetActive(true);
+				leftArrow.SetActive(false);
 			}
 		}
 		else
 		{
 			// While a detail view is open, the drag preview is emptied every frame, so no trail
 			// follows the finger behind the panel. TrailUpdated rebuilds it when the view closes.
-			foreach (Transform item in trailObject.transform)
+			foreach (Transform child in trailObject.transform)
 			{
-				Transform transform = item;
-				Object.Destroy(transform.gameObject);
+				Object.Destroy(child.gameObject);
 			}
-			rightArrow.SetActive(value: false);
-			leftArrow.SetActive(value: false);
+			rightArrow.SetActive(false);
+			leftArrow.SetActive(false);
 		}
 		// resetOnce makes ResetTrails run once each time the panel opens. DelayFix clears it, so
 		// closing a detail view also triggers another reset.
@@ -128,8 +127,8 @@ public class TrailPanelController : MonoBehaviour
 		{
 			// Input.mousePosition is used here, not the touch position. In Unity this follows the
 			// first touch on mobile.
-			Vector3 vector = UICamera.currentCamera.ScreenToWorldPoint(Input.mousePosition);
-			trailObject.transform.position = new Vector3(vector.x, vector.y, 0.1f);
+			Vector3 finger = UICamera.currentCamera.ScreenToWorldPoint(Input.mousePosition);
+			trailObject.transform.position = new Vector3(finger.x, finger.y, 0.1f);
 		}
 	}
 
@@ -137,7 +136,7 @@ public class TrailPanelController : MonoBehaviour
 	{
 		if (PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			unlockButton.SetActive(value: false);
+			unlockButton.SetActive(false);
 		}
 		// The compact layout is used while the tutorial is unfinished, when ads were removed, or
 		// when ads are off. The layout with the higher 200/150 values applies only when ads can
@@ -148,10 +147,9 @@ public class TrailPanelController : MonoBehaviour
 			unlockButton.transform.localPosition = new Vector3(-110f, 80f, -100f);
 			mainDotY = 150;
 			previewObject.transform.localPosition = new Vector3(0f, 75f, 0f);
-			GameObject[] array = otherDots;
-			foreach (GameObject gameObject in array)
+			foreach (GameObject dot in otherDots)
 			{
-				gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, mainDotY, gameObject.transform.localPosition.z);
+				dot.transform.localPosition = new Vector3(dot.transform.localPosition.x, mainDotY, dot.transform.localPosition.z);
 			}
 		}
 		else
@@ -160,30 +158,28 @@ public class TrailPanelController : MonoBehaviour
 			backButton.transform.localPosition = new Vector3(110f, 150f, -100f);
 			unlockButton.transform.localPosition = new Vector3(-110f, 150f, -100f);
 			previewObject.transform.localPosition = new Vector3(0f, 150f, 0f);
-			GameObject[] array = otherDots;
-			foreach (GameObject gameObject2 in array)
+			foreach (GameObject dot in otherDots)
 			{
-				gameObject2.transform.localPosition = new Vector3(gameObject2.transform.localPosition.x, mainDotY, gameObject2.transform.localPosition.z);
+				dot.transform.localPosition = new Vector3(dot.transform.localPosition.x, mainDotY, dot.transform.localPosition.z);
 			}
 		}
 		// The saved trail id selects a prefab named by that number under Trails, with 0 as the
 		// default. A missing prefab makes the cast fail.
-		GameObject gameObject3 = (GameObject)Object.Instantiate(Resources.Load("Trails/" + PlayerPrefs.GetInt("TrailSaved", 0)));
-		gameObject3.transform.parent = trailObject.transform;
+		GameObject trail = (GameObject)Object.Instantiate(Resources.Load("Trails/" + PlayerPrefs.GetInt("TrailSaved", 0)));
+		trail.transform.parent = trailObject.transform;
 		trailObject.transform.localPosition = new Vector3(2000f, 2000f, 0f);
 		// Particle systems whose start colour is fully transparent are shown in white so the
 		// preview stays visible. Only the root and its direct children are checked, and each is
 		// expected to have a ParticleSystem.
-		if (gameObject3.GetComponent<ParticleSystem>().startColor.a == 0f)
+		if (trail.GetComponent<ParticleSystem>().startColor.a == 0f)
 		{
-			gameObject3.GetComponent<ParticleSystem>().startColor = Color.white;
+			trail.GetComponent<ParticleSystem>().startColor = Color.white;
 		}
-		foreach (Transform item in gameObject3.transform)
+		foreach (Transform child in trail.transform)
 		{
-			Transform transform = item;
-			if (transform.gameObject.GetComponent<ParticleSystem>().startColor.a == 0f)
+			if (child.gameObject.GetComponent<ParticleSystem>().startColor.a == 0f)
 			{
-				transform.gameObject.GetComponent<ParticleSystem>().startColor = Color.white;
+				child.gameObject.GetComponent<ParticleSystem>().startColor = Color.white;
 			}
 		}
 		// These ids need a 400x scale to appear at preview size, while all others stay at 1. This
@@ -199,30 +195,30 @@ public class TrailPanelController : MonoBehaviour
 		case 23:
 		case 25:
 		case 0:
-			gameObject3.transform.localScale = new Vector3(400f, 400f, 400f);
+			trail.transform.localScale = new Vector3(400f, 400f, 400f);
 			break;
 		default:
-			gameObject3.transform.localScale = new Vector3(1f, 1f, 1f);
+			trail.transform.localScale = new Vector3(1f, 1f, 1f);
 			break;
 		}
-		gameObject3.transform.localPosition = new Vector3(0f, 0f, 0f);
+		trail.transform.localPosition = new Vector3(0f, 0f, 0f);
 		// The 270 degree X rotation tilts the particle emitter toward the camera.
-		gameObject3.transform.localRotation = Quaternion.Euler(270f, 0f, 0f);
-		gameObject3.SetActive(value: true);
-		go1 = (GameObject)Object.Instantiate(panel1);
-		go1.transform.parent = grid.transform;
-		go1.transform.localScale = Vector3.one;
-		go1.transform.localPosition = Vector3.zero;
-		go2 = (GameObject)Object.Instantiate(panel2);
-		go2.transform.parent = grid.transform;
-		go2.transform.localScale = Vector3.one;
-		go2.transform.localPosition = Vector3.zero;
+		trail.transform.localRotation = Quaternion.Euler(270f, 0f, 0f);
+		trail.SetActive(true);
+		page1 = (GameObject)Object.Instantiate(panel1);
+		page1.transform.parent = grid.transform;
+		page1.transform.localScale = Vector3.one;
+		page1.transform.localPosition = Vector3.zero;
+		page2 = (GameObject)Object.Instantiate(panel2);
+		page2.transform.parent = grid.transform;
+		page2.transform.localScale = Vector3.one;
+		page2.transform.localPosition = Vector3.zero;
 		grid.Reposition();
 		// Tiles are built while the object is active, then the panel is hidden unless the Trails
 		// menu is the one currently showing.
 		if (controller.currentMenuShowing != "Trails")
 		{
-			base.gameObject.SetActive(value: false);
+			base.gameObject.SetActive(false);
 		}
 	}
 
@@ -239,10 +235,9 @@ public class TrailPanelController : MonoBehaviour
 			unlockButton.transform.localPosition = new Vector3(-110f, 80f, -100f);
 			mainDotY = 150;
 			previewObject.transform.localPosition = new Vector3(0f, 75f, 0f);
-			GameObject[] array = otherDots;
-			foreach (GameObject gameObject in array)
+			foreach (GameObject dot in otherDots)
 			{
-				gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, mainDotY, gameObject.transform.localPosition.z);
+				dot.transform.localPosition = new Vector3(dot.transform.localPosition.x, mainDotY, dot.transform.localPosition.z);
 			}
 		}
 		else
@@ -251,16 +246,15 @@ public class TrailPanelController : MonoBehaviour
 			backButton.transform.localPosition = new Vector3(110f, 150f, -100f);
 			unlockButton.transform.localPosition = new Vector3(-110f, 150f, -100f);
 			previewObject.transform.localPosition = new Vector3(0f, 150f, 0f);
-			GameObject[] array = otherDots;
-			foreach (GameObject gameObject2 in array)
+			foreach (GameObject dot in otherDots)
 			{
-				gameObject2.transform.localPosition = new Vector3(gameObject2.transform.localPosition.x, mainDotY, gameObject2.transform.localPosition.z);
+				dot.transform.localPosition = new Vector3(dot.transform.localPosition.x, mainDotY, dot.transform.localPosition.z);
 			}
 		}
 		UnlockCheck();
 		if (PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			unlockButton.SetActive(value: false);
+			unlockButton.SetActive(false);
 		}
 		Invoke("FadeButtons", 0.2f);
 	}
@@ -281,24 +275,22 @@ public class TrailPanelController : MonoBehaviour
 	/// </summary>
 	public void TrailUpdated()
 	{
-		foreach (Transform item in trailObject.transform)
+		foreach (Transform child in trailObject.transform)
 		{
-			Transform transform = item;
-			Object.Destroy(transform.gameObject);
+			Object.Destroy(child.gameObject);
 		}
-		GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load("Trails/" + PlayerPrefs.GetInt("TrailSaved", 0)));
-		gameObject.transform.parent = trailObject.transform;
+		GameObject trail = (GameObject)Object.Instantiate(Resources.Load("Trails/" + PlayerPrefs.GetInt("TrailSaved", 0)));
+		trail.transform.parent = trailObject.transform;
 		trailObject.transform.localPosition = new Vector3(2000f, 2000f, 0f);
-		if (gameObject.GetComponent<ParticleSystem>().startColor.a == 0f)
+		if (trail.GetComponent<ParticleSystem>().startColor.a == 0f)
 		{
-			gameObject.GetComponent<ParticleSystem>().startColor = Color.white;
+			trail.GetComponent<ParticleSystem>().startColor = Color.white;
 		}
-		foreach (Transform item2 in gameObject.transform)
+		foreach (Transform child in trail.transform)
 		{
-			Transform transform2 = item2;
-			if (transform2.gameObject.GetComponent<ParticleSystem>().startColor.a == 0f)
+			if (child.gameObject.GetComponent<ParticleSystem>().startColor.a == 0f)
 			{
-				transform2.gameObject.GetComponent<ParticleSystem>().startColor = Color.white;
+				child.gameObject.GetComponent<ParticleSystem>().startColor = Color.white;
 			}
 		}
 		switch (PlayerPrefs.GetInt("TrailSaved", 0))
@@ -312,15 +304,15 @@ public class TrailPanelController : MonoBehaviour
 		case 23:
 		case 25:
 		case 0:
-			gameObject.transform.localScale = new Vector3(400f, 400f, 400f);
+			trail.transform.localScale = new Vector3(400f, 400f, 400f);
 			break;
 		default:
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			trail.transform.localScale = new Vector3(1f, 1f, 1f);
 			break;
 		}
-		gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-		gameObject.transform.localRotation = Quaternion.Euler(270f, 0f, 0f);
-		gameObject.SetActive(value: true);
+		trail.transform.localPosition = new Vector3(0f, 0f, 0f);
+		trail.transform.localRotation = Quaternion.Euler(270f, 0f, 0f);
+		trail.SetActive(true);
 	}
 
 	public void TrailClicked(int id)
@@ -337,26 +329,25 @@ public class TrailPanelController : MonoBehaviour
 				controller.buttonClick.Play();
 			}
 			detailOpen = true;
-			dragTexture.SetActive(value: false);
+			dragTexture.SetActive(false);
 			controller.FadeRGB();
 			iTween.Stop(controller.menuBacker);
 			controller.menuBacker.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
 			controller.menuBacker.transform.localPosition = new Vector3(0f, 1500f, 0f);
 			controller.menuBacker.transform.localScale = Vector3.one;
-			controller.menuBacker.SetActive(value: true);
+			controller.menuBacker.SetActive(true);
 			// The backer starts 1500 units above and slides to the centre over 0.3 s. TrailDelay
 			// is scheduled at that same 0.3 s, so the detail fade begins after the slide ends.
 			iTween.MoveTo(controller.menuBacker, iTween.Hash("islocal", true, "position", Vector3.zero, "time", 0.3f, "easetype", iTween.EaseType.linear));
-			otherDots[0].SetActive(value: false);
-			otherDots[1].SetActive(value: false);
-			mainDot.SetActive(value: false);
-			foreach (Transform item in grid.transform)
+			otherDots[0].SetActive(false);
+			otherDots[1].SetActive(false);
+			mainDot.SetActive(false);
+			foreach (Transform child in grid.transform)
 			{
-				Transform transform = item;
-				TweenAlpha.Begin(transform.gameObject, 0.1f, 0f);
+				TweenAlpha.Begin(child.gameObject, 0.1f, 0f);
 			}
-			unlockButton.SetActive(value: false);
-			trailDetailPanel.SetActive(value: true);
+			unlockButton.SetActive(false);
+			trailDetailPanel.SetActive(true);
 			trailDetailPanel.GetComponent<TrailDetailController>().Init(id);
 			Invoke("TrailDelay", 0.3f);
 		}
@@ -381,9 +372,9 @@ public class TrailPanelController : MonoBehaviour
 			controller.buttonClick.Play();
 		}
 		controller.FadeRGB();
-		unlockButton.SetActive(value: false);
+		unlockButton.SetActive(false);
 		// Screen logging happens only when an analytics instance exists.
-		if ((bool)GoogleAnalytics.instance)
+		if (GoogleAnalytics.instance != null)
 		{
 			GoogleAnalytics.LogScreen("UnlockAllTrails");
 		}
@@ -397,20 +388,20 @@ public class TrailPanelController : MonoBehaviour
 			menuMoving = true;
 			detailOpen = true;
 			controller.currentMenuShowing = "TrailDetailU";
-			previewObject.SetActive(value: false);
+			previewObject.SetActive(false);
 			iTween.Stop(controller.menuBacker);
 			controller.menuBacker.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
 			controller.menuBacker.transform.localPosition = new Vector3(0f, 1500f, 0f);
-			controller.menuBacker.SetActive(value: true);
+			controller.menuBacker.SetActive(true);
 			iTween.MoveTo(controller.menuBacker, iTween.Hash("islocal", true, "position", Vector3.zero, "time", 0.3f, "easetype", iTween.EaseType.linear));
-			otherDots[0].SetActive(value: false);
-			otherDots[1].SetActive(value: false);
-			mainDot.SetActive(value: false);
+			otherDots[0].SetActive(false);
+			otherDots[1].SetActive(false);
+			mainDot.SetActive(false);
 			foreach (Transform child in grid.transform)
 			{
 				TweenAlpha.Begin(child.gameObject, 0.1f, 0f);
 			}
-			unlockAllPanel.SetActive(value: true);
+			unlockAllPanel.SetActive(true);
 			yield return new WaitForSeconds(0.3f);
 			TweenAlpha.Begin(unlockAllPanel, 0.2f, 1f);
 			yield return new WaitForSeconds(0.3f);
@@ -448,7 +439,7 @@ public class TrailPanelController : MonoBehaviour
 				controller.buttonClick.Play();
 			}
 			controller.FadeRGB();
-			backButton.SetActive(value: true);
+			backButton.SetActive(true);
 			if (trailDetailPanel.GetComponent<TrailDetailController>().trailObject != null)
 			{
 				Object.Destroy(trailDetailPanel.GetComponent<TrailDetailController>().trailObject);
@@ -471,23 +462,22 @@ public class TrailPanelController : MonoBehaviour
 	{
 		controller.currentMenuShowing = "Trails";
 		MenuController.menuMoving = false;
-		dragTexture.SetActive(value: true);
-		previewObject.SetActive(value: true);
-		otherDots[0].SetActive(value: true);
-		otherDots[1].SetActive(value: true);
-		mainDot.SetActive(value: true);
+		dragTexture.SetActive(true);
+		previewObject.SetActive(true);
+		otherDots[0].SetActive(true);
+		otherDots[1].SetActive(true);
+		mainDot.SetActive(true);
 		// This always shows the unlock button again. ResetTrails hides it once more when
 		// AllTrailsUnlocked is set.
-		unlockButton.SetActive(value: true);
+		unlockButton.SetActive(true);
 		TrailUpdated();
-		foreach (Transform item in grid.transform)
+		foreach (Transform child in grid.transform)
 		{
-			Transform transform = item;
-			TweenAlpha.Begin(transform.gameObject, 0.2f, 1f);
+			TweenAlpha.Begin(child.gameObject, 0.2f, 1f);
 		}
 		Invoke("MenuFix", 0.3f);
-		trailDetailPanel.SetActive(value: false);
-		unlockAllPanel.SetActive(value: false);
+		trailDetailPanel.SetActive(false);
+		unlockAllPanel.SetActive(false);
 	}
 
 	private void UnlockCheck()
@@ -495,14 +485,14 @@ public class TrailPanelController : MonoBehaviour
 		// Grants every trail whose condition is met by writing its TrailNUnlocked flag, counts the
 		// owned trails, stores the count and percentage, and reports the collection milestones.
 		// AllTrailsUnlocked satisfies every condition.
-		int num = 1;
+		int owned = 1;
 		if (PlayerPrefs.GetInt("Trail0Unlocked", 0) != 1)
 		{
 			PlayerPrefs.SetInt("Trail0Unlocked", 1);
 		}
 		if (PlayerPrefs.GetInt("VIP", 0) == 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail1Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail1Unlocked", 1);
@@ -510,7 +500,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (GetLevelMedal.IsChapterFinished(2) || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail2Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail2Unlocked", 1);
@@ -518,7 +508,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (GetLevelMedal.IsChapterFinished(1) || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail3Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail3Unlocked", 1);
@@ -526,7 +516,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (GetLevelMedal.IsChapterFinished(3) || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail4Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail4Unlocked", 1);
@@ -534,7 +524,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (GetLevelMedal.IsChapterFinished(5) || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail5Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail5Unlocked", 1);
@@ -542,7 +532,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("Level10MSeconds", 0) == 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail6Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail6Unlocked", 1);
@@ -550,7 +540,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (GetLevelMedal.IsChapterFinished(4) || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail7Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail7Unlocked", 1);
@@ -558,7 +548,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("Level60Seconds", 0) == 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail8Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail8Unlocked", 1);
@@ -573,46 +563,46 @@ public class TrailPanelController : MonoBehaviour
 			// Counts medals of every tier, so 40 of each gives 120. Trail 10 counts only silver
 			// and gold, and trail 11 counts only gold, so each later trail in this group needs
 			// more of the higher tiers.
-			int num2 = PlayerPrefs.GetInt("TotalBronze", 0) + PlayerPrefs.GetInt("TotalSilver", 0) + PlayerPrefs.GetInt("TotalGold", 0);
-			if (num2 >= 120 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
+			int medals = PlayerPrefs.GetInt("TotalBronze", 0) + PlayerPrefs.GetInt("TotalSilver", 0) + PlayerPrefs.GetInt("TotalGold", 0);
+			if (medals >= 120 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 			{
-				num++;
+				owned++;
 				PlayerPrefs.SetInt("Trail9Unlocked", 1);
 			}
 		}
 		else
 		{
-			num++;
+			owned++;
 		}
 		if (PlayerPrefs.GetInt("Trail10Unlocked", 0) != 1)
 		{
-			int num3 = PlayerPrefs.GetInt("TotalSilver", 0) + PlayerPrefs.GetInt("TotalGold", 0);
-			if (num3 >= 120 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
+			int silversAndGolds = PlayerPrefs.GetInt("TotalSilver", 0) + PlayerPrefs.GetInt("TotalGold", 0);
+			if (silversAndGolds >= 120 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 			{
-				num++;
+				owned++;
 				PlayerPrefs.SetInt("Trail10Unlocked", 1);
 			}
 		}
 		else
 		{
-			num++;
+			owned++;
 		}
 		if (PlayerPrefs.GetInt("Trail11Unlocked", 0) != 1)
 		{
-			int num4 = PlayerPrefs.GetInt("TotalGold", 0);
-			if (num4 >= 120 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
+			int golds = PlayerPrefs.GetInt("TotalGold", 0);
+			if (golds >= 120 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 			{
-				num++;
+				owned++;
 				PlayerPrefs.SetInt("Trail11Unlocked", 1);
 			}
 		}
 		else
 		{
-			num++;
+			owned++;
 		}
 		if (PlayerPrefs.GetInt("Chapter6SingleDone", 0) == 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail12Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail12Unlocked", 1);
@@ -620,7 +610,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("Chapter2SingleDone", 0) == 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail13Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail13Unlocked", 1);
@@ -628,7 +618,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("Missile5Seconds", 0) == 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail14Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail14Unlocked", 1);
@@ -636,7 +626,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("MissileChase4", 0) == 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail15Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail15Unlocked", 1);
@@ -644,7 +634,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("Top1000LB", 0) == 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail16Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail16Unlocked", 1);
@@ -652,7 +642,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("Chapter1SingleDone", 0) == 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail17Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail17Unlocked", 1);
@@ -660,7 +650,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("Chapter5SingleDone", 0) == 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail18Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail18Unlocked", 1);
@@ -668,7 +658,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("WallDeaths", 0) >= 250 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail19Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail19Unlocked", 1);
@@ -676,7 +666,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("Deaths", 0) >= 1000 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail20Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail20Unlocked", 1);
@@ -684,7 +674,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("PlayTime", 0) >= 18000 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail21Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail21Unlocked", 1);
@@ -692,7 +682,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("Chapter3SingleDone", 0) == 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail22Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail22Unlocked", 1);
@@ -702,7 +692,7 @@ public class TrailPanelController : MonoBehaviour
 		// check even though Trail23Unlocked stays at 1.
 		if (FB.IsLoggedIn || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail23Unlocked", 0) != 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 			{
 				PlayerPrefs.SetInt("Trail23Unlocked", 1);
@@ -710,7 +700,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("TotalAttempts", 0) >= 1000 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail24Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail24Unlocked", 1);
@@ -718,7 +708,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("Chapter4SingleDone", 0) == 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail25Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail25Unlocked", 1);
@@ -726,7 +716,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (GetLevelMedal.IsChapterFinished(6) || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail26Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail26Unlocked", 1);
@@ -734,7 +724,7 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("SharedVideoReplay", 0) == 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail27Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail27Unlocked", 1);
@@ -742,24 +732,24 @@ public class TrailPanelController : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("CreditsViewed", 0) == 1 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
-			num++;
+			owned++;
 			if (PlayerPrefs.GetInt("Trail28Unlocked", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trail28Unlocked", 1);
 			}
 		}
-		// Percentage of trails owned, against Constants.totalTrails minus 2. num starts at 1 for
+		// Percentage of trails owned, against Constants.totalTrails minus 2. owned starts at 1 for
 		// trail 0, which is always granted, and gains one per satisfied condition. With
 		// totalTrails at 31, for example, 14 owned gives round(100 * 14 / 29) = 48, just under the
 		// 50 milestone. The ratio can go past 100 when every condition holds, and the count is not
 		// capped.
-		int num5 = Mathf.RoundToInt(100f * ((float)num / (float)(Constants.totalTrails - 2)));
-		PlayerPrefs.SetInt("TrailsOwnedPerc", num5);
-		PlayerPrefs.SetInt("TrailsOwned", num);
+		int ownedPercent = Mathf.RoundToInt(100f * ((float)owned / (float)(Constants.totalTrails - 2)));
+		PlayerPrefs.SetInt("TrailsOwnedPerc", ownedPercent);
+		PlayerPrefs.SetInt("TrailsOwned", owned);
 		// Store achievement progress is sent on every check past the threshold. The Trails50Done
 		// flag makes sure the analytics event and the notification fire only once. Google Play is
 		// preferred, and GameCircle is used only when the Play user is not authenticated.
-		if (num5 >= 50 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
+		if (ownedPercent >= 50 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
 			if (Social.localUser.authenticated)
 			{
@@ -772,7 +762,7 @@ public class TrailPanelController : MonoBehaviour
 			if (PlayerPrefs.GetInt("Trails50Done", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trails50Done", 1);
-				if ((bool)GoogleAnalytics.instance)
+				if (GoogleAnalytics.instance != null)
 				{
 					GoogleAnalytics.LogEvent("TrophyUnlocked", "Trophies", "Too_Many_Options");
 				}
@@ -784,7 +774,7 @@ public class TrailPanelController : MonoBehaviour
 				}
 			}
 		}
-		if (num5 >= 100 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
+		if (ownedPercent >= 100 || PlayerPrefs.GetInt("AllTrailsUnlocked", 0) == 1)
 		{
 			if (Social.localUser.authenticated)
 			{
@@ -797,7 +787,7 @@ public class TrailPanelController : MonoBehaviour
 			if (PlayerPrefs.GetInt("Trails100Done", 0) != 1)
 			{
 				PlayerPrefs.SetInt("Trails100Done", 1);
-				if ((bool)GoogleAnalytics.instance)
+				if (GoogleAnalytics.instance != null)
 				{
 					GoogleAnalytics.LogEvent("TrophyUnlocked", "Trophies", "Bling_Bling");
 				}
@@ -805,12 +795,12 @@ public class TrailPanelController : MonoBehaviour
 			}
 		}
 		// Refreshes every tile after the flags above are written, so the tiles read the newly
-		// granted unlocks. go1 and go2 must already exist from Init, or this line fails.
-		foreach (Transform item in go1.transform)
+		// granted unlocks. page1 and page2 must already exist from Init, or this line fails.
+		foreach (Transform item in page1.transform)
 		{
 			item.GetComponent<TrailObject>().Init();
 		}
-		foreach (Transform item2 in go2.transform)
+		foreach (Transform item2 in page2.transform)
 		{
 			item2.GetComponent<TrailObject>().Init();
 		}
