@@ -133,14 +133,14 @@ public class TutorialManager : MonoBehaviour
     private void Tutorial1Load()
     {
         this.currentTutorial = 1;
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.tut1Prefab);
-        this.currentGO = gameObject;
+        GameObject overlay = (GameObject)UnityEngine.Object.Instantiate(this.tut1Prefab);
+        this.currentGO = overlay;
         // Overlays hang under the first child of boardPanel, so positions here are local to that
         // child.
-        gameObject.transform.parent = this.boardPanel.GetChild(0);
-        gameObject.transform.localScale = Vector3.one;
-        gameObject.transform.localPosition = new Vector3(0f, 0f, 10f);
-        iTween.MoveTo(gameObject, iTween.Hash(new object[]
+        overlay.transform.parent = this.boardPanel.GetChild(0);
+        overlay.transform.localScale = Vector3.one;
+        overlay.transform.localPosition = new Vector3(0f, 0f, 10f);
+        iTween.MoveTo(overlay, iTween.Hash(new object[]
         {
             "position",
             new Vector3(0f, 105f, 10f),
@@ -151,14 +151,14 @@ public class TutorialManager : MonoBehaviour
             "time",
             1f
         }));
-        GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(this.tut1Prefab2);
-        this.currentGO2 = gameObject2;
-        gameObject2.transform.parent = this.boardPanel.GetChild(0);
-        gameObject2.transform.localScale = Vector3.one;
-        gameObject2.transform.localPosition = new Vector3(0f, 0f, 10f);
+        GameObject secondOverlay = (GameObject)UnityEngine.Object.Instantiate(this.tut1Prefab2);
+        this.currentGO2 = secondOverlay;
+        secondOverlay.transform.parent = this.boardPanel.GetChild(0);
+        secondOverlay.transform.localScale = Vector3.one;
+        secondOverlay.transform.localPosition = new Vector3(0f, 0f, 10f);
         // Each overlay is switched on a second later, after its 1 s slide has finished.
-        base.StartCoroutine(this.TutorialTimer(gameObject));
-        base.StartCoroutine(this.TutorialTimer(gameObject2));
+        base.StartCoroutine(this.TutorialTimer(overlay));
+        base.StartCoroutine(this.TutorialTimer(secondOverlay));
     }
 
     /// <summary>
@@ -194,12 +194,12 @@ public class TutorialManager : MonoBehaviour
     private void Tutorial2Load()
     {
         this.currentTutorial = 2;
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.tut2Prefab2);
-        this.currentGO = gameObject;
-        gameObject.transform.parent = this.boardPanel.GetChild(0);
-        gameObject.transform.localScale = Vector3.one;
-        gameObject.transform.localPosition = new Vector3(0f, 50f, 10f);
-        iTween.MoveTo(gameObject, iTween.Hash(new object[]
+        GameObject overlay = (GameObject)UnityEngine.Object.Instantiate(this.tut2Prefab2);
+        this.currentGO = overlay;
+        overlay.transform.parent = this.boardPanel.GetChild(0);
+        overlay.transform.localScale = Vector3.one;
+        overlay.transform.localPosition = new Vector3(0f, 50f, 10f);
+        iTween.MoveTo(overlay, iTween.Hash(new object[]
         {
             "position",
             new Vector3(0f, 190f, 10f),
@@ -210,7 +210,7 @@ public class TutorialManager : MonoBehaviour
             "time",
             1f
         }));
-        base.StartCoroutine(this.TutorialTimer(gameObject));
+        base.StartCoroutine(this.TutorialTimer(overlay));
         // On phones with ZoomOn stored as 1, the hint goes away after 2.5 s without waiting for a
         // zoom.
         if (!Util.isTablet() && PlayerPrefs.GetInt("ZoomOn", 0) == 1)
@@ -219,12 +219,12 @@ public class TutorialManager : MonoBehaviour
         }
         if (LocalizationController.Instance().SelectedLanguage == "en-US")
         {
-            GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(this.tut2Prefab);
-            this.currentGO2 = gameObject2;
-            gameObject2.transform.parent = this.boardPanel.GetChild(0);
-            gameObject2.transform.localScale = Vector3.one;
-            gameObject2.transform.localPosition = new Vector3(0f, 50f, 10f);
-            iTween.MoveTo(gameObject2, iTween.Hash(new object[]
+            GameObject secondOverlay = (GameObject)UnityEngine.Object.Instantiate(this.tut2Prefab);
+            this.currentGO2 = secondOverlay;
+            secondOverlay.transform.parent = this.boardPanel.GetChild(0);
+            secondOverlay.transform.localScale = Vector3.one;
+            secondOverlay.transform.localPosition = new Vector3(0f, 50f, 10f);
+            iTween.MoveTo(secondOverlay, iTween.Hash(new object[]
             {
                 "position",
                 new Vector3(0f, -65f, 10f),
@@ -235,7 +235,7 @@ public class TutorialManager : MonoBehaviour
                 "time",
                 1f
             }));
-            base.StartCoroutine(this.TutorialTimer(gameObject2));
+            base.StartCoroutine(this.TutorialTimer(secondOverlay));
         }
     }
 
@@ -246,12 +246,12 @@ public class TutorialManager : MonoBehaviour
     private void Tutorial3Load()
     {
         this.currentTutorial = 3;
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.tut4Prefab);
-        this.currentGO = gameObject;
-        gameObject.transform.parent = this.boardPanel.GetChild(0);
-        gameObject.transform.localScale = Vector3.one;
-        gameObject.transform.localPosition = new Vector3(-90f, -40f, 10f);
-        iTween.MoveTo(gameObject, iTween.Hash(new object[]
+        GameObject overlay = (GameObject)UnityEngine.Object.Instantiate(this.tut4Prefab);
+        this.currentGO = overlay;
+        overlay.transform.parent = this.boardPanel.GetChild(0);
+        overlay.transform.localScale = Vector3.one;
+        overlay.transform.localPosition = new Vector3(-90f, -40f, 10f);
+        iTween.MoveTo(overlay, iTween.Hash(new object[]
         {
             "position",
             new Vector3(-90f, -260f, 10f),
@@ -262,7 +262,7 @@ public class TutorialManager : MonoBehaviour
             "time",
             1f
         }));
-        base.StartCoroutine(this.TutorialTimer(gameObject));
+        base.StartCoroutine(this.TutorialTimer(overlay));
     }
 
     /// <summary>
@@ -276,12 +276,12 @@ public class TutorialManager : MonoBehaviour
     private void Tutorial4Load()
     {
         this.currentTutorial = 4;
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.tut3Prefab);
-        this.currentGO = gameObject;
-        gameObject.transform.parent = this.boardPanel.GetChild(0);
-        gameObject.transform.localScale = Vector3.one;
-        gameObject.transform.localPosition = new Vector3(-50f, 0f, 10f);
-        iTween.MoveTo(gameObject, iTween.Hash(new object[]
+        GameObject overlay = (GameObject)UnityEngine.Object.Instantiate(this.tut3Prefab);
+        this.currentGO = overlay;
+        overlay.transform.parent = this.boardPanel.GetChild(0);
+        overlay.transform.localScale = Vector3.one;
+        overlay.transform.localPosition = new Vector3(-50f, 0f, 10f);
+        iTween.MoveTo(overlay, iTween.Hash(new object[]
         {
             "position",
             new Vector3(-50f, -100f, 10f),
@@ -292,18 +292,18 @@ public class TutorialManager : MonoBehaviour
             "time",
             1f
         }));
-        base.StartCoroutine(this.TutorialTimer(gameObject));
+        base.StartCoroutine(this.TutorialTimer(overlay));
     }
 
     private void Tutorial5Load()
     {
         this.currentTutorial = 5;
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.tut5Prefab);
-        this.currentGO = gameObject;
-        gameObject.transform.parent = this.boardPanel.GetChild(0);
-        gameObject.transform.localScale = Vector3.one;
-        gameObject.transform.localPosition = new Vector3(0f, 0f, 10f);
-        iTween.MoveTo(gameObject, iTween.Hash(new object[]
+        GameObject overlay = (GameObject)UnityEngine.Object.Instantiate(this.tut5Prefab);
+        this.currentGO = overlay;
+        overlay.transform.parent = this.boardPanel.GetChild(0);
+        overlay.transform.localScale = Vector3.one;
+        overlay.transform.localPosition = new Vector3(0f, 0f, 10f);
+        iTween.MoveTo(overlay, iTween.Hash(new object[]
         {
             "position",
             new Vector3(0f, 125f, 10f),
@@ -314,18 +314,18 @@ public class TutorialManager : MonoBehaviour
             "time",
             1f
         }));
-        base.StartCoroutine(this.TutorialTimer(gameObject));
+        base.StartCoroutine(this.TutorialTimer(overlay));
     }
 
     private void Tutorial121Load()
     {
         this.currentTutorial = 0x79;
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.tut121Prefab);
-        this.currentGO = gameObject;
-        gameObject.transform.parent = this.boardPanel.GetChild(0);
-        gameObject.transform.localScale = Vector3.one;
-        gameObject.transform.localPosition = new Vector3(0f, 0f, 10f);
-        iTween.MoveTo(gameObject, iTween.Hash(new object[]
+        GameObject overlay = (GameObject)UnityEngine.Object.Instantiate(this.tut121Prefab);
+        this.currentGO = overlay;
+        overlay.transform.parent = this.boardPanel.GetChild(0);
+        overlay.transform.localScale = Vector3.one;
+        overlay.transform.localPosition = new Vector3(0f, 0f, 10f);
+        iTween.MoveTo(overlay, iTween.Hash(new object[]
         {
             "position",
             new Vector3(0f, 170f, 10f),
@@ -336,7 +336,7 @@ public class TutorialManager : MonoBehaviour
             "time",
             1f
         }));
-        base.StartCoroutine(this.TutorialTimer(gameObject));
+        base.StartCoroutine(this.TutorialTimer(overlay));
     }
 
     /// <summary>
