@@ -27,10 +27,9 @@ public class BundlePanelController : MonoBehaviour
 			life.transform.localPosition = new Vector3(-30f, 85f, 0f);
 			warn.transform.localPosition = new Vector3(0f, 40f, 0f);
 			base.transform.localPosition = new Vector3(0f, 60f, 0f);
-			GameObject[] array = otherDots;
-			foreach (GameObject gameObject in array)
+			foreach (GameObject dot in otherDots)
 			{
-				gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, dotY, gameObject.transform.localPosition.z);
+				dot.transform.localPosition = new Vector3(dot.transform.localPosition.x, dotY, dot.transform.localPosition.z);
 			}
 		}
 		else
@@ -40,10 +39,9 @@ public class BundlePanelController : MonoBehaviour
 			life.transform.localPosition = new Vector3(-30f, 155f, 0f);
 			warn.transform.localPosition = new Vector3(0f, 90f, 0f);
 			base.transform.localPosition = new Vector3(0f, 110f, 0f);
-			GameObject[] array = otherDots;
-			foreach (GameObject gameObject2 in array)
+			foreach (GameObject dot in otherDots)
 			{
-				gameObject2.transform.localPosition = new Vector3(gameObject2.transform.localPosition.x, dotY, gameObject2.transform.localPosition.z);
+				dot.transform.localPosition = new Vector3(dot.transform.localPosition.x, dotY, dot.transform.localPosition.z);
 			}
 		}
 	}
@@ -57,10 +55,9 @@ public class BundlePanelController : MonoBehaviour
 	{
 		controller.chapterSelectBottomButtons[0].SetActive(true);
 		mainDot.SetActive(true);
-		GameObject[] array = otherDots;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject dot in otherDots)
 		{
-			gameObject.SetActive(true);
+			dot.SetActive(true);
 		}
 		life.gameObject.SetActive(true);
 		warn.SetActive(false);
@@ -72,10 +69,9 @@ public class BundlePanelController : MonoBehaviour
 	{
 		controller.chapterSelectBottomButtons[0].SetActive(false);
 		mainDot.SetActive(false);
-		GameObject[] array = otherDots;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject dot in otherDots)
 		{
-			gameObject.SetActive(false);
+			dot.SetActive(false);
 		}
 		life.gameObject.SetActive(false);
 		warn.SetActive(true);

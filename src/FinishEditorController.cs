@@ -27,8 +27,7 @@ public class FinishEditorController : MonoBehaviour
                 this.rotating = true;
                 // rotating blocks taps until the 0.2 s turn ends, with 0.1 s of margin.
                 base.Invoke("FixRotate", 0.3f);
-                int num = this.rot;
-                if (num != 1)
+                if (this.rot != 1)
                 {
                     this.rot = 1;
                     iTween.RotateTo(base.gameObject, iTween.Hash(new object[]
