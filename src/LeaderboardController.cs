@@ -615,7 +615,7 @@ public class LeaderboardController : MonoBehaviour {
 		}
 
 		bool selfVIP = false;
-		float value2 = 0f;
+		float myTime = 0f;
 		int replayValue = 0;
 
 		if(!chapter && !overall) {
@@ -629,44 +629,44 @@ public class LeaderboardController : MonoBehaviour {
 		if(chapter) { // chapter completion time
 			if(dark) { // dark mode
 				if(GetLevelMedal.IsDarkChapterFinished(options)) {
-					value2 = GetLevelMedal.GetDarkChapterTotalTime(options);
+					myTime = GetLevelMedal.GetDarkChapterTotalTime(options);
 
 					GameObject me = Instantiate(lbPrefab) as GameObject;
 					me.transform.parent = lbGrid.transform;
 					me.transform.localScale = Vector3.one;
-					me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, value2, true, false, string.Empty, selfVIP);
+					me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, myTime, true, false, string.Empty, selfVIP);
 				}
 			}
 			else { // not dark mode
 				if(GetLevelMedal.IsChapterFinished(options)) {
-					value2 = GetLevelMedal.GetChapterTotalTime(options);
+					myTime = GetLevelMedal.GetChapterTotalTime(options);
 					
 					GameObject me = Instantiate(lbPrefab) as GameObject;
 					me.transform.parent = lbGrid.transform;
 					me.transform.localScale = Vector3.one;
-					me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, value2, true, false, string.Empty, selfVIP);
+					me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, myTime, true, false, string.Empty, selfVIP);
 				}
 			}
 		}
 		else if(overall) { // game completion time
 			if(dark) { // dark mode
 				if(GetLevelMedal.IsGameDarkComplete()) {
-					value2 = GetLevelMedal.GetTotalDarkGameTime();
+					myTime = GetLevelMedal.GetTotalDarkGameTime();
 					
 					GameObject me = Instantiate(lbPrefab) as GameObject;
 					me.transform.parent = lbGrid.transform;
 					me.transform.localScale = Vector3.one;
-					me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, value2, true, false, string.Empty, selfVIP);
+					me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, myTime, true, false, string.Empty, selfVIP);
 				}
 			}
 			else { // not dark mode
 				if(GetLevelMedal.IsGameComplete()) {
-					value2 = GetLevelMedal.GetTotalGameTime();
+					myTime = GetLevelMedal.GetTotalGameTime();
 					
 					GameObject me = Instantiate(lbPrefab) as GameObject;
 					me.transform.parent = lbGrid.transform;
 					me.transform.localScale = Vector3.one;
-					me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, value2, true, false, string.Empty, selfVIP);
+					me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, myTime, true, false, string.Empty, selfVIP);
 				}
 			}
 		}
@@ -674,13 +674,13 @@ public class LeaderboardController : MonoBehaviour {
 			if(GetLevelMedal.GetMedalOnLevel(options) > 0) {
 				int seconds = PlayerPrefs.GetInt ("Level" + options + "BestSeconds");
 				int mseconds = PlayerPrefs.GetInt ("Level" + options + "BestMSeconds");
-				value2 = seconds + (mseconds*0.01f);
+				myTime = seconds + (mseconds*0.01f);
 
 				GameObject me = Instantiate(lbPrefab) as GameObject;
 				me.transform.parent = lbGrid.transform;
-				me.name = value2.ToString();
+				me.name = myTime.ToString();
 				me.transform.localScale = Vector3.one;
-				me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, value2, true, true, replayValue.ToString(), selfVIP);
+				me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, myTime, true, true, replayValue.ToString(), selfVIP);
 			}
 		}
 
