@@ -255,12 +255,6 @@ public class MissileEnemy : MonoBehaviour
 		}
 	}
 	
-	void OnDisable()
-	{
-		// A despawn stops running coroutines, so the one-life guard is cleared here as well.
-		removeLifeOnce = false;
-	}
-	
 	void LoadTarget()
 	{
 		if( SummaryController.finishEnemyReplay )
@@ -355,7 +349,8 @@ public class MissileEnemy : MonoBehaviour
 			// added as "x,y,".
 			SummaryController.playerCoords += "e,";
 			SummaryController.deathCoords += string.Empty + go.transform.position.x + "," + go.transform.position.y + ",";
-			StartCoroutine( DiedAnimation( go.transform.position ) );
+			// Run on the pool: the collision despawns this missile next, which would stop its own coroutines.
+			PoolManager.Pools[ "Pool" ].StartCoroutine( DiedAnimation( go.transform.position ) );
 			Death.dead = false;
 			StartPress.pressed = false;
 			StartLeave.hasLeft = false;
@@ -524,8 +519,6 @@ public class MissileEnemy : MonoBehaviour
 			explosion.localScale = Vector3.one;	
 		}
 		explosion.transform.position = pos;
-		// The pool times this despawn itself, so it still happens if this missile is despawned first.
-		PoolManager.Pools[ "Pool" ].Despawn( explosion, 1.1f );
 		
 		yield return new WaitForSeconds( 0.1f );
 		removeLifeOnce = false;

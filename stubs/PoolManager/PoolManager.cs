@@ -1,6 +1,5 @@
 // Stand-in for PathologicalGames' PoolManager: named pools that copy registered prefabs on Spawn and keep
 // despawned copies, switched off, for reuse. A pool is a component on its own object in the scene.
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -101,18 +100,6 @@ namespace PathologicalGames
 			List<Transform> list;
 			if (!idle.TryGetValue(prefabName, out list)) idle[prefabName] = list = new List<Transform>();
 			list.Add(instance);
-		}
-
-		/// <summary>Despawns the instance after the given seconds, if it is still spawned then.</summary>
-		public void Despawn(Transform instance, float seconds)
-		{
-			StartCoroutine(DespawnAfter(instance, seconds));
-		}
-
-		IEnumerator DespawnAfter(Transform instance, float seconds)
-		{
-			yield return new WaitForSeconds(seconds);
-			if (IsSpawned(instance)) Despawn(instance);
 		}
 
 		public bool IsSpawned(Transform instance)
