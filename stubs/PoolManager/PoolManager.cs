@@ -21,11 +21,8 @@ namespace PathologicalGames
 			get
 			{
 				SpawnPool pool;
-				if (!pools.TryGetValue(poolName, out pool) || pool == null || pool.scene != Application.loadedLevelName)
-				{
+				if (!pools.TryGetValue(poolName, out pool) || pool == null)
 					pools[poolName] = pool = new GameObject(poolName).AddComponent<SpawnPool>();
-					pool.scene = Application.loadedLevelName;
-				}
 				return pool;
 			}
 		}
@@ -33,7 +30,6 @@ namespace PathologicalGames
 
 	public class SpawnPool : MonoBehaviour
 	{
-		internal string scene;
 		readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		readonly Dictionary<string, List<Transform>> idle = new Dictionary<string, List<Transform>>();
 		readonly Dictionary<Transform, string> spawned = new Dictionary<Transform, string>(ReferenceEqualityComparer.Instance);
