@@ -85,6 +85,7 @@ public class BrushPanelController : MonoBehaviour
             // Picking a tool closes the panel in 0.4 s, so MenuFix is timed to that shorter slide.
             base.Invoke("MenuFix", 0.4f);
             MouseFollower.mode = "Add";
+            this.open = false;
             LevelEditorController.anyMenuOpen = false;
             TweenAlpha.Begin(this.gridPanel, 0.4f, 1f);
             TweenAlpha.Begin(this.boardPanel, 0.4f, 1f);
@@ -109,6 +110,7 @@ public class BrushPanelController : MonoBehaviour
             this.menuMoving = true;
             base.Invoke("MenuFix", 0.4f);
             MouseFollower.mode = "Remove";
+            this.open = false;
             LevelEditorController.anyMenuOpen = false;
             TweenAlpha.Begin(this.gridPanel, 0.4f, 1f);
             TweenAlpha.Begin(this.boardPanel, 0.4f, 1f);
@@ -133,6 +135,7 @@ public class BrushPanelController : MonoBehaviour
             this.menuMoving = true;
             base.Invoke("MenuFix", 0.4f);
             MouseFollower.mode = "Rotate";
+            this.open = false;
             LevelEditorController.anyMenuOpen = false;
             TweenAlpha.Begin(this.gridPanel, 0.4f, 1f);
             TweenAlpha.Begin(this.boardPanel, 0.4f, 1f);
@@ -157,6 +160,7 @@ public class BrushPanelController : MonoBehaviour
             this.menuMoving = true;
             base.Invoke("MenuFix", 0.4f);
             MouseFollower.mode = "DeleteObstacle";
+            this.open = false;
             LevelEditorController.anyMenuOpen = false;
             TweenAlpha.Begin(this.gridPanel, 0.4f, 1f);
             TweenAlpha.Begin(this.boardPanel, 0.4f, 1f);
@@ -206,6 +210,7 @@ public class BrushPanelController : MonoBehaviour
             this.menuMoving = true;
             base.Invoke("MenuFix", 0.4f);
             MouseFollower.mode = "StartTall";
+            this.open = false;
             LevelEditorController.anyMenuOpen = false;
             TweenAlpha.Begin(this.gridPanel, 0.4f, 1f);
             TweenAlpha.Begin(this.boardPanel, 0.4f, 1f);
@@ -223,13 +228,8 @@ public class BrushPanelController : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// MenuFix also resets open, so after a completed open slide the next BrushTapped opens again
-    /// rather than closing.
-    /// </summary>
     private void MenuFix()
     {
         this.menuMoving = false;
-        this.open = false;
     }
 }

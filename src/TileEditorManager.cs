@@ -189,41 +189,41 @@ public class TileEditorManager : MonoBehaviour
 			tile.parent = this.transform.parent;
 			tile.localScale = Vector3.one;
 			tile.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, 0);
+		}
 
-			foreach(TileEditorManager one in LevelEditorController.tiles)
+		foreach(TileEditorManager one in LevelEditorController.tiles)
+		{
+			if(one.transform.localPosition.x == this.transform.localPosition.x)
 			{
-				if(one.transform.localPosition.x == this.transform.localPosition.x)
+				// Y values are rounded to match the 64-unit row below, but x is compared
+				// exactly as a float.
+				if(Mathf.RoundToInt(one.transform.localPosition.y) == Mathf.RoundToInt(this.transform.localPosition.y - 64))
 				{
-					// Y values are rounded to match the 64-unit row below, but x is compared
-					// exactly as a float.
-					if(Mathf.RoundToInt(one.transform.localPosition.y) == Mathf.RoundToInt(this.transform.localPosition.y - 64))
+					if(one.spawned == false)
 					{
-						if(one.spawned == false)
+						one.spawned = true;
+						one.startHere = true;
+						Transform newTile = null;
+						if(dark == true)
 						{
-							one.spawned = true;
-							one.startHere = true;
-							Transform newTile = null;
-							if(dark == true)
-							{
-								// The lower cell gets the opposite shade, keeping the checkerboard
-								// pattern.
-								newTile = PoolManager.Pools["Pool"].Spawn("Light");		
-							}
-							else
-							{
-								newTile = PoolManager.Pools["Pool"].Spawn("Dark");
-							}
-							newTile.parent = this.transform.parent;
-							newTile.localScale = Vector3.one;
-							newTile.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y - 64, 0);
-							one.tile = newTile;
+							// The lower cell gets the opposite shade, keeping the checkerboard
+							// pattern.
+							newTile = PoolManager.Pools["Pool"].Spawn("Light");		
 						}
+						else
+						{
+							newTile = PoolManager.Pools["Pool"].Spawn("Dark");
+						}
+						newTile.parent = this.transform.parent;
+						newTile.localScale = Vector3.one;
+						newTile.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y - 64, 0);
+						one.tile = newTile;
 					}
 				}
 			}
-
-
 		}
+
+
 		
 		Transform newStart = PoolManager.Pools["Pool"].Spawn("StartTallEditor");
 		newStart.parent = this.transform.parent;
@@ -327,37 +327,37 @@ public class TileEditorManager : MonoBehaviour
 			tile.parent = this.transform.parent;
 			tile.localScale = Vector3.one;
 			tile.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, 0);
+		}
 
 
-			foreach(TileEditorManager one in LevelEditorController.tiles)
+		foreach(TileEditorManager one in LevelEditorController.tiles)
+		{
+			if(one.transform.localPosition.x == this.transform.localPosition.x)
 			{
-				if(one.transform.localPosition.x == this.transform.localPosition.x)
+				if(Mathf.RoundToInt(one.transform.localPosition.y) == Mathf.RoundToInt(this.transform.localPosition.y - 64))
 				{
-					if(Mathf.RoundToInt(one.transform.localPosition.y) == Mathf.RoundToInt(this.transform.localPosition.y - 64))
+					if(one.spawned == false)
 					{
-						if(one.spawned == false)
+						one.spawned = true;
+						one.finishHere = true;
+						Transform newTile = null;
+						if(dark == true)
 						{
-							one.spawned = true;
-							one.finishHere = true;
-							Transform newTile = null;
-							if(dark == true)
-							{
-								newTile = PoolManager.Pools["Pool"].Spawn("Light");		
-							}
-							else
-							{
-								newTile = PoolManager.Pools["Pool"].Spawn("Dark");
-							}
-							newTile.parent = this.transform.parent;
-							newTile.localScale = Vector3.one;
-							newTile.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y-64, 0);
-							one.tile = newTile;
+							newTile = PoolManager.Pools["Pool"].Spawn("Light");		
 						}
+						else
+						{
+							newTile = PoolManager.Pools["Pool"].Spawn("Dark");
+						}
+						newTile.parent = this.transform.parent;
+						newTile.localScale = Vector3.one;
+						newTile.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y-64, 0);
+						one.tile = newTile;
 					}
 				}
 			}
-
 		}
+
 
 		
 		Transform newFinish = PoolManager.Pools["Pool"].Spawn("FinishTallEditor");

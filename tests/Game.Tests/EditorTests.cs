@@ -47,4 +47,22 @@ public class EditorTests : GameTest
 		}
 		finally { Resources.Root = root; }
 	}
+
+	[Fact]
+	public void TheBrushButtonClosesThePanelItOpenedAndATallStartFloorsTheCellBelow()
+	{
+		Boot("LevelEditor");
+		Transform panel = Object.FindObjectOfType<BrushPanelController>().transform;
+		Input("wait 0.5", "tap BrushPanelController.BrushTapped", "wait 1");
+		Assert.Equal(350f, panel.localPosition.y);
+		Input("tap BrushPanelController.BrushTapped", "wait 1");
+		Assert.Equal(-290f, panel.localPosition.y);
+		Assert.False(LevelEditorController.anyMenuOpen);
+
+		// A tall start on a painted cell: the empty cell below gets its floor and belongs to the start.
+		Input("tap BrushPanelController.AddBrush", "wait 0.5", "touch 672 392", "release", "wait 0.2",
+			"tap BrushPanelController.StartLargeBrush", "wait 0.5", "touch 672 392", "release", "wait 0.2");
+		TileEditorManager below = LevelEditorController.tiles.Single(t => t.transform.localPosition == new Vector3(32, -32, 0));
+		Assert.True(below.spawned && below.startHere);
+	}
 }
