@@ -464,7 +464,7 @@ public class ChallengePanelController : MonoBehaviour {
 							GameObject go = (GameObject)Instantiate(lbPrefab);
 				            go.transform.parent = lbGrid.transform;
 				    		go.transform.localScale = Vector3.one;
-							go.name = thisScore.ToString();
+							go.name = thisScore.ToString("0000.00");
 				    		go.GetComponent<LBPersonObjectSmall>().Init(0, friendName, friend["id"], thisScore, true, hasVIP);							
 						}
 					}
@@ -492,7 +492,7 @@ public class ChallengePanelController : MonoBehaviour {
 			myScore = seconds + 0.01f*mseconds;
 			GameObject me = (GameObject)Instantiate(lbPrefab);
 			me.transform.parent = lbGrid.transform;
-			me.name = myScore.ToString();
+			me.name = myScore.ToString("0000.00");
 			me.transform.localScale = Vector3.one;
             me.GetComponent<LBPersonObjectSmall>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, myScore, selfShowPic, selfVIP);
 		}

@@ -398,7 +398,7 @@ public class LeaderboardController : MonoBehaviour {
 							GameObject row = Instantiate(lbPrefab) as GameObject;
 							row.transform.parent = lbGrid.transform;
 							row.transform.localScale = Vector3.one;
-							row.name = score.ToString();
+							row.name = score.ToString("0000.00");
 							row.GetComponent<LBPersonObject>().Init(0, first_name, s["id"], score, true, false, string.Empty, hasVIP);
 						}
 					}
@@ -430,7 +430,7 @@ public class LeaderboardController : MonoBehaviour {
 
 			GameObject me = Instantiate(lbPrefab) as GameObject;
 			me.transform.parent = lbGrid.transform;
-			me.name = value.ToString();
+			me.name = value.ToString("0000.00");
 			me.transform.localScale = Vector3.one;
 			me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, value, selfShowPic, false, string.Empty, selfVIP);
 		}
@@ -536,6 +536,7 @@ public class LeaderboardController : MonoBehaviour {
 									GameObject row = Instantiate(lbPrefab) as GameObject;
 									row.transform.parent = lbGrid.transform;
 									row.transform.localScale = Vector3.one;
+									row.name = score.ToString("0000.00");
 									row.GetComponent<LBPersonObject>().Init(0, first_name, s["id"], score, true, false, string.Empty, hasVIP);
 								}
 							}
@@ -550,6 +551,7 @@ public class LeaderboardController : MonoBehaviour {
 									GameObject row = Instantiate(lbPrefab) as GameObject;
 									row.transform.parent = lbGrid.transform;
 									row.transform.localScale = Vector3.one;
+									row.name = score.ToString("0000.00");
 									row.GetComponent<LBPersonObject>().Init(0, first_name, s["id"], score, true, false, string.Empty, hasVIP);
 								}
 							}
@@ -566,6 +568,7 @@ public class LeaderboardController : MonoBehaviour {
 									GameObject row = Instantiate(lbPrefab) as GameObject;
 									row.transform.parent = lbGrid.transform;
 									row.transform.localScale = Vector3.one;
+									row.name = score.ToString("0000.00");
 									row.GetComponent<LBPersonObject>().Init(0, first_name, s["id"], score, true, false, string.Empty, hasVIP);
 								}
 							}
@@ -580,6 +583,7 @@ public class LeaderboardController : MonoBehaviour {
 									GameObject row = Instantiate(lbPrefab) as GameObject;
 									row.transform.parent = lbGrid.transform;
 									row.transform.localScale = Vector3.one;
+									row.name = score.ToString("0000.00");
 									row.GetComponent<LBPersonObject>().Init(0, first_name, s["id"], score, true, false, string.Empty, hasVIP);
 								}
 							}
@@ -600,7 +604,7 @@ public class LeaderboardController : MonoBehaviour {
 								GameObject row = Instantiate(lbPrefab) as GameObject;
 								row.transform.parent = lbGrid.transform;
 								row.transform.localScale = Vector3.one;
-								row.name = score.ToString();
+								row.name = score.ToString("0000.00");
 								row.GetComponent<LBPersonObject>().Init(0, first_name, s["id"], score, true, true, replay, hasVIP);
 							}
 						}
@@ -633,6 +637,7 @@ public class LeaderboardController : MonoBehaviour {
 
 					GameObject me = Instantiate(lbPrefab) as GameObject;
 					me.transform.parent = lbGrid.transform;
+					me.name = myTime.ToString("0000.00");
 					me.transform.localScale = Vector3.one;
 					me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, myTime, true, false, string.Empty, selfVIP);
 				}
@@ -643,6 +648,7 @@ public class LeaderboardController : MonoBehaviour {
 					
 					GameObject me = Instantiate(lbPrefab) as GameObject;
 					me.transform.parent = lbGrid.transform;
+					me.name = myTime.ToString("0000.00");
 					me.transform.localScale = Vector3.one;
 					me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, myTime, true, false, string.Empty, selfVIP);
 				}
@@ -655,6 +661,7 @@ public class LeaderboardController : MonoBehaviour {
 					
 					GameObject me = Instantiate(lbPrefab) as GameObject;
 					me.transform.parent = lbGrid.transform;
+					me.name = myTime.ToString("0000.00");
 					me.transform.localScale = Vector3.one;
 					me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, myTime, true, false, string.Empty, selfVIP);
 				}
@@ -665,6 +672,7 @@ public class LeaderboardController : MonoBehaviour {
 					
 					GameObject me = Instantiate(lbPrefab) as GameObject;
 					me.transform.parent = lbGrid.transform;
+					me.name = myTime.ToString("0000.00");
 					me.transform.localScale = Vector3.one;
 					me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, myTime, true, false, string.Empty, selfVIP);
 				}
@@ -678,7 +686,7 @@ public class LeaderboardController : MonoBehaviour {
 
 				GameObject me = Instantiate(lbPrefab) as GameObject;
 				me.transform.parent = lbGrid.transform;
-				me.name = myTime.ToString();
+				me.name = myTime.ToString("0000.00");
 				me.transform.localScale = Vector3.one;
 				me.GetComponent<LBPersonObject>().Init(0, MenuController.profile["first_name"].ToString(), FB.UserId, myTime, true, true, replayValue.ToString(), selfVIP);
 			}

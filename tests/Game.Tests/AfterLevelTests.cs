@@ -227,15 +227,4 @@ public class AfterLevelTests : GameTest
 		form.AddField("username", user);
 		return JSON.Parse(new WWW(Constants.serverURL, form).text)["data"][0];
 	}
-
-	static void SaveServerUserData(string user, string key, string value)
-	{
-		WWWForm form = new WWWForm();
-		form.AddField("type", "saveuserdata");
-		form.AddField("token", Constants.serverToken);
-		form.AddField("username", user);
-		form.AddField("key", key);
-		form.AddField("value", value);
-		Assert.Contains("true", new WWW(Constants.serverURL, form).text);
-	}
 }

@@ -56,4 +56,16 @@ public abstract class GameTest
 	protected static void Input(params string[] lines) { foreach (string line in lines) Program.Command(line); }
 
 	protected static string Show() { return Program.Show(); }
+
+	/// <summary>Saves a key of a player's data on the game's server, as the game does.</summary>
+	protected static void SaveServerUserData(string user, string key, string value)
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("type", "saveuserdata");
+		form.AddField("token", Constants.serverToken);
+		form.AddField("username", user);
+		form.AddField("key", key);
+		form.AddField("value", value);
+		Assert.Contains("true", new WWW(Constants.serverURL, form).text);
+	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -48,8 +49,18 @@ public class SocialTests : GameTest
 	static string[] Rows()
 	{
 		return Object.FindObjectOfType<LeaderboardController>().lbGrid.transform.Cast<Transform>()
-			.Select(t => t.GetComponent<LBPersonObject>()).Where(r => r != null)
+			.OrderByDescending(t => t.localPosition.y).Select(t => t.GetComponent<LBPersonObject>()).Where(r => r != null)
 			.Select(r => r.rankLabel.text + " " + r.playerName.text + " " + r.timeLabel.text).ToArray();
+	}
+
+	// Two friends who play, Ann at 10.50 and Bob at 9.25 on the given key of their data.
+	static void SaveFriendTimes(string key)
+	{
+		MenuController.friends = new List<object> {
+			new Dictionary<string, object> { { "id", "42" }, { "first_name", "Ann" }, { "installed", true } },
+			new Dictionary<string, object> { { "id", "43" }, { "first_name", "Bob" }, { "installed", true } } };
+		SaveServerUserData("FB42", key, "10.50");
+		SaveServerUserData("FB43", key, "09.25");
 	}
 
 	// The player's best time on a level, as the summary saved it.
@@ -121,6 +132,11 @@ public class SocialTests : GameTest
 		Row(3);
 		Input("tap LeaderboardSelectController.ConfirmButtonPressed", "wait 1");
 		Assert.Equal(shown[4], Rows()[1]);
+
+		// Its friends' board ranks the friends' chapter totals and the player's own by time.
+		SaveFriendTimes("darkchapter1time");
+		Input("tap LeaderboardController.RightButtonPressed", "wait 1");
+		Assert.Equal(new[] { " Bob 09.25", " Ann 10.50", "--> " + MenuController.profile["first_name"] + " " + (95 + Best(1001)).ToString("00.00") }, Rows());
 	}
 
 	[Fact]
@@ -133,12 +149,14 @@ public class SocialTests : GameTest
 		LeaderboardController board = Object.FindObjectOfType<LeaderboardController>();
 		Assert.Equal("You", board.filterLabel.text);
 
+		// The friends' rows rank by time with the player's, whatever the times' number of digits.
+		SaveFriendTimes("level2time");
 		Input("tap LeaderboardController.RightButtonPressed", "wait 1");
 		Assert.Equal("Friends", board.filterLabel.text);
-		Assert.Equal(new[] { "--> " + MenuController.profile["first_name"] + " 03.25" }, Rows());
+		Assert.Equal(new[] { "--> " + MenuController.profile["first_name"] + " 03.25", " Bob 09.25", " Ann 10.50" }, Rows());
 		Transform invite = board.lbGrid.transform.Cast<Transform>().Last();
 		Assert.NotNull(invite.GetComponent<LBInviteObject>());
-		Assert.Equal(-board.lbGrid.cellHeight, invite.localPosition.y);
+		Assert.Equal(-3 * board.lbGrid.cellHeight, invite.localPosition.y);
 		Input("tap LeaderboardController.NoFriendsPressed", "wait 0.1");
 		Assert.Equal(1, PlayerPrefs.GetInt("InvitedFriend"));
 
@@ -216,6 +234,12 @@ public class SocialTests : GameTest
 		Assert.False(panel.warning.activeSelf);
 		LBPersonObjectSmall me = panel.lbGrid.GetComponentsInChildren<LBPersonObjectSmall>().Single(r => r.rankLabel.text == "-->");
 		Assert.Equal(Mathf.Min(mine, kept).ToString("00.00"), me.timeLabel.text);
+
+		// The friends' rows rank by time, whatever the times' number of digits.
+		SaveFriendTimes(NetworkManager.ChallengeLBName + "time");
+		Input("tap ChallengePanelController.RightButtonPressed", "wait 1");
+		Assert.Equal(new[] { MenuController.profile["first_name"], "Bob", "Ann" }, panel.lbGrid.GetComponentsInChildren<LBPersonObjectSmall>()
+			.OrderByDescending(r => r.transform.localPosition.y).Select(r => r.playerName.text));
 	}
 
 	[Fact]
