@@ -841,6 +841,12 @@ public class SummaryController : MonoBehaviour {
 			}
 			Everyplay.SetMetadata("time", Mathf.RoundToInt(Timer.totalSeconds).ToString("00") + "." + Mathf.RoundToInt(Timer.totalMSeconds).ToString("00"));
 			Everyplay.SetMetadata("medal", CalculateMedalString(Mathf.RoundToInt(Timer.totalSeconds), Mathf.RoundToInt(Timer.totalMSeconds)));
+			
+			Everyplay.UploadDidStart -= UploadDidStart;
+			Everyplay.UploadDidProgress -= UploadDidProgress;
+			Everyplay.UploadDidComplete -= UploadDidComplete;
+			Everyplay.RecordingStarted -= RecordingStarted;
+			Everyplay.RecordingStopped -= RecordingStopped;
 		}
 	}
 	
@@ -1434,13 +1440,13 @@ public class SummaryController : MonoBehaviour {
 		
 		if (LevelLoader.LevelName >= 1000) {
 			if (!Social.localUser.authenticated && AGSClient.IsServiceReady()) {
-				if (GetLevelMedal.IsChapterFinished(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))) {
+				if (GetLevelMedal.IsDarkChapterFinished(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))) {
 					AGSLeaderboardsClient.SubmitScoreFailedEvent += submitScoreFailed;
-					AGSLeaderboardsClient.SubmitScore("LBChapter" + GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName) + "X", Mathf.RoundToInt(GetLevelMedal.GetChapterTotalTime(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))*100), 0);
+					AGSLeaderboardsClient.SubmitScore("LBChapter" + GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName) + "X", Mathf.RoundToInt(GetLevelMedal.GetDarkChapterTotalTime(GetLevelMedal.GetChapterForLevel(LevelLoader.LevelName))*100), 0);
 				}
-				if (GetLevelMedal.IsGameComplete()) {
+				if (GetLevelMedal.IsGameDarkComplete()) {
 					AGSLeaderboardsClient.SubmitScoreFailedEvent += submitScoreFailed;
-					AGSLeaderboardsClient.SubmitScore("LBOverallX", Mathf.RoundToInt(GetLevelMedal.GetTotalGameTime()*100), 0);
+					AGSLeaderboardsClient.SubmitScore("LBOverallX", Mathf.RoundToInt(GetLevelMedal.GetTotalDarkGameTime()*100), 0);
 				}
 			}
 		} else {
